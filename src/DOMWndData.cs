@@ -4888,7 +4888,7 @@ namespace browserClient
 
 			//if windows is embeded in the mainWindow
 			//no need to repeate the check
-			if ((Object)(currWindow.top).Equals(mainWnd.top))
+			if (((Object)currWindow.top).Equals(mainWnd.top))
 			{
 				if (guiManager.getMainTopSafe() != SAFE_TOP_YES)
 				{

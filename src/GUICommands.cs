@@ -519,7 +519,7 @@ namespace browserClient
 						case (int) CmdTypes.OBTAGFOCUS: 
 							a = (int) args[0];// idx to check 
 							bool isActionIDTask = (bool)args[1];
-							temp =  new bool?(executer.obtainFocus(a, isActionIDTask));
+							temp = executer.obtainFocus(a, isActionIDTask);
 							break;
 
 						case (int) CmdTypes.GET_WIN_INNER_HTML: 
@@ -568,7 +568,7 @@ namespace browserClient
 							break;
 						}
 						case (int) CmdTypes.CHANGE_KEY_PERSSED: {
-							temp = new bool?(executer.changeKeyPressed((int) args[0], (string) args[1]));
+							temp = executer.changeKeyPressed((int) args[0], (string) args[1]);
 							break;
 						}
 						case (int) CmdTypes.REPLACE_WIN_HREF: {
