@@ -1,292 +1,788 @@
 using System;
+using System.Collections;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using mshtml;
 
 namespace browserClient
 {
 	/// <summary>
-	/// The object that the page hosts: it starts the program, owns its parts and runs the events of the page.
+	/// The object that the page hosts: it starts the program, owns its parts and runs the events of
+	/// the page. The page's events arrive on the GUI thread; the tasks of each window run on the
+	/// window's engine thread ("MG_THREAD_" + window number), which reaches the page only through
+	/// GUIManager.callCmd. While an engine thread works, the GUI thread stays in processEvent and
+	/// runs the GUI commands it sends, until the end of work is signalled.
 	/// </summary>
+	[ComVisible(true)]
+	[ClassInterface(ClassInterfaceType.AutoDispatch)]
 	public class ClientManager
 	{
-		internal void addLateCmd(int mgdId, GUICommands cmd)
+		// the settings, read from the environment of the process
+		private const string LOG_SETTING = "BROWSER_CLIENT_LOG";
+		private const string LOG_GUI_SETTING = "BROWSER_CLIENT_LOG_GUI";
+		private const string SERVER_ACCESS_SETTING = "BROWSER_CLIENT_SERVER_ACCESS";
+		private const string SPAWN_IE_SETTING = "BROWSER_CLIENT_SPAWN_IE";
+
+		// the time the GUI thread waits at once for the engine's GUI commands or its end of work
+		private const int JS_LOOP_SLICE = 100;
+
+		// the ids of the runtime messages that the files ask for, and their rows in ErrorMsg's table
+		private static readonly int[][] ERROR_MSG_ROWS = {new int[]{8, 8}, new int[]{10, 5}, new int[]{11, 9}, new int[]{12, 7}};
+		// the confirmations 13 (delete), 14 (cancel) and 15 (update), English then Japanese
+		private static readonly string[][] CONFIRM_MSGS = {
+			new string[]{"Delete the record?", "レコードを削除しますか?"},
+			new string[]{"Cancel the changes to the record?", "レコードの変更を取り消しますか?"},
+			new string[]{"Update the record?", "レコードを更新しますか?"}};
+		private const int FIRST_CONFIRM_MSG = 13;
+
+		private readonly XMLparser xmlParser;
+		private readonly DisplayConvertor displayConvertor;
+		private readonly Environment environment;
+		private readonly Server server;
+		private readonly GUIManager guiManager;
+		private readonly EventsManager eventsManager;
+		private readonly EventProcessor eventProcessor;
+		private readonly MGDataTable mgDataTab;
+		private readonly UtilStrByteMode utilStrByteMode = new UtilStrByteMode();
+		private readonly ErrorMsg errorMsg;
+		private readonly DcValues emptyChoice = new DcValues();
+
+		private object container;
+		private TextWriter log;
+		private bool logGui;
+		private bool serverAccess;
+		private bool spawnIE;
+		private bool astra;
+
+		// end of work: the engine threads signal it when they finish or send a GUI command
+		private readonly WaitEvent eow = new WaitEvent();
+		private volatile bool inJsLoop;
+		private bool scrambled;
+
+		private int currWindow = -1;
+		private IHTMLWindow2 eventWindow;
+		private Control lastFocusedCtrl;
+		private Control nextParkedCtrl;
+		private Control returnToCtrl;
+		private Control currClickedRadio;
+		private KeyboardItem currKbdItm;
+		// the keys that raise events, from the server's keyboard map
+		private ArrayList kbdMap = new ArrayList();
+		private JSeventDetails mouseDownJsed;
+		private bool isSystemEvent;
+
+		// per window: the WaitEvent that wakes its engine thread, and the GUI commands kept until
+		// its form is first shown
+		private readonly Hashtable engineWakeUps = new Hashtable();
+		private readonly Hashtable lateCmds = new Hashtable();
+		// the windows that initData created and startProg has not started yet
+		private readonly ArrayList newMgds = new ArrayList();
+		private readonly Stack modalWins = new Stack();
+
+		/// <summary>
+		/// the constructor that the page's host calls; the parts are created in the order their
+		/// constructors need
+		/// </summary>
+		public ClientManager()
 		{
-			throw new NotImplementedException();
+			string logFile = setting(LOG_SETTING);
+			if (logFile != null)
+				log = TextWriter.Synchronized(new StreamWriter(logFile, true, new UTF8Encoding(false)));
+			logGui = setting(LOG_GUI_SETTING) != null;
+			serverAccess = setting(SERVER_ACCESS_SETTING) != null;
+			spawnIE = setting(SPAWN_IE_SETTING) != null;
+
+			errorMsg = new ErrorMsg(utilStrByteMode);
+			xmlParser = new XMLparser();
+			displayConvertor = new DisplayConvertor();
+			environment = new Environment(this);
+			server = new Server();
+			guiManager = new GUIManager(this);
+			eventsManager = new EventsManager(this);
+			eventProcessor = new EventProcessor(this, guiManager);
+			mgDataTab = new MGDataTable();
 		}
 
-		internal string buildXML(StringBuilder message)
+		private static string setting(string name)
 		{
-			throw new NotImplementedException();
+			string val = System.Environment.GetEnvironmentVariable(name);
+			return (val == null || val.Length == 0) ? null : val;
 		}
 
-		internal bool canSpawnIEonNewMergeWin()
+		/// <summary>
+		/// hands the object the document that contains it; called on the GUI thread before the
+		/// page's load event
+		/// </summary>
+		public void setContainer(object document)
 		{
-			throw new NotImplementedException();
-		}
-
-		internal void clearEOW()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal string encryptString(string plain)
-		{
-			throw new NotImplementedException();
+			container = document;
+			guiManager.init(((IHTMLDocument2)container).parentWindow);
+			astra = guiManager.getAstraRecord();
+			eventsManager.init();
+			// no engine works yet
+			eventsManager.setEndOfWork(true);
 		}
 
 		internal Object getContainer()
 		{
-			throw new NotImplementedException();
+			return container;
 		}
 
-		internal Control getCurrClickedRadio()
+		/* ------------------------------ the page's entry points ------------------------------ */
+
+		/// <summary>
+		/// the sink that attachEvent is given: the browser calls it with the event object. The
+		/// browser's default action is cancelled when the event's processing says so.
+		/// </summary>
+		[DispId(0)]
+		public void onEvent(object evt)
 		{
-			throw new NotImplementedException();
+			IHTMLEventObj eventObj = evt as IHTMLEventObj;
+			if (!eventProcessor.MGEventProcessing(eventObj) && eventObj != null)
+				eventObj.returnValue = false;
 		}
 
-		internal KeyboardItem getCurrKbdItm()
+		/// <summary>
+		/// the page's script hands its events here
+		/// </summary>
+		public bool MGEventProcessing(object evt)
 		{
-			throw new NotImplementedException();
+			return eventProcessor.MGEventProcessing(evt as IHTMLEventObj);
 		}
 
-		internal MGData getCurrMGData()
+		/// <summary>
+		/// the page's timers call it
+		/// </summary>
+		public void runTimer(int seconds, bool isIdle, int winNum)
 		{
-			throw new NotImplementedException();
+			eventProcessor.runTimer(seconds, isIdle, winNum);
 		}
 
-		internal DisplayConvertor getDisplayConvertor()
+		/* ------------------------------ logging ------------------------------ */
+
+		private void writeToLog(string level, string msg)
 		{
-			throw new NotImplementedException();
+			if (log == null)
+				return;
+			try
+			{
+				log.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff") + " [" + Thread.CurrentThread.Name + "] " + level + ": " + msg);
+				log.Flush();
+			}
+			catch (Exception)
+			{
+			}
 		}
 
-		internal DcValues getEmptyChoice()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal Environment getEnvironment()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal EventProcessor getEventProcessor()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal IHTMLWindow2 getEventWindow()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal EventsManager getEventsManager()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal GUIManager getGUIManager()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal bool getInJsLoop()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal bool getIsSystemEvent()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal Control getLastFocusedControl()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal string getMessageString(int msgId)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal MGDataTable getMgDataTab()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal JSeventDetails getMouseDownJsed()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal Control getNextParkedCtrl()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal Server getServer()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal IHTMLWindow2 getWindowsArrayElement(int winNum)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal int getWindowsArraySize()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal XMLparser getXMLParser()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void initData(string xmlData, int winNum, bool inPlace, bool isModal, Task callingTask, Object reserved)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal bool isAstra()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal static bool isMagicThread()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal bool isScrambled()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal bool isServerAccess()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal bool logGuiMsgs()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void logit(string msg)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal int modalWinsStackPeek()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void modalWinsStackPush(int winNum)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void printConsole(string msg)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal string processEvent(string type, string name, string val, string srcNum, string tsk, string winNum, string modifier, string keyCode, bool isCtrlParkable, string partName, string partNum, string partTaskId, bool isPartParkable)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void resetClick()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void resetInJsLoop()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void saveClickCoordinates(string ctrlNum, int winNum, int clientX, int clientY, int offsetX, int offsetY)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setCurrWindow(int winNum)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setEventWindow(IHTMLWindow2 win)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setLastFocusedCtrl(Control ctrl)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setNextParkedCtrl(Control ctrl)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setReturnToCtrl(Control ctrl)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setScramble()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void setWindowsArrayElement(int winNum, IHTMLWindow2 win)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void signalEOW()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void startProg()
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void writeDevToLog(string msg)
-		{
-			throw new NotImplementedException();
-		}
-
+		/// <summary>
+		/// errors go to the log and to the standard error; it never throws
+		/// </summary>
 		internal void writeErrorToLog(string msg)
 		{
-			throw new NotImplementedException();
+			writeToLog("ERROR", msg);
+			try
+			{
+				Console.Error.WriteLine("ERROR: " + msg);
+			}
+			catch (Exception)
+			{
+			}
 		}
 
 		internal void writeErrorToLog(string msg, Exception ex)
 		{
-			throw new NotImplementedException();
-		}
-
-		internal void writeGuiToLog(string msg)
-		{
-			throw new NotImplementedException();
-		}
-
-		internal void writePerfToLog(string msg)
-		{
-			throw new NotImplementedException();
+			writeErrorToLog(ex == null ? msg : msg + ": " + ex);
 		}
 
 		internal void writeQcToLog(string msg)
 		{
-			throw new NotImplementedException();
+			writeToLog("QC", msg);
+		}
+
+		internal void writeDevToLog(string msg)
+		{
+			writeToLog("DEV", msg);
+		}
+
+		internal void writePerfToLog(string msg)
+		{
+			writeToLog("PERF", msg);
+		}
+
+		internal void writeGuiToLog(string msg)
+		{
+			writeToLog("GUI", msg);
+		}
+
+		internal void logit(string msg)
+		{
+			writeToLog("LOG", msg);
+		}
+
+		internal void printConsole(string msg)
+		{
+			writeToLog("GUI", msg);
+		}
+
+		internal bool logGuiMsgs()
+		{
+			return logGui && log != null;
+		}
+
+		/* ------------------------------ the parts ------------------------------ */
+
+		internal XMLparser getXMLParser()
+		{
+			return xmlParser;
+		}
+
+		internal GUIManager getGUIManager()
+		{
+			return guiManager;
+		}
+
+		internal EventsManager getEventsManager()
+		{
+			return eventsManager;
+		}
+
+		internal EventProcessor getEventProcessor()
+		{
+			return eventProcessor;
+		}
+
+		internal Server getServer()
+		{
+			return server;
+		}
+
+		internal MGDataTable getMgDataTab()
+		{
+			return mgDataTab;
+		}
+
+		internal Environment getEnvironment()
+		{
+			return environment;
+		}
+
+		internal DisplayConvertor getDisplayConvertor()
+		{
+			return displayConvertor;
+		}
+
+		internal DcValues getEmptyChoice()
+		{
+			return emptyChoice;
+		}
+
+		/// <summary>
+		/// the text of a runtime message in the user's language; null for an unknown id
+		/// </summary>
+		internal string getMessageString(int msgId)
+		{
+			foreach (int[] row in ERROR_MSG_ROWS)
+			{
+				if (row[0] == msgId)
+					return errorMsg.getMessageString(row[1]);
+			}
+			int confirm = msgId - FIRST_CONFIRM_MSG;
+			if (confirm < 0 || confirm >= CONFIRM_MSGS.Length)
+				return null;
+			return CONFIRM_MSGS[confirm][utilStrByteMode.isLocaleDefLangJPN() ? ErrorMsgInferface.MSG_IN_JPN : ErrorMsgInferface.MSG_IN_ENG];
+		}
+
+		/* ------------------------------ windows ------------------------------ */
+
+		internal IHTMLWindow2 getWindowsArrayElement(int winNum)
+		{
+			DOMWndData wnd = guiManager.getWindowsArrayElement(winNum);
+			return wnd == null ? null : wnd.getWinRef();
+		}
+
+		internal void setWindowsArrayElement(int winNum, IHTMLWindow2 win)
+		{
+			if (win == null)
+				guiManager.setWindowsArrayElement(winNum, null);
+			else
+				guiManager.getWindowsArrayElement(winNum).setWinRef(win);
+		}
+
+		internal int getWindowsArraySize()
+		{
+			return guiManager.getWindowsArraySize();
+		}
+
+		internal void setEventWindow(IHTMLWindow2 win)
+		{
+			eventWindow = win;
+		}
+
+		internal IHTMLWindow2 getEventWindow()
+		{
+			return eventWindow;
+		}
+
+		internal void setCurrWindow(int winNum)
+		{
+			currWindow = winNum;
+			guiManager.setCurrWnd(winNum);
+		}
+
+		internal MGData getCurrMGData()
+		{
+			return mgDataTab.getMGData(currWindow);
+		}
+
+		/* ------------------------------ focus, park, click and keyboard ------------------------------ */
+
+		internal Control getLastFocusedControl()
+		{
+			return lastFocusedCtrl;
+		}
+
+		internal void setLastFocusedCtrl(Control ctrl)
+		{
+			lastFocusedCtrl = ctrl;
+		}
+
+		internal Control getNextParkedCtrl()
+		{
+			return nextParkedCtrl;
+		}
+
+		internal void setNextParkedCtrl(Control ctrl)
+		{
+			nextParkedCtrl = ctrl;
+		}
+
+		internal void setReturnToCtrl(Control ctrl)
+		{
+			returnToCtrl = ctrl;
+		}
+
+		internal Control getCurrClickedRadio()
+		{
+			return currClickedRadio;
+		}
+
+		internal KeyboardItem getCurrKbdItm()
+		{
+			return currKbdItm;
+		}
+
+		internal JSeventDetails getMouseDownJsed()
+		{
+			return mouseDownJsed;
+		}
+
+		internal bool getIsSystemEvent()
+		{
+			return isSystemEvent;
+		}
+
+		/// <summary>
+		/// the position of the mouse-up on the control of the number, kept for the event that
+		/// follows it
+		/// </summary>
+		internal void saveClickCoordinates(string ctrlNum, int winNum, int clientX, int clientY, int offsetX, int offsetY)
+		{
+			writeDevToLog("mouse up on control " + ctrlNum + " of window " + winNum + " at " + clientX + "," + clientY + " (" + offsetX + "," + offsetY + ")");
+		}
+
+		/// <summary>
+		/// forgets the click in progress, so that nothing of it is replayed after a modal window
+		/// </summary>
+		internal void resetClick()
+		{
+			currClickedRadio = null;
+			mouseDownJsed = null;
+		}
+
+		/* ------------------------------ events and threads ------------------------------ */
+
+		internal static bool isMagicThread()
+		{
+			string name = Thread.CurrentThread.Name;
+			return name != null && name.StartsWith(ConstInterface.MG_THREAD);
+		}
+
+		internal void signalEOW()
+		{
+			eow.signal();
+		}
+
+		internal void clearEOW()
+		{
+			eow.clear();
+		}
+
+		internal bool getInJsLoop()
+		{
+			return inJsLoop;
+		}
+
+		internal void resetInJsLoop()
+		{
+			inJsLoop = false;
+		}
+
+		/// <summary>
+		/// the one way of the page's events into the engine, on the GUI thread. The first load of
+		/// the main window reads its XML and starts the program; any other event is handed to the
+		/// engine thread of its window. It returns once the engine has ended its work.
+		/// </summary>
+		internal string processEvent(string type, string name, string val, string srcNum, string tsk, string winNum,
+			string modifier, string keyCode, bool isCtrlParkable, string partName, string partNum, string partTaskId,
+			bool isPartParkable)
+		{
+			int wndNum = Int32.Parse(winNum);
+			if (!eventsManager.getEndOfWork())
+			{
+				// the engine is still working: the open-window timer serves its GUI commands,
+				// any other event comes again later
+				if (type.Equals(ConstInterface.TIMER) && ConstInterface.OPENWIN_TIMER.ToString().Equals(val))
+				{
+					jsLoop();
+					return ConstInterface.PROCESS_EVENT_OK;
+				}
+				executeGuiCommands();
+				return ConstInterface.PROCESS_EVENT_RETRY;
+			}
+
+			if (type.Equals(ConstInterface.LOAD) && mgDataTab.getMGData(wndNum) == null)
+			{
+				setCurrWindow(wndNum);
+				string xml = guiManager.getXML();
+				initData(xml, wndNum, false, false, null, null);
+				startProg();
+				jsLoop();
+				return ConstInterface.PROCESS_EVENT_OK;
+			}
+
+			MGData mgd = mgDataTab.getMGData(wndNum);
+			if (mgd == null)
+				return ConstInterface.PROCESS_EVENT_OK;
+			JSeventDetails jsed = new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode);
+			// a key is a system event, with the key and its modifier
+			isSystemEvent = type.Equals(ConstInterface.KEYDOWN);
+			currKbdItm = isSystemEvent ? new KeyboardItem(Int32.Parse(keyCode), modifier[0]) : null;
+			eventsManager.setEndOfWork(false);
+			clearEOW();
+			eventsManager.getJSEventsQueue().put(jsed);
+			((WaitEvent)engineWakeUps[mgd]).signal();
+			jsLoop();
+			if (type.Equals(ConstInterface.UNLOAD) && wndNum == 0)
+				return ConstInterface.PROCESS_EVENT_EXIT;
+			return ConstInterface.PROCESS_EVENT_OK;
+		}
+
+		/// <summary>
+		/// serves the GUI commands of the engine threads until their work ends
+		/// </summary>
+		private void jsLoop()
+		{
+			inJsLoop = true;
+			do
+			{
+				eow.startWait(JS_LOOP_SLICE);
+				executeGuiCommands();
+			}
+			while (!eventsManager.getEndOfWork());
+		}
+
+		private void executeGuiCommands()
+		{
+			for (int i = 0; i < mgDataTab.getSize(); i++)
+				guiManager.executeGuiCommands(mgDataTab.getMGData(i), i);
+		}
+
+		/// <summary>
+		/// starts an engine thread for each window that the last initData created
+		/// </summary>
+		internal void startProg()
+		{
+			MGData[] mgds;
+			lock (newMgds)
+			{
+				mgds = (MGData[])newMgds.ToArray(typeof(MGData));
+				newMgds.Clear();
+			}
+			foreach (MGData mgd in mgds)
+			{
+				WaitEvent wakeUp = new WaitEvent();
+				engineWakeUps[mgd] = wakeUp;
+				eventsManager.setEndOfWork(false);
+				Thread engine = new Thread(() => runEngine(mgd, wakeUp));
+				engine.Name = ConstInterface.MG_THREAD + mgd.getId();
+				engine.IsBackground = true;
+				engine.Start();
+			}
+		}
+
+		/// <summary>
+		/// the body of a window's engine thread: it shows the window's first screen, then handles
+		/// the events the GUI thread hands it, one at a time, until the window is unloaded
+		/// </summary>
+		private void runEngine(MGData mgd, WaitEvent wakeUp)
+		{
+			bool unloaded = false;
+			try
+			{
+				runLateCmds(mgd.getId());
+			}
+			catch (Exception e)
+			{
+				writeErrorToLog("in ClientManager.runEngine(): the start of window " + mgd.getId() + " failed", e);
+			}
+			finally
+			{
+				eventsManager.setEndOfWork(true);
+			}
+			while (!unloaded)
+			{
+				wakeUp.startWait(-1);
+				JSeventDetails jsed = (JSeventDetails)eventsManager.getJSEventsQueue().get(false);
+				if (jsed == null)
+					continue;
+				try
+				{
+					unloaded = jsed.type.Equals(ConstInterface.UNLOAD);
+					handleJsEvent(mgd, jsed);
+				}
+				catch (Exception e)
+				{
+					writeErrorToLog("in ClientManager.runEngine(): the " + jsed.type + " event of window " + mgd.getId() + " failed", e);
+				}
+				finally
+				{
+					eventsManager.setEndOfWork(true);
+				}
+			}
+		}
+
+		/// <summary>
+		/// the event of the page in its window's task: an event of no task when no control has
+		/// had the focus yet has nothing to run
+		/// </summary>
+		private void handleJsEvent(MGData mgd, JSeventDetails jsed)
+		{
+			setCurrWindow(mgd.getId());
+			Task task = (jsed.tskId == null || jsed.tskId.Length == 0) ? null : mgd.getTask(jsed.tskId);
+			if (task == null && lastFocusedCtrl == null)
+				return;
+			eventsManager.addToTail(new RunTimeEvent(jsed, task, this));
+			eventsManager.handleEvents();
+		}
+
+		/* ------------------------------ server and XML ------------------------------ */
+
+		/// <summary>
+		/// reads one reply of the server into the window winNum: a new window gets a new MGData,
+		/// one in place the existing. Each top-level tag goes to its class; an unknown tag is
+		/// skipped.
+		/// </summary>
+		internal void initData(string xmlData, int winNum, bool inPlace, bool isModal, Task callingTask, Object reserved)
+		{
+			MGData mgd = mgDataTab.getMGData(winNum);
+			if (!inPlace || mgd == null)
+			{
+				MGData parent = callingTask == null ? null : callingTask.getMGData();
+				mgd = new MGData(this, winNum, parent, isModal);
+				mgDataTab.addMGData(mgd, winNum);
+				lock (newMgds)
+					newMgds.Add(mgd);
+			}
+			xmlParser.setXMLdata(xmlData);
+			string tag;
+			while ((tag = xmlParser.getNextTag()) != null)
+			{
+				if (tag.Equals(ConstInterface.MG_TAG_ENV))
+					environment.fillData();
+				else if (tag.Equals(ConstInterface.MG_TAG_CONTEXT))
+				{
+					Hashtable attrs = tagAttributes();
+					eventsManager.setContextId((string)attrs[ConstInterface.MG_ATTR_ID]);
+					if (attrs.ContainsKey(ConstInterface.MG_ATTR_COUNTER))
+						eventsManager.setSessionCount(Int64.Parse((string)attrs[ConstInterface.MG_ATTR_COUNTER]));
+				}
+				else if (tag.Equals(ConstInterface.MG_TAG_PROTOCOL))
+				{
+					Hashtable attrs = tagAttributes();
+					eventsManager.setVer(XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_VER]));
+					eventsManager.setSubVer(XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_SUBVER]));
+				}
+				else if (tag.Equals(ConstInterface.MG_TAG_HTTPREQ))
+					eventsManager.setHttpReq(xmlParser.ChangeSpecial(tagText(tag)));
+				else if (tag.Equals(ConstInterface.MG_TAG_COMPMAINPRG))
+				{
+					CompMainPrgTable compMainPrgTab = new CompMainPrgTable(this);
+					compMainPrgTab.fillData();
+					eventsManager.setCompMainPrgTab(compMainPrgTab);
+				}
+				else if (tag.Equals(ConstInterface.MG_TAG_COLORTABLE))
+					mgd.getColorTable().fillData();
+				else if (tag.Equals(ConstInterface.MG_TAG_HELPTABLE))
+					mgd.fillHelpTable();
+				else if (tag.Equals(ConstInterface.MG_TAG_KBDMAP))
+					kbdMap = KeyboardItem.fillKbdMap(this);
+				else if (tag.Equals(ConstInterface.MG_TAG_TASK))
+					new Task(this).fillData(mgd, callingTask);
+				else if (tag.Equals(ConstInterface.MG_TAG_COMMAND))
+					mgd.getServerCmdsTab().fillData();
+				else if (tag.Equals(ConstInterface.MG_TAG_EVENTS_QUEUE))
+					RunTimeEvent.fillEventsQueue(this);
+				else if (tag.Equals(ConstInterface.MG_TAG_FLWMTR_CONFIG))
+					eventsManager.getFlowMonitorQueue().fillData();
+				else if (tag.Equals(ConstInterface.MG_TAG_DEL_LIST))
+					mgDataTab.fillCacheDelList();
+				else
+					xmlParser.setCurrIndex2EndOfTag();
+			}
+			xmlParser.setXMLdata(null);
+			setCurrWindow(winNum);
+		}
+
+		/// <summary>
+		/// the attributes of the tag at the parser's cursor, by name; the cursor moves past the tag
+		/// </summary>
+		private Hashtable tagAttributes()
+		{
+			string data = xmlParser.getXMLdata();
+			int start = xmlParser.getCurrIndex();
+			int nameEnd = start + 1;
+			while (nameEnd < data.Length && !Char.IsWhiteSpace(data[nameEnd]) && data[nameEnd] != '>' && data[nameEnd] != '/')
+				nameEnd++;
+			xmlParser.setCurrIndex(nameEnd);
+			int end = data.IndexOf(ConstInterface.TAG_CLOSE, nameEnd);
+			ArrayList tokens = XMLparser.getTokens(xmlParser.getXMLsubstring(end), ConstInterface.XML_ATTR_DELIM);
+			Hashtable attrs = new Hashtable();
+			for (int i = 0; i + 1 < tokens.Count; i += 2)
+				attrs[tokens[i]] = xmlParser.ChangeSpecial((string)tokens[i + 1]);
+			xmlParser.setCurrIndex(end + 1);
+			return attrs;
+		}
+
+		/// <summary>
+		/// the text of the element at the parser's cursor; the cursor moves past its closing tag
+		/// </summary>
+		private string tagText(string tag)
+		{
+			xmlParser.setCurrIndex2EndOfTag();
+			string closing = ConstInterface.TAG_OPEN + "/" + tag + ConstInterface.TAG_CLOSE;
+			int end = xmlParser.getXMLdata().IndexOf(closing, xmlParser.getCurrIndex());
+			string text = xmlParser.getXMLsubstring(end);
+			xmlParser.setCurrIndex(end + closing.Length);
+			return text;
+		}
+
+		/// <summary>
+		/// the request to the server: the commands of every window, then the events queued for it
+		/// </summary>
+		internal string buildXML(StringBuilder message)
+		{
+			if (message == null)
+				message = new StringBuilder();
+			message.Append(ConstInterface.MG_TAG_OPEN);
+			for (int i = 0; i < mgDataTab.getSize(); i++)
+			{
+				MGData mgd = mgDataTab.getMGData(i);
+				if (mgd != null)
+					mgd.getServerCmdsTab().buildXML(message);
+			}
+			eventsManager.buildXML(message);
+			message.Append(ConstInterface.TAG_OPEN + "/" + ConstInterface.MG_TAG_XML + ConstInterface.TAG_CLOSE);
+			return message.ToString();
+		}
+
+		internal bool isScrambled()
+		{
+			return scrambled;
+		}
+
+		internal void setScramble()
+		{
+			scrambled = true;
+		}
+
+		internal bool isServerAccess()
+		{
+			return serverAccess;
+		}
+
+		internal bool isAstra()
+		{
+			return astra;
+		}
+
+		internal bool canSpawnIEonNewMergeWin()
+		{
+			return spawnIE;
+		}
+
+		/// <summary>
+		/// keeps a GUI command of the window until its form is first shown
+		/// </summary>
+		internal void addLateCmd(int mgdId, GUICommands cmd)
+		{
+			lock (lateCmds)
+			{
+				ArrayList cmds = (ArrayList)lateCmds[mgdId];
+				if (cmds == null)
+					lateCmds[mgdId] = cmds = new ArrayList();
+				cmds.Add(cmd);
+			}
+		}
+
+		/// <summary>
+		/// runs the GUI commands kept for the window, on its engine thread
+		/// </summary>
+		private void runLateCmds(int mgdId)
+		{
+			ArrayList cmds;
+			lock (lateCmds)
+			{
+				cmds = (ArrayList)lateCmds[mgdId];
+				lateCmds.Remove(mgdId);
+			}
+			if (cmds == null)
+				return;
+			foreach (GUICommands cmd in cmds)
+				guiManager.callCmd("c#Command", new Object[]{cmd, guiManager.getWindowsArrayElement(mgdId)}, mgdId);
+		}
+
+		/// <summary>
+		/// AES (ConstInterface.ENCRYPT_KEY and ENCRYPT_IV) of the text's UTF-8 bytes, in Base64
+		/// </summary>
+		internal string encryptString(string plain)
+		{
+			using (Aes aes = Aes.Create())
+			using (ICryptoTransform encryptor = aes.CreateEncryptor(Encoding.ASCII.GetBytes(ConstInterface.ENCRYPT_KEY),
+				Encoding.ASCII.GetBytes(ConstInterface.ENCRYPT_IV)))
+			{
+				byte[] bytes = Encoding.UTF8.GetBytes(plain);
+				return Convert.ToBase64String(encryptor.TransformFinalBlock(bytes, 0, bytes.Length));
+			}
+		}
+
+		/* ------------------------------ modal windows ------------------------------ */
+
+		internal void modalWinsStackPush(int winNum)
+		{
+			lock (modalWins)
+				modalWins.Push(winNum);
+		}
+
+		/// <summary>
+		/// the modal window on top, -1 when none
+		/// </summary>
+		internal int modalWinsStackPeek()
+		{
+			lock (modalWins)
+				return modalWins.Count == 0 ? -1 : (int)modalWins.Peek();
 		}
 	}
 }

@@ -16,5 +16,13 @@ namespace browserClient
 		{
 			throw new NotImplementedException();
 		}
+
+		/// <summary>
+		/// reads the &lt;colortable&gt; at the parser's cursor
+		/// </summary>
+		protected internal virtual void fillData()
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

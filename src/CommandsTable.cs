@@ -11,5 +11,21 @@ namespace browserClient
 		{
 			throw new NotImplementedException();
 		}
+
+		/// <summary>
+		/// reads the &lt;command&gt; at the parser's cursor
+		/// </summary>
+		protected internal virtual void fillData()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// appends the commands to the request and empties the table
+		/// </summary>
+		protected internal virtual void buildXML(System.Text.StringBuilder message)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -7,5 +7,17 @@ namespace browserClient
 	/// </summary>
 	class CompMainPrgTable
 	{
+		protected internal CompMainPrgTable(ClientManager cm)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// reads the &lt;compmainprg&gt; at the parser's cursor
+		/// </summary>
+		protected internal virtual void fillData()
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

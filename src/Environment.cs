@@ -1,50 +1,129 @@
 using System;
+using System.Collections;
 
 namespace browserClient
 {
 	/// <summary>
-	/// The environment settings that the server sends in <env>.
+	/// The environment settings that the server sends in &lt;env&gt;. An &lt;env&gt; may name its
+	/// component; one without a component sets component 0, the main one, whose settings the
+	/// members without a component index read.
 	/// </summary>
 	class Environment
 	{
+		private const int MAIN_COMPONENT = 0;
+
+		private readonly ClientManager clientManager;
+		// component index -> (attribute name -> value)
+		private readonly Hashtable components = new Hashtable();
+		private int bcRecoveryTime = 0;
+
+		protected internal Environment(ClientManager clientManager)
+		{
+			this.clientManager = clientManager;
+		}
+
+		/// <summary>
+		/// reads the &lt;env .../&gt; tag at the parser's cursor and moves the cursor past it
+		/// </summary>
+		protected internal virtual void fillData()
+		{
+			XMLparser xmlParser = clientManager.getXMLParser();
+			int endTagInd = xmlParser.getXMLdata().IndexOf(ConstInterface.TAG_CLOSE, xmlParser.getCurrIndex());
+			xmlParser.add2CurrIndex(1 + ConstInterface.MG_TAG_ENV.Length);
+			ArrayList tokens = XMLparser.getTokens(xmlParser.getXMLsubstring(endTagInd), ConstInterface.XML_ATTR_DELIM);
+			Hashtable attrs = new Hashtable();
+			for (int i = 0; i + 1 < tokens.Count; i += 2)
+				attrs[tokens[i]] = xmlParser.ChangeSpecial((string)tokens[i + 1]);
+			xmlParser.setCurrIndex(endTagInd + 1);
+
+			int component = MAIN_COMPONENT;
+			if (attrs.ContainsKey(ConstInterface.MG_ATTR_COMPONENT))
+				component = XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_COMPONENT]);
+			Hashtable settings = (Hashtable)components[component];
+			if (settings == null)
+				components[component] = settings = new Hashtable();
+			foreach (DictionaryEntry attr in attrs)
+				settings[attr.Key] = attr.Value;
+			if (component == MAIN_COMPONENT && attrs.ContainsKey(ConstInterface.MG_ATTR_BROWSERCLIENT_RECOVERY_TIME))
+				bcRecoveryTime = XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_BROWSERCLIENT_RECOVERY_TIME]);
+		}
+
+		/// <summary>
+		/// the value of a setting of the component; the main component's when the component has
+		/// none, null when neither has it
+		/// </summary>
+		private string getValue(int compIdx, string name)
+		{
+			Hashtable settings = (Hashtable)components[compIdx];
+			if (settings != null && settings.ContainsKey(name))
+				return (string)settings[name];
+			settings = (Hashtable)components[MAIN_COMPONENT];
+			return settings == null ? null : (string)settings[name];
+		}
+
+		/// <summary>
+		/// whether a record may be created in a task that started in modify mode
+		/// </summary>
 		protected internal virtual bool allowCreateInModifyMode(int compIdx)
 		{
-			throw new NotImplementedException();
+			return XMLparser.getBoolean(getValue(compIdx, ConstInterface.MG_ATTR_CRE_IN_MODIFY));
 		}
 
+		/// <summary>
+		/// whether a record may be updated in query mode
+		/// </summary>
 		protected internal virtual bool allowUpdateInQueryMode(int compIdx)
 		{
-			throw new NotImplementedException();
+			return XMLparser.getBoolean(getValue(compIdx, ConstInterface.MG_ATTR_UPD_IN_QUERY));
 		}
 
+		/// <summary>
+		/// the seconds that a request may take before the client asks the server for it again;
+		/// 0 turns the recovery off
+		/// </summary>
 		protected internal virtual int getBCRecoveryTime()
 		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool getChangePoint()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getCharset()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual char getDecimal()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getSystem()
-		{
-			throw new NotImplementedException();
+			return bcRecoveryTime;
 		}
 
 		protected internal virtual void setBCRecoveryTime(int seconds)
 		{
-			throw new NotImplementedException();
+			bcRecoveryTime = seconds;
+		}
+
+		/// <summary>
+		/// whether the point keys type the decimal separator in numeric fields
+		/// </summary>
+		protected internal virtual bool getChangePoint()
+		{
+			return XMLparser.getBoolean(getValue(MAIN_COMPONENT, ConstInterface.MG_ATTR_POINT_TRANSLATION));
+		}
+
+		/// <summary>
+		/// the encoding of the requests; null for the page's
+		/// </summary>
+		protected internal virtual string getCharset()
+		{
+			string charset = getValue(MAIN_COMPONENT, ConstInterface.MG_ATTR_ENCODING);
+			return (charset == null || charset.Length == 0) ? null : charset;
+		}
+
+		/// <summary>
+		/// the decimal separator; '.' unless the server sets another
+		/// </summary>
+		protected internal virtual char getDecimal()
+		{
+			string dec = getValue(MAIN_COMPONENT, ConstInterface.MG_ATTR_DECIMAL);
+			return (dec == null || dec.Length == 0) ? '.' : dec[0];
+		}
+
+		/// <summary>
+		/// the application's name, posted with each request
+		/// </summary>
+		protected internal virtual string getSystem()
+		{
+			string system = getValue(MAIN_COMPONENT, ConstInterface.MG_ATTR_SYSTEM);
+			return system == null ? "" : system;
 		}
 	}
 }

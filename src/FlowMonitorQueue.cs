@@ -7,9 +7,11 @@ namespace browserClient
 	/// </summary>
 	class FlowMonitorQueue
 	{
+		private readonly ClientManager clientManager;
+
 		protected internal FlowMonitorQueue(ClientManager cm)
 		{
-			throw new NotImplementedException();
+			this.clientManager = cm;
 		}
 
 		protected internal virtual void addTaskEvent(string brkLevel, int flowType)
@@ -18,6 +20,14 @@ namespace browserClient
 		}
 
 		protected internal virtual void addTaskFlowRec(int internalCode, int phase)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// reads the &lt;flwmtr_config&gt; at the parser's cursor
+		/// </summary>
+		protected internal virtual void fillData()
 		{
 			throw new NotImplementedException();
 		}

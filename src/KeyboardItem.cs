@@ -34,5 +34,13 @@ namespace browserClient
 		{
 			return other != null && other.keyCode == keyCode && other.modifier == modifier;
 		}
+
+		/// <summary>
+		/// reads the &lt;kbdmap&gt; at the parser's cursor: the keys that raise events
+		/// </summary>
+		protected internal static System.Collections.ArrayList fillKbdMap(ClientManager cm)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -7,12 +7,46 @@ namespace browserClient
 	/// </summary>
 	class MGDataTable
 	{
+		private readonly System.Collections.ArrayList mgDatas = new System.Collections.ArrayList();
+
+		/// <summary>
+		/// puts the window's data at its number, in place of the one there
+		/// </summary>
+		protected internal virtual void addMGData(MGData mgd, int idx)
+		{
+			lock (mgDatas)
+			{
+				while (mgDatas.Count <= idx)
+					mgDatas.Add(null);
+				mgDatas[idx] = mgd;
+			}
+		}
+
+		/// <summary>
+		/// the data of the window; null for a number no window has
+		/// </summary>
 		protected internal virtual MGData getMGData(int idx)
 		{
-			throw new NotImplementedException();
+			lock (mgDatas)
+				return (idx < 0 || idx >= mgDatas.Count) ? null : (MGData)mgDatas[idx];
 		}
 
 		protected internal virtual int getMgDataIdx(MGData mgd)
+		{
+			lock (mgDatas)
+				return mgDatas.IndexOf(mgd);
+		}
+
+		protected internal virtual int getSize()
+		{
+			lock (mgDatas)
+				return mgDatas.Count;
+		}
+
+		/// <summary>
+		/// reads the &lt;cacheDelList&gt; at the parser's cursor: the cached tasks to forget
+		/// </summary>
+		protected internal virtual void fillCacheDelList()
 		{
 			throw new NotImplementedException();
 		}
@@ -23,11 +57,6 @@ namespace browserClient
 		}
 
 		protected internal virtual Task getNextTask()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual int getSize()
 		{
 			throw new NotImplementedException();
 		}

@@ -152,5 +152,21 @@ namespace browserClient
 		{
 			throw new NotImplementedException();
 		}
+
+		/// <summary>
+		/// the event that an event of the page stands for in the task
+		/// </summary>
+		protected internal RunTimeEvent(JSeventDetails jsed, Task task, ClientManager cm)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// reads the &lt;eventsqueue&gt; at the parser's cursor: the events the server queues for the client
+		/// </summary>
+		protected internal static void fillEventsQueue(ClientManager cm)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -7,6 +7,8 @@ namespace browserClient
 	/// </summary>
 	class Server
 	{
+		private FlowMonitorQueue flowMonitor;
+
 		protected internal virtual void callAppServer(bool flag)
 		{
 			throw new NotImplementedException();
@@ -29,7 +31,7 @@ namespace browserClient
 
 		protected internal virtual void setFlowMonitor(FlowMonitorQueue flowMonitor)
 		{
-			throw new NotImplementedException();
+			this.flowMonitor = flowMonitor;
 		}
 
 		protected internal virtual void setIsFormCanceled(bool canceled)

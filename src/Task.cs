@@ -318,5 +318,18 @@ namespace browserClient
 		{
 			throw new NotImplementedException();
 		}
+
+		protected internal Task(ClientManager cm)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// reads the &lt;task&gt; at the parser's cursor into the window's tasks
+		/// </summary>
+		protected internal virtual void fillData(MGData mgd, Task parent)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 
 namespace browserClient
 {
@@ -7,14 +8,21 @@ namespace browserClient
 	/// </summary>
 	class TasksTable
 	{
+		private readonly ArrayList tasks = new ArrayList();
+
+		protected internal virtual void addTask(Task task)
+		{
+			tasks.Add(task);
+		}
+
 		protected internal virtual int getSize()
 		{
-			throw new NotImplementedException();
+			return tasks.Count;
 		}
 
 		protected internal virtual Task getTask(int idx)
 		{
-			throw new NotImplementedException();
+			return (Task)tasks[idx];
 		}
 	}
 }

@@ -7,9 +7,11 @@ namespace browserClient
 	/// </summary>
 	class TimersTable
 	{
+		private readonly ClientManager clientManager;
+
 		protected internal TimersTable(ClientManager cm)
 		{
-			throw new NotImplementedException();
+			this.clientManager = cm;
 		}
 
 		protected internal virtual void add(int seconds, string taskId)

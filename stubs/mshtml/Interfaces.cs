@@ -243,6 +243,7 @@ namespace mshtml
         IHTMLElement srcElement { get; }                 // E:237 E:239 E:268 E:369 E:695 E:784 E:786
         int keyCode { get; set; }                        // get E:243 E:666 E:768 E:774; set E:253 (=35) E:750 (=0)
         bool cancelBubble { set; }                       // E:512 E:518 E:649
+        bool returnValue { set; }                        // ClientManager.onEvent
         bool altKey { get; }                             // E:677
         bool ctrlKey { get; }                            // E:679
         bool shiftKey { get; }                           // E:681

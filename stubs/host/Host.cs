@@ -1,0 +1,305 @@
+// Stand-in for the browser that hosts the client (the example of how the page runs it): it loads
+// the page from a URL into the in-memory DOM, creates ClientManager as the page's hosted object,
+// fires the page's load event, runs the window's timers when due, then reads the user's actions
+// from standard input, one a line, fires the DOM events each stands for and prints the page.
+//
+//   mono Host.exe URL
+//
+// Actions:
+//   click NAME          mouse down, focus, mouse up and click on the control (a check box or a
+//                       radio button is checked the way a click checks it)
+//   type NAME TEXT      focus the control and put TEXT in it (the option of that value for a
+//                       selection list, which fires its change)
+//   key [MODS+]KEY      key down on the focused control: KEY is a name (tab, enter, esc, up, down,
+//                       left, right, pageup, pagedown, home, end, f1 ... f12) or a key code, MODS
+//                       any of shift, ctrl, alt joined with '+'
+//   show                print the page
+//   confirm yes|no      what the page's next confirmations answer
+//   quit                unload the page and end
+// NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons).
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Threading;
+using browserClient;
+using mshtml;
+
+namespace Host
+{
+    public class Host
+    {
+        private static readonly Dictionary<string, int> KEYS = new Dictionary<string, int>
+        {
+            {"tab", 9}, {"enter", 13}, {"esc", 27}, {"pageup", 33}, {"pagedown", 34}, {"end", 35},
+            {"home", 36}, {"left", 37}, {"up", 38}, {"right", 39}, {"down", 40}, {"delete", 46}
+        };
+        // the events that the page's own script hands to the hosted object
+        private static readonly string[] SCRIPT_EVENTS = {"onload", "onunload", "onkeydown", "onfocus", "onblur", "onchange"};
+        private static readonly Regex RUN_TIMER = new Regex(@"runTimer\(\s*(\d+)\s*,\s*(true|false)\s*,\s*(\d+)\s*\)");
+
+        private readonly Browser browser = new Browser();
+        private readonly ClientManager client = new ClientManager();
+        private readonly Queue<Window> loads = new Queue<Window>();
+        private readonly Dictionary<int, DateTime> timersDue = new Dictionary<int, DateTime>();
+        private Window main;
+        private int alertsShown, confirmsShown;
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            if (args.Length != 1)
+            {
+                Console.Error.WriteLine("usage: Host.exe URL");
+                return 2;
+            }
+            Thread.CurrentThread.Name = "GUI";
+            new Host().run(args[0]);
+            return 0;
+        }
+
+        private void run(string url)
+        {
+            browser.scriptHandler = runScript;
+            browser.loaded = w => loads.Enqueue(w);
+            main = browser.openUrl(url);
+            loads.Clear();
+            client.setContainer(main.document);
+            attachScriptEvents(main);
+            main.fireEvent("load", null);
+            print();
+
+            Queue<string> lines = new Queue<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    lock (lines) lines.Enqueue(line);
+                lock (lines) lines.Enqueue("quit");
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            while (true)
+            {
+                string line = null;
+                lock (lines)
+                    if (lines.Count > 0)
+                        line = lines.Dequeue();
+                if (line == null)
+                {
+                    runDue();
+                    Thread.Sleep(20);
+                    continue;
+                }
+                line = line.Trim();
+                if (line.Length == 0)
+                    continue;
+                Console.WriteLine("> " + line);
+                if (line.Equals("quit"))
+                {
+                    main.fireEvent("unload", null);
+                    return;
+                }
+                try
+                {
+                    act(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("! " + e.Message);
+                }
+                runDue();
+                print();
+            }
+        }
+
+        private void attachScriptEvents(Window win)
+        {
+            foreach (string evt in SCRIPT_EVENTS)
+                win.attachEvent(evt, client);
+        }
+
+        /// <summary>
+        /// the page's script: the timers call back the hosted object
+        /// </summary>
+        private object runScript(Window win, string code)
+        {
+            Match m = RUN_TIMER.Match(code);
+            if (m.Success)
+                client.runTimer(int.Parse(m.Groups[1].Value), m.Groups[2].Value.Equals("true"), int.Parse(m.Groups[3].Value));
+            return null;
+        }
+
+        /// <summary>
+        /// fires the load of the windows that were loaded and the timers that are due
+        /// </summary>
+        private void runDue()
+        {
+            while (loads.Count > 0)
+            {
+                Window w = loads.Dequeue();
+                attachScriptEvents(w);
+                w.fireEvent("load", null);
+            }
+            foreach (WindowTimer timer in browser.timers.ToArray())
+            {
+                DateTime due;
+                if (!timersDue.TryGetValue(timer.id, out due))
+                    timersDue[timer.id] = due = DateTime.Now.AddMilliseconds(timer.delay);
+                if (DateTime.Now >= due)
+                {
+                    timersDue.Remove(timer.id);
+                    browser.fireTimer(timer.id);
+                }
+            }
+        }
+
+        private void act(string line)
+        {
+            string[] words = line.Split(new[] {' '}, 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (words[0])
+            {
+                case "click":
+                    click(find(words[1]));
+                    break;
+                case "type":
+                    type(find(words[1]), words.Length > 2 ? words[2] : "");
+                    break;
+                case "key":
+                    key(words[1]);
+                    break;
+                case "confirm":
+                    browser.confirmAnswer = words[1].Equals("yes");
+                    break;
+                case "show":
+                    break;
+                default:
+                    throw new ArgumentException("unknown action " + words[0]);
+            }
+        }
+
+        private Element find(string name)
+        {
+            int nth = 1;
+            int hash = name.IndexOf('#');
+            if (hash > 0)
+            {
+                nth = int.Parse(name.Substring(hash + 1));
+                name = name.Substring(0, hash);
+            }
+            Element el = main.document.all.item(name, nth - 1) as Element;
+            if (el == null)
+                throw new ArgumentException("no control " + name);
+            return el;
+        }
+
+        private void focus(Element el)
+        {
+            if (main.document.activeElement == el)
+                return;
+            IHTMLElement previous = main.document.activeElement;
+            if (previous != main.document.body)
+                main.fireEvent("blur", previous);
+            el.focus();
+            main.fireEvent("focus", el);
+        }
+
+        private void click(Element el)
+        {
+            main.fireEvent("mousedown", el, e => e.button = 1);
+            focus(el);
+            InputElement input = el as InputElement;
+            if (input != null && input.type.Equals("checkbox"))
+                input.@checked = !input.@checked;
+            else if (input != null && input.type.Equals("radio"))
+                input.@checked = true;
+            main.fireEvent("mouseup", el, e => e.button = 1);
+            main.fireEvent("click", el);
+        }
+
+        private void type(Element el, string text)
+        {
+            focus(el);
+            SelectElement select = el as SelectElement;
+            if (select != null)
+            {
+                select.value = text;
+                main.fireEvent("change", el);
+            }
+            else if (el is TextAreaElement)
+                ((TextAreaElement)el).value = text;
+            else
+                ((IHTMLInputElement)el).value = text;
+        }
+
+        private void key(string keys)
+        {
+            bool shift = false, ctrl = false, alt = false;
+            string[] parts = keys.ToLowerInvariant().Split('+');
+            for (int i = 0; i < parts.Length - 1; i++)
+            {
+                shift |= parts[i].Equals("shift");
+                ctrl |= parts[i].Equals("ctrl");
+                alt |= parts[i].Equals("alt");
+            }
+            string name = parts[parts.Length - 1];
+            int code;
+            if (KEYS.ContainsKey(name))
+                code = KEYS[name];
+            else if (name.Length > 1 && name[0] == 'f' && int.TryParse(name.Substring(1), out code))
+                code += 111;
+            else
+                code = int.Parse(name);
+            main.fireEvent("keydown", main.document.activeElement, e =>
+            {
+                e.keyCode = code;
+                e.shiftKey = shift;
+                e.ctrlKey = ctrl;
+                e.altKey = alt;
+            });
+        }
+
+        /// <summary>
+        /// the page's controls with their values, then what the program wrote to the status line
+        /// and in alerts
+        /// </summary>
+        private void print()
+        {
+            Console.WriteLine("page: " + main.document.title);
+            foreach (Element el in ((ElementCollection)main.document.all).elements())
+            {
+                string name = el.getAttribute("name", 0) as string;
+                if (name == null || el.getAttribute("number", 0) is DBNull)
+                    continue;
+                string line = "  " + name + " = " + valueOf(el);
+                if (!el.style.visibility.Equals("") && !el.style.visibility.Equals("visible"))
+                    line += " (hidden)";
+                if (((IHTMLElement3)el).disabled)
+                    line += " (disabled)";
+                if (main.document.activeElement == el)
+                    line += " <- focus";
+                Console.WriteLine(line);
+            }
+            if (!string.IsNullOrEmpty(main.status) && !main.status.Trim().Equals(""))
+                Console.WriteLine("status: " + main.status);
+            for (; alertsShown < browser.alerts.Count; alertsShown++)
+                Console.WriteLine("alert: " + browser.alerts[alertsShown]);
+            for (; confirmsShown < browser.confirms.Count; confirmsShown++)
+                Console.WriteLine("confirm: " + browser.confirms[confirmsShown]);
+        }
+
+        private static string valueOf(Element el)
+        {
+            InputElement input = el as InputElement;
+            if (input != null && (input.type.Equals("checkbox") || input.type.Equals("radio")))
+                return (input.@checked ? "[x] " : "[ ] ") + input.value;
+            if (input != null)
+                return "\"" + input.value + "\"";
+            if (el is SelectElement)
+                return "\"" + ((SelectElement)el).value + "\"";
+            if (el is TextAreaElement)
+                return "\"" + ((TextAreaElement)el).value + "\"";
+            return "\"" + el.innerText + "\"";
+        }
+    }
+}

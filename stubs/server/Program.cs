@@ -1,0 +1,175 @@
+// Stand-in for the application server: the engine is not rebuilt here. This program only serves
+// the files of a small sample application and writes every request it gets to its log. It holds
+// no application logic of its own.
+//
+// Usage:  mono AppServer.exe PORT [LOGFILE] [APPDIR]     (an empty "" argument takes the default)
+//   PORT     listens on http://127.0.0.1:PORT/ only.
+//   LOGFILE  the log, default "server.log" in the current folder; emptied at start.
+//   APPDIR   the sample application's folder; default "stubs/server/app" relative to the
+//            current folder when that exists, else the folder "app" next to the exe.
+//
+// Requests:
+//   any request whose query has REQID=n&REQSTATUS=s is the client's recovery ping:
+//     s=0: "<!--REQ_COMPLETE-->" when a reply for request id n was already sent,
+//          else "<!--REQ_NOT_RECIEVED-->";
+//     s=1: the reply kept for request id n again (404 when there is none).
+//   GET /name   the file APPDIR/name (404 when missing; a path holding ".." is refused).
+//   POST        the Nth POST (counting from 1, pings not counted) gets APPDIR/replies/N.xml,
+//               else APPDIR/replies/N.html, else 404. A POST with a REQID form field keeps
+//               its reply under that id for the pings.
+// It runs until killed.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace AppServer
+{
+	class Program
+	{
+		static string appDir;
+		static StreamWriter log;
+		static int postCount;
+		// Replies sent for a request id: the file's bytes and its content type.
+		static Dictionary<string, KeyValuePair<byte[], string>> sent = new Dictionary<string, KeyValuePair<byte[], string>>();
+
+		static int Main(string[] args)
+		{
+			int port;
+			if (args.Length < 1 || !int.TryParse(args[0], out port))
+			{
+				Console.Error.WriteLine("usage: AppServer.exe PORT [LOGFILE] [APPDIR]");
+				return 2;
+			}
+			string logPath = args.Length > 1 && args[1] != "" ? args[1] : "server.log";
+			if (args.Length > 2 && args[2] != "")
+				appDir = args[2];
+			else if (Directory.Exists(Path.Combine("stubs", "server", "app")))
+				appDir = Path.Combine("stubs", "server", "app");
+			else
+				appDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "app");
+			appDir = Path.GetFullPath(appDir);
+
+			log = new StreamWriter(new FileStream(logPath, FileMode.Create, FileAccess.Write, FileShare.Read), new UTF8Encoding(false));
+
+			string prefix = "http://127.0.0.1:" + port + "/";
+			HttpListener listener = new HttpListener();
+			listener.Prefixes.Add(prefix);
+			listener.Start();
+			Console.WriteLine("listening on " + prefix);
+			Console.Out.Flush();
+
+			while (true)
+			{
+				HttpListenerContext ctx = listener.GetContext();
+				try
+				{
+					handle(ctx.Request, ctx.Response);
+				}
+				catch (Exception e)
+				{
+					Console.Error.WriteLine(e);
+					try { ctx.Response.StatusCode = 500; } catch (Exception) { }
+				}
+				try { ctx.Response.Close(); } catch (Exception) { }
+			}
+		}
+
+		static void handle(HttpListenerRequest req, HttpListenerResponse resp)
+		{
+			List<KeyValuePair<string, string>> form = null;
+			StringBuilder entry = new StringBuilder();
+			entry.Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")).Append(' ')
+				.Append(req.HttpMethod).Append(' ').Append(req.Url.PathAndQuery).Append('\n');
+			if (req.HttpMethod == "POST")
+			{
+				string body;
+				using (StreamReader r = new StreamReader(req.InputStream, Encoding.UTF8))
+					body = r.ReadToEnd();
+				form = parseForm(body);
+				foreach (KeyValuePair<string, string> f in form)
+					entry.Append("  ").Append(f.Key).Append('=').Append(f.Value).Append('\n');
+			}
+			log.Write(entry.Append('\n').ToString());
+			log.Flush();
+
+			string reqId = req.QueryString["REQID"];
+			string reqStatus = req.QueryString["REQSTATUS"];
+			if (reqId != null && reqStatus != null)
+			{
+				KeyValuePair<byte[], string> kept;
+				bool found = sent.TryGetValue(reqId, out kept);
+				if (reqStatus == "1")
+				{
+					if (found) send(resp, kept.Key, kept.Value);
+					else resp.StatusCode = 404;
+				}
+				else
+					send(resp, Encoding.UTF8.GetBytes(found ? "<!--REQ_COMPLETE-->" : "<!--REQ_NOT_RECIEVED-->"), "text/html");
+				return;
+			}
+
+			string file = null;
+			if (req.HttpMethod == "POST")
+			{
+				postCount++;
+				string name = Path.Combine(appDir, "replies", postCount.ToString());
+				if (File.Exists(name + ".xml")) file = name + ".xml";
+				else if (File.Exists(name + ".html")) file = name + ".html";
+			}
+			else if (req.HttpMethod == "GET")
+			{
+				string rel = Uri.UnescapeDataString(req.Url.AbsolutePath).TrimStart('/');
+				if (rel.Length > 0 && !rel.Contains("..") && !rel.Contains("\\")
+					&& File.Exists(Path.Combine(appDir, rel)))
+					file = Path.Combine(appDir, rel);
+			}
+			if (file == null)
+			{
+				resp.StatusCode = 404;
+				return;
+			}
+
+			byte[] content = File.ReadAllBytes(file);
+			string type = contentType(file);
+			if (form != null)
+				foreach (KeyValuePair<string, string> f in form)
+					if (f.Key == "REQID") sent[f.Value] = new KeyValuePair<byte[], string>(content, type);
+			send(resp, content, type);
+		}
+
+		// The fields of an application/x-www-form-urlencoded body, URL-decoded, in their order.
+		static List<KeyValuePair<string, string>> parseForm(string body)
+		{
+			List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+			foreach (string pair in body.Split('&'))
+			{
+				if (pair.Length == 0) continue;
+				int eq = pair.IndexOf('=');
+				string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+				string value = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
+				form.Add(new KeyValuePair<string, string>(name, value));
+			}
+			return form;
+		}
+
+		static string contentType(string file)
+		{
+			switch (Path.GetExtension(file).ToLowerInvariant())
+			{
+				case ".html": return "text/html";
+				case ".xml": return "text/xml";
+				default: return "application/octet-stream";
+			}
+		}
+
+		static void send(HttpListenerResponse resp, byte[] content, string type)
+		{
+			resp.StatusCode = 200;
+			resp.ContentType = type;
+			resp.ContentLength64 = content.Length;
+			resp.OutputStream.Write(content, 0, content.Length);
+		}
+	}
+}
