@@ -48,7 +48,7 @@ namespace browserClient
 		private readonly MGDataTable mgDataTab;
 		private readonly UtilStrByteMode utilStrByteMode = new UtilStrByteMode();
 		private readonly ErrorMsg errorMsg;
-		private readonly DcValues emptyChoice = new DcValues();
+		private readonly DcValues emptyChoice;
 
 		private object container;
 		private TextWriter log;
@@ -97,13 +97,14 @@ namespace browserClient
 
 			errorMsg = new ErrorMsg(utilStrByteMode);
 			xmlParser = new XMLparser();
-			displayConvertor = new DisplayConvertor();
+			displayConvertor = new DisplayConvertor(this);
 			environment = new Environment(this);
 			server = new Server();
 			guiManager = new GUIManager(this);
 			eventsManager = new EventsManager(this);
 			eventProcessor = new EventProcessor(this, guiManager);
-			mgDataTab = new MGDataTable();
+			mgDataTab = new MGDataTable(this);
+			emptyChoice = new DcValues(this);
 		}
 
 		private static string setting(string name)
@@ -532,6 +533,8 @@ namespace browserClient
 			bool unloaded = false;
 			try
 			{
+				setCurrWindow(mgd.getId());
+				mgd.start();
 				runLateCmds(mgd.getId());
 			}
 			catch (Exception e)
@@ -604,24 +607,24 @@ namespace browserClient
 					environment.fillData();
 				else if (tag.Equals(ConstInterface.MG_TAG_CONTEXT))
 				{
-					Hashtable attrs = tagAttributes();
+					Hashtable attrs = xmlParser.getTagAttributes();
 					eventsManager.setContextId((string)attrs[ConstInterface.MG_ATTR_ID]);
 					if (attrs.ContainsKey(ConstInterface.MG_ATTR_COUNTER))
 						eventsManager.setSessionCount(Int64.Parse((string)attrs[ConstInterface.MG_ATTR_COUNTER]));
 				}
 				else if (tag.Equals(ConstInterface.MG_TAG_PROTOCOL))
 				{
-					Hashtable attrs = tagAttributes();
+					Hashtable attrs = xmlParser.getTagAttributes();
 					eventsManager.setVer(XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_VER]));
 					eventsManager.setSubVer(XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_SUBVER]));
 				}
 				else if (tag.Equals(ConstInterface.MG_TAG_HTTPREQ))
-					eventsManager.setHttpReq(xmlParser.ChangeSpecial(tagText(tag)));
+					eventsManager.setHttpReq(xmlParser.getTagText(tag));
 				else if (tag.Equals(ConstInterface.MG_TAG_COMPMAINPRG))
 				{
-					CompMainPrgTable compMainPrgTab = new CompMainPrgTable(this);
-					compMainPrgTab.fillData();
-					eventsManager.setCompMainPrgTab(compMainPrgTab);
+					if (eventsManager.getCompMainPrgTab() == null)
+						eventsManager.setCompMainPrgTab(new CompMainPrgTable(this));
+					eventsManager.getCompMainPrgTab().fillData();
 				}
 				else if (tag.Equals(ConstInterface.MG_TAG_COLORTABLE))
 					mgd.getColorTable().fillData();
@@ -644,39 +647,6 @@ namespace browserClient
 			}
 			xmlParser.setXMLdata(null);
 			setCurrWindow(winNum);
-		}
-
-		/// <summary>
-		/// the attributes of the tag at the parser's cursor, by name; the cursor moves past the tag
-		/// </summary>
-		private Hashtable tagAttributes()
-		{
-			string data = xmlParser.getXMLdata();
-			int start = xmlParser.getCurrIndex();
-			int nameEnd = start + 1;
-			while (nameEnd < data.Length && !Char.IsWhiteSpace(data[nameEnd]) && data[nameEnd] != '>' && data[nameEnd] != '/')
-				nameEnd++;
-			xmlParser.setCurrIndex(nameEnd);
-			int end = data.IndexOf(ConstInterface.TAG_CLOSE, nameEnd);
-			ArrayList tokens = XMLparser.getTokens(xmlParser.getXMLsubstring(end), ConstInterface.XML_ATTR_DELIM);
-			Hashtable attrs = new Hashtable();
-			for (int i = 0; i + 1 < tokens.Count; i += 2)
-				attrs[tokens[i]] = xmlParser.ChangeSpecial((string)tokens[i + 1]);
-			xmlParser.setCurrIndex(end + 1);
-			return attrs;
-		}
-
-		/// <summary>
-		/// the text of the element at the parser's cursor; the cursor moves past its closing tag
-		/// </summary>
-		private string tagText(string tag)
-		{
-			xmlParser.setCurrIndex2EndOfTag();
-			string closing = ConstInterface.TAG_OPEN + "/" + tag + ConstInterface.TAG_CLOSE;
-			int end = xmlParser.getXMLdata().IndexOf(closing, xmlParser.getCurrIndex());
-			string text = xmlParser.getXMLsubstring(end);
-			xmlParser.setCurrIndex(end + closing.Length);
-			return text;
 		}
 
 		/// <summary>

@@ -27,14 +27,7 @@ namespace browserClient
 		/// </summary>
 		protected internal virtual void fillData()
 		{
-			XMLparser xmlParser = clientManager.getXMLParser();
-			int endTagInd = xmlParser.getXMLdata().IndexOf(ConstInterface.TAG_CLOSE, xmlParser.getCurrIndex());
-			xmlParser.add2CurrIndex(1 + ConstInterface.MG_TAG_ENV.Length);
-			ArrayList tokens = XMLparser.getTokens(xmlParser.getXMLsubstring(endTagInd), ConstInterface.XML_ATTR_DELIM);
-			Hashtable attrs = new Hashtable();
-			for (int i = 0; i + 1 < tokens.Count; i += 2)
-				attrs[tokens[i]] = xmlParser.ChangeSpecial((string)tokens[i + 1]);
-			xmlParser.setCurrIndex(endTagInd + 1);
+			Hashtable attrs = clientManager.getXMLParser().getTagAttributes();
 
 			int component = MAIN_COMPONENT;
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_COMPONENT))
@@ -124,6 +117,64 @@ namespace browserClient
 		{
 			string system = getValue(MAIN_COMPONENT, ConstInterface.MG_ATTR_SYSTEM);
 			return system == null ? "" : system;
+		}
+
+		/// <summary>
+		/// the first letter of a setting of the component, or dflt when it is unset
+		/// </summary>
+		private char getChar(int compIdx, string name, char dflt)
+		{
+			string val = getValue(compIdx, name);
+			return (val == null || val.Length == 0) ? dflt : val[0];
+		}
+
+		/// <summary>
+		/// the order of a date's parts: 'E' day/month/year, 'A' month/day/year, 'B' year/month/day
+		/// </summary>
+		protected internal virtual char getDateMode(int compIdx)
+		{
+			return getChar(compIdx, ConstInterface.MG_ATTR_DATEMODE, 'E');
+		}
+
+		/// <summary>
+		/// the date separator; '/' by default
+		/// </summary>
+		protected internal virtual char getDate(int compIdx)
+		{
+			return getChar(compIdx, ConstInterface.MG_ATTR_DATE, '/');
+		}
+
+		/// <summary>
+		/// the time separator; ':' by default
+		/// </summary>
+		protected internal virtual char getTime(int compIdx)
+		{
+			return getChar(compIdx, ConstInterface.MG_ATTR_TIME, ':');
+		}
+
+		/// <summary>
+		/// the thousands separator; ',' by default
+		/// </summary>
+		protected internal virtual char getThousands(int compIdx)
+		{
+			return getChar(compIdx, ConstInterface.MG_ATTR_THOUSANDS, ',');
+		}
+
+		/// <summary>
+		/// the decimal separator of the component; '.' by default
+		/// </summary>
+		protected internal virtual char getDecimal(int compIdx)
+		{
+			return getChar(compIdx, ConstInterface.MG_ATTR_DECIMAL, '.');
+		}
+
+		/// <summary>
+		/// the first year of the hundred years that two-digit years fall in; 1920 by default
+		/// </summary>
+		protected internal virtual int getCentury(int compIdx)
+		{
+			string val = getValue(compIdx, ConstInterface.MG_ATTR_CENTURY);
+			return (val == null || val.Trim().Length == 0) ? 1920 : XMLparser.getInt(val);
 		}
 	}
 }

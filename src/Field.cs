@@ -1,110 +1,244 @@
 using System;
+using System.Collections;
 
 namespace browserClient
 {
 	/// <summary>
-	/// A field of a task: its type, value and the controls that show it.
+	/// A field of a task: its type, its value in the data view's current record and the controls
+	/// that show it. It is read from a &lt;fldh .../&gt; of the task's &lt;dvheader&gt;; its id is its
+	/// index in the task's FieldsTable.
 	/// </summary>
 	class Field
 	{
-		protected internal virtual string getCellDefualtValue()
+		private readonly DataView dataView;
+		private readonly int id;
+		private string name;
+		private char type = ConstInterface.DATA_TYPE_ALPHA;
+		private string picture;
+		private string nullValue;
+		private string nullDisplay;
+		private string defaultValue;
+		private bool nullAllowed_ = false;
+		private bool dbModifiable = true;
+		private string tableName;
+		// the controls that show the field
+		private readonly ArrayList controls = new ArrayList();
+
+		protected internal Field(DataView dataView, int id)
 		{
-			throw new NotImplementedException();
+			this.dataView = dataView;
+			this.id = id;
 		}
 
-		protected internal virtual Control getCtrl()
+		/// <summary>
+		/// reads the &lt;fldh .../&gt; at the parser's cursor
+		/// </summary>
+		protected internal virtual void fillData(XMLparser xmlParser)
 		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool getDbModifiable()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getDefaultValue()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getDispValue()
-		{
-			throw new NotImplementedException();
+			Hashtable attrs = xmlParser.getTagAttributes();
+			name = (string)attrs[ConstInterface.MG_ATTR_NAME];
+			string dataType = (string)attrs[ConstInterface.MG_ATTR_DATATYPE];
+			if (dataType != null && dataType.Length > 0)
+				type = dataType[0];
+			picture = (string)attrs[ConstInterface.MG_ATTR_PICTURE];
+			nullValue = (string)attrs[ConstInterface.MG_ATTR_NULLVALUE];
+			nullDisplay = (string)attrs[ConstInterface.MG_ATTR_NULLDISPLAY];
+			defaultValue = (string)attrs[ConstInterface.MG_ATTR_DEFAULTVALUE];
+			nullAllowed_ = XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_NULLALLOWED]);
+			if (attrs.ContainsKey(ConstInterface.MG_ATTR_DB_MODIFIABLE))
+				dbModifiable = XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_DB_MODIFIABLE]);
+			tableName = (string)attrs[ConstInterface.MG_ATTR_TABLE_NAME];
+			if (defaultValue == null)
+				defaultValue = getMagicDefaultValue(type);
 		}
 
 		protected internal virtual int getId()
 		{
-			throw new NotImplementedException();
+			return id;
 		}
 
-		protected internal static string getMagicDefaultValue(char type)
+		protected internal virtual string getName()
 		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getMagicDefaultValue()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getTableName()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual Task getTask()
-		{
-			throw new NotImplementedException();
+			return name;
 		}
 
 		protected internal virtual char getType()
 		{
-			throw new NotImplementedException();
+			return type;
 		}
 
-		protected internal virtual string getValue(bool checkNullArithmetic)
+		protected internal virtual string getPicture()
 		{
-			throw new NotImplementedException();
+			return picture;
 		}
 
-		protected internal virtual bool hasNullDisplayValue()
+		protected internal virtual Task getTask()
 		{
-			throw new NotImplementedException();
+			return dataView.getTask();
 		}
 
-		protected internal virtual bool isLinkInvalid()
+		/// <summary>
+		/// the value of an empty field of the type: "" for alpha, "0" for logical, numeric, date
+		/// and time
+		/// </summary>
+		protected internal static string getMagicDefaultValue(char type)
 		{
-			throw new NotImplementedException();
+			switch (type)
+			{
+				case ConstInterface.DATA_TYPE_NUMERIC:
+				case ConstInterface.DATA_TYPE_DATE:
+				case ConstInterface.DATA_TYPE_TIME:
+				case ConstInterface.DATA_TYPE_LOGICAL:
+					return "0";
+				default:
+					return "";
+			}
 		}
 
-		protected internal virtual bool isNull()
+		/// <summary>
+		/// the value the field takes when the user asks for its default: its null value
+		/// </summary>
+		protected internal virtual string getMagicDefaultValue()
 		{
-			throw new NotImplementedException();
+			return nullValue != null ? nullValue : getMagicDefaultValue(type);
+		}
+
+		protected internal virtual string getDefaultValue()
+		{
+			return defaultValue;
+		}
+
+		/// <summary>
+		/// the default of a cell of a vector field, which is the field's default
+		/// </summary>
+		protected internal virtual string getCellDefualtValue()
+		{
+			return defaultValue;
 		}
 
 		protected internal virtual bool nullAllowed()
 		{
-			throw new NotImplementedException();
+			return nullAllowed_;
 		}
 
-		protected internal virtual void removeControl(Control ctrl)
+		protected internal virtual bool hasNullDisplayValue()
 		{
-			throw new NotImplementedException();
+			return nullDisplay != null && nullDisplay.Length > 0;
+		}
+
+		protected internal virtual bool getDbModifiable()
+		{
+			return dbModifiable;
+		}
+
+		/// <summary>
+		/// the table the field is linked to; null when it has no link
+		/// </summary>
+		protected internal virtual string getTableName()
+		{
+			return tableName;
+		}
+
+		/// <summary>
+		/// whether the current record found no row of the field's linked table
+		/// </summary>
+		protected internal virtual bool isLinkInvalid()
+		{
+			Record rec = dataView.getCurrRec();
+			return tableName != null && rec != null && rec.isLinkInvalid(id);
+		}
+
+		/// <summary>
+		/// the field's value in the current record, in its internal form; with no current record,
+		/// the field's default
+		/// </summary>
+		protected internal virtual string getValue(bool checkNullArithmetic)
+		{
+			Record rec = dataView.getCurrRec();
+			return rec == null ? defaultValue : rec.getFieldValue(id);
+		}
+
+		protected internal virtual bool isNull()
+		{
+			Record rec = dataView.getCurrRec();
+			return rec != null && rec.isNull(id);
+		}
+
+		/// <summary>
+		/// the value a control shows: the null display text for a null value that has one, else
+		/// the internal value
+		/// </summary>
+		protected internal virtual string getDispValue()
+		{
+			if (isNull() && hasNullDisplayValue())
+				return nullDisplay;
+			return getValue(true);
+		}
+
+		/// <summary>
+		/// writes the value into the current record; a changed value marks the record modified
+		/// when asked, and with recompute the task's controls that depend on expressions are
+		/// shown again
+		/// </summary>
+		protected internal virtual void setValueAndStartRcmp(string val, bool isNull, bool recompute, bool setRecordModified)
+		{
+			Record rec = dataView.getCurrRec();
+			if (rec == null)
+				return;
+			bool changed = !val.Equals(rec.getFieldValue(id)) || isNull != rec.isNull(id);
+			rec.setFieldValue(id, val, isNull);
+			if (changed && setRecordModified)
+				rec.setModified();
+			if (changed && recompute)
+			{
+				rec.setInRecompute(true);
+				try
+				{
+					Form form = getTask().getForm();
+					if (form != null)
+						form.refreshOnExpressions();
+				}
+				finally
+				{
+					rec.setInRecompute(false);
+				}
+			}
+		}
+
+		/// <summary>
+		/// shows the value again in the controls of the field
+		/// </summary>
+		protected internal virtual void updateDisplay()
+		{
+			foreach (Control ctrl in controls.ToArray())
+			{
+				ctrl.resetPrevVal();
+				ctrl.refreshDisplay();
+			}
 		}
 
 		protected internal virtual void setControl(Control ctrl)
 		{
-			throw new NotImplementedException();
+			if (!controls.Contains(ctrl))
+				controls.Add(ctrl);
 		}
 
-		protected internal virtual void setValueAndStartRcmp(string val, bool isNull, bool recompute, bool setRecordModified)
+		protected internal virtual void removeControl(Control ctrl)
 		{
-			throw new NotImplementedException();
+			controls.Remove(ctrl);
 		}
 
-		protected internal virtual void updateDisplay()
+		/// <summary>
+		/// the control of the field on its own task's form; null when it has none
+		/// </summary>
+		protected internal virtual Control getCtrl()
 		{
-			throw new NotImplementedException();
+			foreach (Control ctrl in controls)
+			{
+				if (ctrl.getTask() == getTask())
+					return ctrl;
+			}
+			return null;
 		}
 	}
 }

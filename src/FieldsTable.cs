@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 
 namespace browserClient
 {
@@ -7,14 +8,24 @@ namespace browserClient
 	/// </summary>
 	class FieldsTable
 	{
+		private readonly ArrayList fields = new ArrayList();
+
+		protected internal virtual void addField(Field field)
+		{
+			fields.Add(field);
+		}
+
+		/// <summary>
+		/// the field of the index; null outside the table
+		/// </summary>
 		protected internal virtual Field getField(int idx)
 		{
-			throw new NotImplementedException();
+			return (idx < 0 || idx >= fields.Count) ? null : (Field)fields[idx];
 		}
 
 		protected internal virtual int getSize()
 		{
-			throw new NotImplementedException();
+			return fields.Count;
 		}
 	}
 }

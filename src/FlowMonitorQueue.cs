@@ -1,35 +1,57 @@
 using System;
+using System.Collections;
 
 namespace browserClient
 {
 	/// <summary>
-	/// What ran, recorded for the server's flow monitor.
+	/// What ran, recorded for the server's flow monitor while the server has it on
+	/// (&lt;flwmtr_config enabled="1" taskflw="1" .../&gt;): the events handled and the record
+	/// cycles of the tasks. The records go to the server with the next request.
 	/// </summary>
 	class FlowMonitorQueue
 	{
 		private readonly ClientManager clientManager;
+		private readonly ArrayList items = new ArrayList();
+		private bool enabled = false;
+		private bool taskFlow = false;
 
 		protected internal FlowMonitorQueue(ClientManager cm)
 		{
 			this.clientManager = cm;
 		}
 
-		protected internal virtual void addTaskEvent(string brkLevel, int flowType)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void addTaskFlowRec(int internalCode, int phase)
-		{
-			throw new NotImplementedException();
-		}
-
 		/// <summary>
-		/// reads the &lt;flwmtr_config&gt; at the parser's cursor
+		/// reads the &lt;flwmtr_config .../&gt; at the parser's cursor
 		/// </summary>
 		protected internal virtual void fillData()
 		{
-			throw new NotImplementedException();
+			Hashtable attrs = clientManager.getXMLParser().getTagAttributes();
+			enabled = XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_ENABLED]);
+			taskFlow = XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_TASKFLW]);
+		}
+
+		/// <summary>
+		/// records an event handled, at its level
+		/// </summary>
+		protected internal virtual void addTaskEvent(string brkLevel, int flowType)
+		{
+			if (enabled)
+				add(flowType, brkLevel);
+		}
+
+		/// <summary>
+		/// records the start (phase 0) or end (1) of a task's record cycle
+		/// </summary>
+		protected internal virtual void addTaskFlowRec(int internalCode, int phase)
+		{
+			if (enabled && taskFlow)
+				add(internalCode, phase == 0 ? ConstInterface.MG_ATTR_START : ConstInterface.MG_ATTR_END);
+		}
+
+		private void add(int type, string info)
+		{
+			lock (items)
+				items.Add(new Object[]{type, info});
 		}
 	}
 }

@@ -493,6 +493,11 @@ namespace browserClient
         {
             return ctrlTab.getCtrl(ctrlIdx);
         }
+
+        internal int getCtrlCount()
+        {
+            return ctrlTab.getSize();
+        }
 		
 		/// <summary>
 		/// The table size can be set only once; a later call is logged and ignored, leaving the

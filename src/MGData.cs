@@ -19,6 +19,10 @@ namespace browserClient
 		private bool aborting = false;
 		private string frameName;
 		private string winName;
+		private readonly ColorTable colorTable;
+		private readonly CommandsTable serverCmdsTab = new CommandsTable();
+		// help item index -> its text
+		private readonly System.Collections.Hashtable helpItems = new System.Collections.Hashtable();
 
 		protected internal MGData(ClientManager clientManager, int id, MGData parent, bool modal)
 		{
@@ -26,6 +30,7 @@ namespace browserClient
 			this.id = id;
 			this.parent = parent;
 			this.modal = modal;
+			colorTable = new ColorTable(clientManager);
 		}
 
 		/// <summary>
@@ -120,7 +125,7 @@ namespace browserClient
 
 		protected internal virtual ColorTable getColorTable()
 		{
-			throw new NotImplementedException();
+			return colorTable;
 		}
 
 		protected internal virtual HandlersTable getExpHandlers()
@@ -128,17 +133,75 @@ namespace browserClient
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// the commands of the window waiting to be sent to the server
+		/// </summary>
 		protected internal virtual CommandsTable getServerCmdsTab()
 		{
-			throw new NotImplementedException();
+			return serverCmdsTab;
 		}
 
 		/// <summary>
-		/// reads the &lt;helptable&gt; at the parser's cursor: the help items of the window's tasks
+		/// reads the &lt;helptable&gt; at the parser's cursor: &lt;helpitem id=".." val="text"/&gt;s
 		/// </summary>
 		protected internal virtual void fillHelpTable()
 		{
-			throw new NotImplementedException();
+			XMLparser xmlParser = clientManager.getXMLParser();
+			xmlParser.setCurrIndex2EndOfTag();
+			string tag;
+			while ((tag = xmlParser.getNextTag()) != null && tag.Equals(ConstInterface.MG_TAG_HELPITEM))
+			{
+				System.Collections.Hashtable attrs = xmlParser.getTagAttributes();
+				helpItems[XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_ID])] = attrs[ConstInterface.MG_ATTR_VALUE];
+			}
+			if (("/" + ConstInterface.MG_TAG_HELPTABLE).Equals(tag))
+				xmlParser.setCurrIndex2EndOfTag();
+		}
+
+		/// <summary>
+		/// the text of the help item of the index; null when the window has none
+		/// </summary>
+		protected internal virtual string getHelpItem(int idx)
+		{
+			return (string)helpItems[idx];
+		}
+
+		/// <summary>
+		/// starts the window's program on its engine thread: the forms' subforms and tabbing
+		/// order, the page's ids of every control, then the first task
+		/// </summary>
+		protected internal virtual void start()
+		{
+			GUIManager guiManager = clientManager.getGUIManager();
+			System.Collections.ArrayList controls = new System.Collections.ArrayList();
+			System.Text.StringBuilder names = new System.Text.StringBuilder();
+			for (int i = 0; i < taskTab.getSize(); i++)
+			{
+				Form form = taskTab.getTask(i).getForm();
+				if (form == null)
+					continue;
+				form.init();
+				for (int c = 0; c < form.getCtrlCount(); c++)
+				{
+					Control ctrl = form.getCtrl(c);
+					controls.Add(ctrl);
+					names.Append(ctrl.getHtmlNames());
+				}
+			}
+			for (int i = 0; i < taskTab.getSize(); i++)
+			{
+				Task task = taskTab.getTask(i);
+				if (task.getForm() != null && !task.isSubForm())
+					task.getForm().combineTabbingOrder(null);
+			}
+			string[] ids = XMLparser.tokenize(guiManager.getCtrlIds(names.ToString(), id), ConstInterface.COM_DELIMITER);
+			foreach (Control ctrl in controls)
+			{
+				ctrl.setHtmlId(ids);
+				guiManager.setNumToCtrl(ctrl);
+			}
+			if (getFirstTask() != null)
+				getFirstTask().start();
 		}
 
 		protected internal virtual void startSon()

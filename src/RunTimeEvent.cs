@@ -4,153 +4,58 @@ using System.Text;
 namespace browserClient
 {
 	/// <summary>
-	/// An event raised at run time, with the task, control and line it came from.
+	/// An event raised at run time, with the task, control and table line it came from.
 	/// </summary>
 	class RunTimeEvent : Event
 	{
+		private Task task;
+		private Control ctrl;
+		private int lineInTable = Int32.MinValue;
+		private ArgumentsList argList;
+		private bool immediate = false;
+		private bool fromServer = false;
+		private bool quit = false;
+		private bool realRefresh = true;
+		private bool reversibleExit_ = true;
+		private bool inForceDel_ = false;
+
+		/// <summary>
+		/// an event of the task, with no control
+		/// </summary>
 		protected internal RunTimeEvent(Task task)
 		{
-			throw new NotImplementedException();
+			this.task = task;
 		}
 
+		/// <summary>
+		/// an event of the control, on the table line the control's form is on
+		/// </summary>
 		protected internal RunTimeEvent(Control ctrl, ClientManager cm)
 		{
-			throw new NotImplementedException();
+			this.task = ctrl.getTask();
+			this.ctrl = ctrl;
+			if (ctrl.isRepeatable())
+				lineInTable = ctrl.getForm().getCurrRow();
 		}
 
+		/// <summary>
+		/// a new event of the definition, in the context (task, control, line, arguments) of the
+		/// run-time event
+		/// </summary>
 		protected internal RunTimeEvent(Event evt, RunTimeEvent rtEvt)
 		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void buildXML(StringBuilder message)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool equals(Event evt)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void fillData(Task task)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual string getBrkLevel(bool fullName)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual Control getCtrl()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual int getInternalCode()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual KeyboardItem getKbdItm()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual int getLineInTable()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool getRefreshType()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual Task getTask()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual Event getUserEvent()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool inForceDel()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool isFromServer()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool isImmediate()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool isQuit()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void resetFromServer()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual bool reversibleExit()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setArgList(ArgumentsList argList)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setCtrl(Control ctrl)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setInForceDel()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setInternal(int code)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setIsRealRefresh(bool val)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setNonReversibleExit()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setPublicName()
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setQuit(bool val)
-		{
-			throw new NotImplementedException();
-		}
-
-		protected internal virtual void setTask(Task task)
-		{
-			throw new NotImplementedException();
+			type = evt.getType();
+			internalCode = evt.getInternalCode();
+			kbdItm = evt.getKbdItm();
+			seconds = evt.seconds;
+			exp = evt.exp;
+			publicName = evt.publicName;
+			forceExit_ = evt.forceExit();
+			userEvt = evt.userEvt;
+			task = rtEvt.task;
+			ctrl = rtEvt.ctrl;
+			lineInTable = rtEvt.lineInTable;
+			argList = rtEvt.argList;
 		}
 
 		/// <summary>
@@ -162,9 +67,183 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// reads the &lt;eventsqueue&gt; at the parser's cursor: the events the server queues for the client
+		/// reads the &lt;eventsqueue&gt; at the parser's cursor: the events the server queues for
+		/// the client
 		/// </summary>
 		protected internal static void fillEventsQueue(ClientManager cm)
+		{
+			throw new NotImplementedException();
+		}
+
+		protected internal virtual Task getTask()
+		{
+			return task;
+		}
+
+		protected internal virtual void setTask(Task task)
+		{
+			this.task = task;
+		}
+
+		protected internal virtual Control getCtrl()
+		{
+			return ctrl;
+		}
+
+		protected internal virtual void setCtrl(Control ctrl)
+		{
+			this.ctrl = ctrl;
+		}
+
+		/// <summary>
+		/// the table line of the event; Int32.MinValue when it has none
+		/// </summary>
+		protected internal virtual int getLineInTable()
+		{
+			return lineInTable;
+		}
+
+		/// <summary>
+		/// makes the event the internal event of the code
+		/// </summary>
+		protected internal virtual void setInternal(int code)
+		{
+			type = ConstInterface.EVENT_TYPE_INTERNAL;
+			internalCode = code;
+		}
+
+		/// <summary>
+		/// the definition of the user event that the event raises
+		/// </summary>
+		protected internal virtual Event getUserEvent()
+		{
+			return userEvt;
+		}
+
+		protected internal virtual void setArgList(ArgumentsList argList)
+		{
+			this.argList = argList;
+		}
+
+		/// <summary>
+		/// whether the event was raised to run at once, which lets a user event force its exit
+		/// </summary>
+		protected internal virtual bool isImmediate()
+		{
+			return immediate;
+		}
+
+		protected internal virtual bool isFromServer()
+		{
+			return fromServer;
+		}
+
+		protected internal virtual void resetFromServer()
+		{
+			fromServer = false;
+		}
+
+		/// <summary>
+		/// whether a cancel of the record comes from quitting the task, so that the record is
+		/// not entered again
+		/// </summary>
+		protected internal virtual bool isQuit()
+		{
+			return quit;
+		}
+
+		protected internal virtual void setQuit(bool val)
+		{
+			quit = val;
+		}
+
+		/// <summary>
+		/// whether a refresh asks the server for the data again
+		/// </summary>
+		protected internal virtual bool getRefreshType()
+		{
+			return realRefresh;
+		}
+
+		protected internal virtual void setIsRealRefresh(bool val)
+		{
+			realRefresh = val;
+		}
+
+		protected internal virtual bool reversibleExit()
+		{
+			return reversibleExit_;
+		}
+
+		protected internal virtual void setNonReversibleExit()
+		{
+			reversibleExit_ = false;
+		}
+
+		/// <summary>
+		/// whether the event is a deletion that the task's force delete made
+		/// </summary>
+		protected internal virtual bool inForceDel()
+		{
+			return inForceDel_;
+		}
+
+		protected internal virtual void setInForceDel()
+		{
+			inForceDel_ = true;
+		}
+
+		/// <summary>
+		/// the flow monitor's name of the level the event runs at: its code, or with fullName its
+		/// full name
+		/// </summary>
+		protected internal virtual string getBrkLevel(bool fullName)
+		{
+			switch (type)
+			{
+				case ConstInterface.EVENT_TYPE_INTERNAL:
+					switch (internalCode)
+					{
+						case 1001:
+							return fullName ? ConstInterface.BRK_LEVEL_TASK_PREFIX_FM : ConstInterface.BRK_LEVEL_TASK_PREFIX;
+						case 1002:
+							return fullName ? ConstInterface.BRK_LEVEL_TASK_SUFFIX_FM : ConstInterface.BRK_LEVEL_TASK_SUFFIX;
+						case 1003:
+							return fullName ? ConstInterface.BRK_LEVEL_REC_PREFIX_FM : ConstInterface.BRK_LEVEL_REC_PREFIX;
+						case 1004:
+							return fullName ? ConstInterface.BRK_LEVEL_REC_SUFFIX_FM : ConstInterface.BRK_LEVEL_REC_SUFFIX;
+						case 1005:
+							return fullName ? ConstInterface.BRK_LEVEL_CTRL_PREFIX_FM : ConstInterface.BRK_LEVEL_CTRL_PREFIX;
+						case 1006:
+							return fullName ? ConstInterface.BRK_LEVEL_CTRL_SUFFIX_FM : ConstInterface.BRK_LEVEL_CTRL_SUFFIX;
+						case 1007:
+							return fullName ? ConstInterface.BRK_LEVEL_CTRL_VERIFICATION_FM : ConstInterface.BRK_LEVEL_CTRL_VERIFICATION;
+						default:
+							return fullName ? ConstInterface.BRK_LEVEL_HANDLER_INTERNAL_FM + internalCode : ConstInterface.BRK_LEVEL_HANDLER_INTERNAL;
+					}
+				case ConstInterface.EVENT_TYPE_SYSTEM:
+					return fullName ? ConstInterface.BRK_LEVEL_HANDLER_SYSTEM_FM + kbdItm.getKeyCode() : ConstInterface.BRK_LEVEL_HANDLER_SYSTEM;
+				case ConstInterface.EVENT_TYPE_TIMER:
+					return fullName ? ConstInterface.BRK_LEVEL_HANDLER_TIMER_FM + seconds : ConstInterface.BRK_LEVEL_HANDLER_TIMER;
+				case ConstInterface.EVENT_TYPE_EXPRESSION:
+					return fullName ? ConstInterface.BRK_LEVEL_HANDLER_EXPRESSION_FM : ConstInterface.BRK_LEVEL_HANDLER_EXPRESSION;
+				default:
+					return fullName ? ConstInterface.BRK_LEVEL_HANDLER_USER_FM : ConstInterface.BRK_LEVEL_HANDLER_USER;
+			}
+		}
+
+		/// <summary>
+		/// the event in a request to the server
+		/// </summary>
+		protected internal virtual void buildXML(StringBuilder message)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// takes the public name of the event anew when it is raised
+		/// </summary>
+		protected internal virtual void setPublicName()
 		{
 			throw new NotImplementedException();
 		}

@@ -78,6 +78,39 @@ namespace browserClient
 		}
 
 		/// <summary>
+		/// the attributes of the tag at the cursor by name, their values decoded; the cursor moves
+		/// past the tag
+		/// </summary>
+		protected internal virtual Hashtable getTagAttributes()
+		{
+			int nameEnd = currIndex + 1;
+			while (nameEnd < xmlData.Length && !Char.IsWhiteSpace(xmlData[nameEnd]) && xmlData[nameEnd] != '>' && xmlData[nameEnd] != '/')
+				nameEnd++;
+			int end = xmlData.IndexOf(ConstInterface.TAG_CLOSE, nameEnd);
+			ArrayList tokens = getTokens(xmlData.Substring(nameEnd, end - nameEnd), ConstInterface.XML_ATTR_DELIM);
+			Hashtable attrs = new Hashtable();
+			for (int i = 0; i + 1 < tokens.Count; i += 2)
+				attrs[tokens[i]] = ChangeSpecial((string)tokens[i + 1]);
+			currIndex = end + 1;
+			return attrs;
+		}
+
+		/// <summary>
+		/// the text of the element at the cursor, decoded; the cursor moves past its closing tag
+		/// </summary>
+		protected internal virtual string getTagText(string tagName)
+		{
+			setCurrIndex2EndOfTag();
+			if (xmlData[currIndex - 2] == '/')
+				return "";
+			string closing = ConstInterface.TAG_OPEN + "/" + tagName + ConstInterface.TAG_CLOSE;
+			int end = xmlData.IndexOf(closing, currIndex);
+			string text = xmlData.Substring(currIndex, end - currIndex);
+			currIndex = end + closing.Length;
+			return ChangeSpecial(text);
+		}
+
+		/// <summary>
 		/// moves the cursor past the end of the current tag
 		/// </summary>
 		protected internal virtual void setCurrIndex2EndOfTag()

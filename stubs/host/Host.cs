@@ -272,7 +272,7 @@ namespace Host
                 if (name == null || el.getAttribute("number", 0) is DBNull)
                     continue;
                 string line = "  " + name + " = " + valueOf(el);
-                if (!el.style.visibility.Equals("") && !el.style.visibility.Equals("visible"))
+                if (!string.IsNullOrEmpty(el.style.visibility) && !el.style.visibility.Equals("visible"))
                     line += " (hidden)";
                 if (((IHTMLElement3)el).disabled)
                     line += " (disabled)";
@@ -291,12 +291,15 @@ namespace Host
         private static string valueOf(Element el)
         {
             InputElement input = el as InputElement;
-            if (input != null && (input.type.Equals("checkbox") || input.type.Equals("radio")))
-                return (input.@checked ? "[x] " : "[ ] ") + input.value;
+            if (input != null && input.type.Equals("checkbox"))
+                return input.@checked ? "[x]" : "[ ]";
+            if (input != null && input.type.Equals("radio"))
+                return (input.@checked ? "(*) " : "( ) ") + input.value;
             if (input != null)
                 return "\"" + input.value + "\"";
-            if (el is SelectElement)
-                return "\"" + ((SelectElement)el).value + "\"";
+            SelectElement select = el as SelectElement;
+            if (select != null)
+                return select.selectedIndex < 0 ? "(none)" : "\"" + select.options[select.selectedIndex].innerText + "\"";
             if (el is TextAreaElement)
                 return "\"" + ((TextAreaElement)el).value + "\"";
             return "\"" + el.innerText + "\"";
