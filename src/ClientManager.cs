@@ -38,6 +38,17 @@ namespace browserClient
 			new string[]{"Update the record?", "レコードを更新しますか?"}};
 		private const int FIRST_CONFIRM_MSG = 13;
 
+		// the internal events that the page's events raise
+		private const int EXIT = 14;
+		private const int CANCEL_RECORD = 33;
+		private const int ZOOM = 301;
+		private const int TASK_ABORT = 393;
+		private const int RECORD_PREFIX = 1003;
+		// the six parts of the VCR image: begin table, previous screen, previous row, next row,
+		// next screen, end table; and the three of the EDIT image: create, delete, cancel
+		private static readonly int[] VCR_EVENTS = {72, 66, 64, 65, 67, 73};
+		private static readonly int[] EDIT_EVENTS = {37, 36, CANCEL_RECORD};
+
 		private readonly XMLparser xmlParser;
 		private readonly DisplayConvertor displayConvertor;
 		private readonly Environment environment;
@@ -568,17 +579,133 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// the event of the page in its window's task: an event of no task when no control has
-		/// had the focus yet has nothing to run
+		/// the event of the page in its window's task, on the engine thread. Focus and clicks move
+		/// the cursor to their control (and first to its row in a table); a click on a check box
+		/// or radio button, and a change of a selection list, also give the field the control's
+		/// value. Keys raise the internal event the keyboard map gives them, or a system event;
+		/// the runtime's buttons raise their internal events. An event of no task when no control
+		/// has had the focus yet has nothing to run.
 		/// </summary>
 		private void handleJsEvent(MGData mgd, JSeventDetails jsed)
 		{
 			setCurrWindow(mgd.getId());
 			Task task = (jsed.tskId == null || jsed.tskId.Length == 0) ? null : mgd.getTask(jsed.tskId);
-			if (task == null && lastFocusedCtrl == null)
+			if (task == null && lastFocusedCtrl != null)
+				task = lastFocusedCtrl.getTask();
+			if (task == null)
 				return;
-			eventsManager.addToTail(new RunTimeEvent(jsed, task, this));
+			int line = Int32.MinValue;
+			Control ctrl = jsed.ctrl = findCtrl(task, jsed.ctrlName, ref line);
+			Control parked = task.getLastParkedCtrl();
+			string type = jsed.type;
+			eventsManager.setStopExecution(false);
+
+			if (type.Equals(ConstInterface.UNLOAD))
+				eventsManager.handleNonReversibleEvent(mgd.getFirstTask(), EXIT);
+			else if (type.Equals(ConstInterface.CLICK) && jsed.ctrlName != null && jsed.ctrlName.StartsWith(ConstInterface.MG_VCR))
+				raiseInternal(task, parked, VCR_EVENTS[Int32.Parse(jsed.value_Renamed) - 1]);
+			else if (type.Equals(ConstInterface.CLICK) && jsed.ctrlName != null && jsed.ctrlName.StartsWith(ConstInterface.MG_EDIT))
+				raiseInternal(task, parked, EDIT_EVENTS[Int32.Parse(jsed.value_Renamed) - 1]);
+			else if (type.Equals(ConstInterface.CLICK) && ConstInterface.MG_EXIT.Equals(jsed.ctrlName))
+				raiseInternal(task, parked, EXIT);
+			else if (type.Equals(ConstInterface.CLICK) && ConstInterface.MG_CANCEL.Equals(jsed.ctrlName))
+				raiseInternal(task, parked, CANCEL_RECORD);
+			else if (type.Equals(ConstInterface.CLICK) && ConstInterface.MG_QUIT.Equals(jsed.ctrlName))
+				raiseInternal(task, parked, TASK_ABORT);
+			else if (type.Equals(ConstInterface.KEYDOWN))
+			{
+				Control keyCtrl = ctrl != null ? ctrl : parked;
+				if (keyCtrl == null)
+					return;
+				RunTimeEvent evt = new RunTimeEvent(keyCtrl, this);
+				KeyboardItem mapped = findKbdItm(currKbdItm);
+				if (mapped != null)
+					evt.setInternal(mapped.getActionId());
+				else
+					evt.setKbdItm(currKbdItm);
+				eventsManager.addToTail(evt);
+			}
+			else if (type.Equals(ConstInterface.TIMER) && !"idle".Equals(jsed.ctrlName))
+			{
+				RunTimeEvent evt = new RunTimeEvent(task);
+				evt.setCtrl(parked);
+				evt.setTimer(Int32.Parse(jsed.value_Renamed));
+				eventsManager.addToTail(evt);
+			}
+			else if (type.Equals(ConstInterface.MOUSEDOWN))
+				mouseDownJsed = jsed;
+			else if (ctrl != null && (type.Equals(ConstInterface.FOCUS) || type.Equals(ConstInterface.CLICK)
+				|| type.Equals(ConstInterface.DBLCLICK) || type.Equals(ConstInterface.CHANGE)))
+			{
+				currClickedRadio = ctrl.getType() == ConstInterface.CTRL_TYPE_RADIO ? ctrl : null;
+				if (moveTo(task, ctrl, line) && (ctrl.getType() == ConstInterface.CTRL_TYPE_CHECKBOX
+					&& type.Equals(ConstInterface.CLICK) || ctrl.getType() == ConstInterface.CTRL_TYPE_RADIO
+					&& type.Equals(ConstInterface.CLICK) || ctrl.isOptListCtrl() && type.Equals(ConstInterface.CHANGE)))
+					eventsManager.validCtrlValue(jsed.value_Renamed, ctrl, true);
+				if (type.Equals(ConstInterface.DBLCLICK))
+					raiseInternal(task, ctrl, ZOOM);
+			}
 			eventsManager.handleEvents();
+		}
+
+		/// <summary>
+		/// the control of the task that the page's name stands for, and for a control of a
+		/// table ("NAME_row") its row; null when the task has none
+		/// </summary>
+		private static Control findCtrl(Task task, string name, ref int line)
+		{
+			Form form = task.getForm();
+			if (form == null || name == null)
+				return null;
+			Control ctrl = form.getCtrl(name);
+			int pos = name.LastIndexOf('_');
+			if ((ctrl == null || ctrl.isRepeatable()) && pos > 0 && Int32.TryParse(name.Substring(pos + 1), out line))
+				ctrl = form.getCtrl(name.Substring(0, pos));
+			return ctrl;
+		}
+
+		private KeyboardItem findKbdItm(KeyboardItem kbdItm)
+		{
+			foreach (KeyboardItem item in kbdMap)
+			{
+				if (item.equals(kbdItm))
+					return item;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// queues the internal event of the code on the control, or on the task when it has none
+		/// </summary>
+		private void raiseInternal(Task task, Control ctrl, int code)
+		{
+			RunTimeEvent evt = ctrl != null ? new RunTimeEvent(ctrl, this) : new RunTimeEvent(task);
+			evt.setInternal(code);
+			eventsManager.addToTail(evt);
+		}
+
+		/// <summary>
+		/// parks the cursor on the control: first on the table row it is on, then on the control;
+		/// when a move is stopped the cursor goes back to the control it was on. It tells whether
+		/// the cursor is on the control.
+		/// </summary>
+		private bool moveTo(Task task, Control ctrl, int line)
+		{
+			if (task.getLastParkedCtrl() == ctrl && (!ctrl.isRepeatable() || line == ctrl.getForm().getCurrRow()))
+				return true;
+			nextParkedCtrl = ctrl;
+			if (ctrl.isRepeatable() && line != ctrl.getForm().getCurrRow())
+			{
+				RunTimeEvent evt = new RunTimeEvent(ctrl.getTask());
+				evt.setInternal(RECORD_PREFIX);
+				evt.setLineInTable(line);
+				eventsManager.handleEvent(evt);
+			}
+			if (!eventsManager.stopExecution())
+				ctrl.invoke();
+			if (eventsManager.stopExecution() && task.getLastParkedCtrl() != null)
+				guiManager.setFocus(task.getLastParkedCtrl());
+			return task.getLastParkedCtrl() == ctrl && !eventsManager.stopExecution();
 		}
 
 		/* ------------------------------ server and XML ------------------------------ */

@@ -370,6 +370,11 @@ namespace browserClient
 				modifiedRecs.Add(rec);
 		}
 
+		protected internal virtual bool hasModifiedRecs()
+		{
+			return modifiedRecs.Count > 0;
+		}
+
 		protected internal virtual bool recInModifiedTab(int id)
 		{
 			foreach (Record rec in modifiedRecs)

@@ -31,7 +31,14 @@ namespace browserClient
 		/// </summary>
 		protected internal virtual void fillData(Task task)
 		{
-			Hashtable attrs = task.getClientManager().getXMLParser().getTagAttributes();
+			fillData(task, task.getClientManager().getXMLParser().getTagAttributes());
+		}
+
+		/// <summary>
+		/// takes the event's definition from the attributes of its &lt;event .../&gt;
+		/// </summary>
+		protected internal virtual void fillData(Task task, Hashtable attrs)
+		{
 			string val = (string)attrs[ConstInterface.MG_ATTR_TYPE];
 			if (val != null && val.Length > 0)
 				type = val[0];

@@ -121,6 +121,14 @@ namespace browserClient
 			return nullAllowed_;
 		}
 
+		/// <summary>
+		/// the text that shows a null value; null when the field has none
+		/// </summary>
+		protected internal virtual string getNullDisplay()
+		{
+			return nullDisplay;
+		}
+
 		protected internal virtual bool hasNullDisplayValue()
 		{
 			return nullDisplay != null && nullDisplay.Length > 0;

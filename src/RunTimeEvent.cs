@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Security;
 using System.Text;
 
 namespace browserClient
@@ -59,20 +61,27 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// the event that an event of the page stands for in the task
-		/// </summary>
-		protected internal RunTimeEvent(JSeventDetails jsed, Task task, ClientManager cm)
-		{
-			throw new NotImplementedException();
-		}
-
-		/// <summary>
 		/// reads the &lt;eventsqueue&gt; at the parser's cursor: the events the server queues for
 		/// the client
 		/// </summary>
 		protected internal static void fillEventsQueue(ClientManager cm)
 		{
-			throw new NotImplementedException();
+			XMLparser xmlParser = cm.getXMLParser();
+			xmlParser.setCurrIndex2EndOfTag();
+			string tag;
+			while ((tag = xmlParser.getNextTag()) != null && tag.Equals(ConstInterface.MG_TAG_EVENT))
+			{
+				Hashtable attrs = xmlParser.getTagAttributes();
+				Task task = cm.getMgDataTab().getTaskByID((string)attrs[ConstInterface.MG_ATTR_TASKID]);
+				if (task == null)
+					continue;
+				RunTimeEvent evt = new RunTimeEvent(task);
+				evt.fillData(task, attrs);
+				evt.fromServer = true;
+				cm.getEventsManager().addToTail(evt);
+			}
+			if (("/" + ConstInterface.MG_TAG_EVENTS_QUEUE).Equals(tag))
+				xmlParser.setCurrIndex2EndOfTag();
 		}
 
 		protected internal virtual Task getTask()
@@ -101,6 +110,29 @@ namespace browserClient
 		protected internal virtual int getLineInTable()
 		{
 			return lineInTable;
+		}
+
+		protected internal virtual void setLineInTable(int line)
+		{
+			lineInTable = line;
+		}
+
+		/// <summary>
+		/// makes the event the system event of the key
+		/// </summary>
+		protected internal virtual void setKbdItm(KeyboardItem kbdItm)
+		{
+			type = ConstInterface.EVENT_TYPE_SYSTEM;
+			this.kbdItm = kbdItm;
+		}
+
+		/// <summary>
+		/// makes the event the timer event of the seconds
+		/// </summary>
+		protected internal virtual void setTimer(int seconds)
+		{
+			type = ConstInterface.EVENT_TYPE_TIMER;
+			this.seconds = seconds;
 		}
 
 		/// <summary>
@@ -233,19 +265,45 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// the event in a request to the server
+		/// the event in a request to the server: &lt;event .../&gt; with the attributes fillData
+		/// reads, and its task and control
 		/// </summary>
 		protected internal virtual void buildXML(StringBuilder message)
 		{
-			throw new NotImplementedException();
+			message.Append(ConstInterface.START_TAG + ConstInterface.MG_TAG_EVENT);
+			appendAttr(message, ConstInterface.MG_ATTR_TYPE, "" + type);
+			if (type == ConstInterface.EVENT_TYPE_INTERNAL)
+				appendAttr(message, ConstInterface.MG_ATTR_INTERNALEVENT, "" + internalCode);
+			if (kbdItm != null)
+			{
+				appendAttr(message, ConstInterface.MG_ATTR_KEYCODE, "" + kbdItm.getKeyCode());
+				appendAttr(message, ConstInterface.MG_ATTR_MODIFIER, "" + kbdItm.getModifier());
+			}
+			if (type == ConstInterface.EVENT_TYPE_TIMER)
+				appendAttr(message, ConstInterface.MG_ATTR_SECONDS, "" + seconds);
+			if (exp != null)
+				appendAttr(message, ConstInterface.MG_ATTR_EXP, "" + exp.getId());
+			if (publicName != null)
+				appendAttr(message, ConstInterface.MG_ATTR_PUBLIC, publicName);
+			if (task != null)
+				appendAttr(message, ConstInterface.MG_ATTR_TASKID, task.getTaskId());
+			if (ctrl != null)
+				appendAttr(message, ConstInterface.MG_ATTR_DITIDX, "" + ctrl.getDitIdx());
+			message.Append(ConstInterface.TAG_TERM);
+		}
+
+		private static void appendAttr(StringBuilder message, string name, string val)
+		{
+			message.Append(" " + name + "=" + ConstInterface.XML_ATTR_DELIM + SecurityElement.Escape(val) + ConstInterface.XML_ATTR_DELIM);
 		}
 
 		/// <summary>
-		/// takes the public name of the event anew when it is raised
+		/// takes the name of a public event anew from its expression when it is raised
 		/// </summary>
 		protected internal virtual void setPublicName()
 		{
-			throw new NotImplementedException();
+			if (type == ConstInterface.EVENT_TYPE_PUBLIC && exp != null)
+				publicName = XMLparser.rtrim(exp.evaluate(ConstInterface.DATA_TYPE_ALPHA, 255));
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace browserClient
 {
 	/// <summary>
 	/// A task of a window: its properties, expressions, data view, form, handlers and run-time
-	/// state. It is read from &lt;task taskid=".." ctl_idx=".."&gt; holding, in this order,
+	/// state. It is read from &lt;task taskid=".." ctl_idx=".." level=".."&gt; holding, in this order,
 	/// &lt;exptable&gt;, the task's &lt;prop&gt;s, &lt;dvheader&gt;, &lt;form&gt;, &lt;dataview&gt;,
 	/// &lt;eventhandlers&gt;, &lt;userevents&gt; and its sub-tasks.
 	/// </summary>
@@ -39,6 +39,9 @@ namespace browserClient
 
 		private char level = ' ';
 		private char originalTaskMode = ' ';
+		// where the task's transaction ends: 'P' each record, 'T' the task, 'O' it has none
+		private char transLevel = ConstInterface.TRANS_NONE;
+		private bool transFailed = false;
 		private int flowMode = 0;
 		private int direction = 0;
 		private bool started = false;
@@ -78,6 +81,9 @@ namespace browserClient
 			taskId = (string)attrs[ConstInterface.MG_ATTR_TASKID];
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_CTL_IDX))
 				compIdx = XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_CTL_IDX]);
+			string level = (string)attrs[ConstInterface.MG_ATTR_TRANS_LEVEL];
+			if (level != null && level.Length > 0)
+				transLevel = level[0];
 			mgd.getTaskTab().addTask(this);
 			if (parent != null)
 				parent.subTasks.Add(this);
@@ -618,14 +624,24 @@ namespace browserClient
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// commits the changed records to the server when the task's transaction ends at this
+		/// level ('P' each record, 'T' the task); a task with no transaction commits nothing
+		/// </summary>
 		protected internal virtual bool checkAndCommit(bool reversibleExit, char when)
 		{
+			transFailed = false;
+			if (transLevel != when || !dataView.hasModifiedRecs())
+				return true;
 			throw new NotImplementedException();
 		}
 
+		/// <summary>
+		/// whether the last commit of the transaction at this level failed
+		/// </summary>
 		protected internal virtual bool transactionFailed(char level)
 		{
-			throw new NotImplementedException();
+			return transFailed && level == transLevel;
 		}
 	}
 }

@@ -8,8 +8,8 @@
 // Actions:
 //   click NAME          mouse down, focus, mouse up and click on the control (a check box or a
 //                       radio button is checked the way a click checks it)
-//   type NAME TEXT      focus the control and put TEXT in it (the option of that value for a
-//                       selection list, which fires its change)
+//   type NAME TEXT      focus the control and put TEXT in it (for a selection list: choose the
+//                       option of that text, which fires its change)
 //   key [MODS+]KEY      key down on the focused control: KEY is a name (tab, enter, esc, up, down,
 //                       left, right, pageup, pagedown, home, end, f1 ... f12) or a key code, MODS
 //                       any of shift, ctrl, alt joined with '+'
@@ -37,12 +37,32 @@ namespace Host
         private static readonly string[] SCRIPT_EVENTS = {"onload", "onunload", "onkeydown", "onfocus", "onblur", "onchange"};
         private static readonly Regex RUN_TIMER = new Regex(@"runTimer\(\s*(\d+)\s*,\s*(true|false)\s*,\s*(\d+)\s*\)");
 
-        private readonly Browser browser = new Browser();
+        private readonly Browser browser;
         private readonly ClientManager client = new ClientManager();
         private readonly Queue<Window> loads = new Queue<Window>();
         private readonly Dictionary<int, DateTime> timersDue = new Dictionary<int, DateTime>();
-        private Window main;
+        private readonly Window main;
         private int alertsShown, confirmsShown;
+
+        /// <summary>
+        /// hosts the client in the page of the window, as the page's object, and fires the page's
+        /// load
+        /// </summary>
+        public Host(Browser browser, Window main)
+        {
+            this.browser = browser;
+            this.main = main;
+            browser.scriptHandler = runScript;
+            browser.loaded = w => loads.Enqueue(w);
+            client.setContainer(main.document);
+            attachScriptEvents(main);
+            main.fireEvent("load", null);
+        }
+
+        public ClientManager getClient()
+        {
+            return client;
+        }
 
         [STAThread]
         public static int Main(string[] args)
@@ -53,19 +73,13 @@ namespace Host
                 return 2;
             }
             Thread.CurrentThread.Name = "GUI";
-            new Host().run(args[0]);
+            Browser browser = new Browser();
+            new Host(browser, browser.openUrl(args[0])).run();
             return 0;
         }
 
-        private void run(string url)
+        private void run()
         {
-            browser.scriptHandler = runScript;
-            browser.loaded = w => loads.Enqueue(w);
-            main = browser.openUrl(url);
-            loads.Clear();
-            client.setContainer(main.document);
-            attachScriptEvents(main);
-            main.fireEvent("load", null);
             print();
 
             Queue<string> lines = new Queue<string>();
@@ -154,7 +168,10 @@ namespace Host
             }
         }
 
-        private void act(string line)
+        /// <summary>
+        /// the user's action of the line (quit aside), with the events it fires
+        /// </summary>
+        public void act(string line)
         {
             string[] words = line.Split(new[] {' '}, 3, StringSplitOptions.RemoveEmptyEntries);
             switch (words[0])
@@ -223,7 +240,10 @@ namespace Host
             SelectElement select = el as SelectElement;
             if (select != null)
             {
-                select.value = text;
+                int option = select.options.FindIndex(o => o.innerText.Equals(text));
+                if (option < 0)
+                    throw new ArgumentException("no option " + text);
+                select.selectedIndex = option;
                 main.fireEvent("change", el);
             }
             else if (el is TextAreaElement)
