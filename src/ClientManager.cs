@@ -41,6 +41,8 @@ namespace browserClient
 		// the internal events that the page's events raise
 		private const int EXIT = 14;
 		private const int CANCEL_RECORD = 33;
+		private const int HELP_REQUEST = 156;
+		private const int BUTTON_CLICK = 242;
 		private const int ZOOM = 301;
 		private const int TASK_ABORT = 393;
 		private const int RECORD_PREFIX = 1003;
@@ -625,7 +627,13 @@ namespace browserClient
 					evt.setKbdItm(currKbdItm);
 				eventsManager.addToTail(evt);
 			}
-			else if (type.Equals(ConstInterface.TIMER) && !"idle".Equals(jsed.ctrlName))
+			else if (type.Equals(ConstInterface.TIMER) && "idle".Equals(jsed.ctrlName))
+			{
+				RunTimeEvent evt = new RunTimeEvent(task);
+				evt.setType(ConstInterface.EVENT_TYPE_EXPRESSION);
+				eventsManager.handleEvents(mgd.getExpHandlers(), evt);
+			}
+			else if (type.Equals(ConstInterface.TIMER))
 			{
 				RunTimeEvent evt = new RunTimeEvent(task);
 				evt.setCtrl(parked);
@@ -634,6 +642,10 @@ namespace browserClient
 			}
 			else if (type.Equals(ConstInterface.MOUSEDOWN))
 				mouseDownJsed = jsed;
+			else if (type.Equals(ConstInterface.HELP))
+				raiseInternal(task, ctrl != null ? ctrl : parked, HELP_REQUEST);
+			else if (type.Equals(ConstInterface.CLICK) && ctrl != null && ctrl.getType() == ConstInterface.CTRL_TYPE_BUTTON)
+				raiseInternal(task, ctrl, BUTTON_CLICK);
 			else if (ctrl != null && (type.Equals(ConstInterface.FOCUS) || type.Equals(ConstInterface.CLICK)
 				|| type.Equals(ConstInterface.DBLCLICK) || type.Equals(ConstInterface.CHANGE)))
 			{

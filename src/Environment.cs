@@ -55,6 +55,15 @@ namespace browserClient
 		}
 
 		/// <summary>
+		/// the seconds of the idle timer, which runs the timers and expression events; 0 unset
+		/// </summary>
+		protected internal virtual int getIdleTime(int compIdx)
+		{
+			string idle = getValue(compIdx, ConstInterface.MG_ATTR_IDLETIME);
+			return idle == null ? 0 : XMLparser.getInt(idle);
+		}
+
+		/// <summary>
 		/// whether a record may be created in a task that started in modify mode
 		/// </summary>
 		protected internal virtual bool allowCreateInModifyMode(int compIdx)

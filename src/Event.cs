@@ -55,7 +55,7 @@ namespace browserClient
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_EXP))
 				exp = task.getExpById(XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_EXP]));
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_USER))
-				userEvt = task.getUserEvent(XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_USER]));
+				userEvt = task.findUserEvent((string)attrs[ConstInterface.MG_ATTR_USER]);
 			publicName = (string)attrs[ConstInterface.MG_ATTR_PUBLIC];
 			val = (string)attrs[ConstInterface.MG_ATTR_FORCE_EXIT];
 			if (val != null && val.Length > 0)

@@ -28,6 +28,11 @@ namespace browserClient
 				xmlParser.setCurrIndex2EndOfTag();
 		}
 
+		protected internal virtual void add(EventHandler handler)
+		{
+			handlers.Add(handler);
+		}
+
 		protected internal virtual int getSize()
 		{
 			return handlers.Count;

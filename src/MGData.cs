@@ -21,6 +21,8 @@ namespace browserClient
 		private string winName;
 		private readonly ColorTable colorTable;
 		private readonly CommandsTable serverCmdsTab = new CommandsTable();
+		// the handlers of expression events of the window's tasks, which the idle timer runs
+		private readonly HandlersTable expHandlers = new HandlersTable();
 		// help item index -> its text
 		private readonly System.Collections.Hashtable helpItems = new System.Collections.Hashtable();
 
@@ -130,7 +132,18 @@ namespace browserClient
 
 		protected internal virtual HandlersTable getExpHandlers()
 		{
-			throw new NotImplementedException();
+			return expHandlers;
+		}
+
+		/// <summary>
+		/// ends the window: it drops its GUI commands from now on, and the page closes it (the
+		/// main window's page is emptied)
+		/// </summary>
+		protected internal virtual void abort()
+		{
+			aborting = true;
+			unloadState_ = ConstInterface.UNLOAD_STATE_INPROCESS;
+			clientManager.getGUIManager().abort();
 		}
 
 		/// <summary>

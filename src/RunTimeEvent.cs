@@ -158,6 +158,29 @@ namespace browserClient
 		}
 
 		/// <summary>
+		/// makes the event the one a handler raises: a user event of the task (eventValue its
+		/// index, or "task id,index" for another task's), or an internal event (its code)
+		/// </summary>
+		protected internal virtual void raise(string eventType, string eventValue)
+		{
+			if (ConstInterface.EVENT_TYPE_USER.ToString().Equals(eventType))
+			{
+				type = ConstInterface.EVENT_TYPE_USER;
+				userEvt = task.findUserEvent(eventValue);
+			}
+			else
+				setInternal(XMLparser.getInt(eventValue));
+		}
+
+		/// <summary>
+		/// marks the event as raised to run at once
+		/// </summary>
+		protected internal virtual void setImmediate()
+		{
+			immediate = true;
+		}
+
+		/// <summary>
 		/// whether the event was raised to run at once, which lets a user event force its exit
 		/// </summary>
 		protected internal virtual bool isImmediate()

@@ -8,7 +8,7 @@ namespace browserClient
 	/// A task of a window: its properties, expressions, data view, form, handlers and run-time
 	/// state. It is read from &lt;task taskid=".." ctl_idx=".." level=".."&gt; holding, in this order,
 	/// &lt;exptable&gt;, the task's &lt;prop&gt;s, &lt;dvheader&gt;, &lt;form&gt;, &lt;dataview&gt;,
-	/// &lt;eventhandlers&gt;, &lt;userevents&gt; and its sub-tasks.
+	/// &lt;userevents&gt;, &lt;eventhandlers&gt; and its sub-tasks.
 	/// </summary>
 	class Task
 	{
@@ -19,7 +19,10 @@ namespace browserClient
 		private const int PROP_END_COND = 198;
 		private const int PROP_END_COND_EVAL = 199;
 		private const int TASK_PREFIX = 1001;
+		private const int TASK_SUFFIX = 1002;
 		private const int RECORD_PREFIX = 1003;
+		private const int RECORD_SUFFIX = 1004;
+		private const int CONTROL_SUFFIX = 1006;
 
 		private readonly ClientManager clientManager;
 		private readonly XMLparser xmlParser;
@@ -284,6 +287,18 @@ namespace browserClient
 		}
 
 		/// <summary>
+		/// the user event of the reference: "index" of this task's, "task id,index" of another's
+		/// </summary>
+		protected internal virtual Event findUserEvent(string reference)
+		{
+			int comma = reference.IndexOf(',');
+			if (comma < 0)
+				return getUserEvent(XMLparser.getInt(reference));
+			Task owner = clientManager.getMgDataTab().getTaskByID(reference.Substring(0, comma));
+			return owner == null ? null : owner.getUserEvent(XMLparser.getInt(reference.Substring(comma + 1)));
+		}
+
+		/// <summary>
 		/// the field of a data property "taskIdx,fieldIdx": taskIdx 0 is this task, n its n-th
 		/// ancestor; null when there is none
 		/// </summary>
@@ -514,6 +529,7 @@ namespace browserClient
 			eventsManager.handleInternalEvent(this, TASK_PREFIX);
 			originalTaskMode = getMode();
 			started = true;
+			startTimers();
 			if (!dataView.isEmpty())
 			{
 				if (form != null)
@@ -619,9 +635,70 @@ namespace browserClient
 			}
 		}
 
+		/// <summary>
+		/// starts the timers of the task's timer handlers, gives the window its expression
+		/// handlers, and starts the window's idle timer (the environment's idletime, or a second)
+		/// that runs both
+		/// </summary>
+		private void startTimers()
+		{
+			GUIManager guiManager = clientManager.getGUIManager();
+			bool idleNeeded = false;
+			for (int i = 0; i < handlersTab.getSize(); i++)
+			{
+				Event evt = handlersTab.getHandler(i).getEvent();
+				if (evt.getType() == ConstInterface.EVENT_TYPE_TIMER)
+					guiManager.startTimer(evt.seconds, false, this);
+				else if (evt.getType() == ConstInterface.EVENT_TYPE_EXPRESSION)
+					mgd.getExpHandlers().add(handlersTab.getHandler(i));
+				else
+					continue;
+				idleNeeded = true;
+			}
+			if (idleNeeded)
+				guiManager.startTimer(Math.Max(1, clientManager.getEnvironment().getIdleTime(compIdx)), true, this);
+		}
+
+		/// <summary>
+		/// ends the task: the suffixes of its control and record, its sub-tasks, its task suffix;
+		/// a reversible exit that one of them stops does not end it. The task that opened the
+		/// window ends the window too. It tells whether the task ended.
+		/// </summary>
 		protected internal virtual bool endTask(bool reversibleExit, bool onlyDescs)
 		{
-			throw new NotImplementedException();
+			if (aborting)
+				return true;
+			EventsManager eventsManager = clientManager.getEventsManager();
+			tryingToStop = true;
+			execEndTask = false;
+			try
+			{
+				if (level == ConstInterface.TASK_LEVEL_CONTROL && lastParkedCtrl != null)
+					eventsManager.handleInternalEvent(lastParkedCtrl, CONTROL_SUFFIX);
+				if (!(eventsManager.stopExecution() && reversibleExit) && level == ConstInterface.TASK_LEVEL_RECORD)
+					eventsManager.handleInternalEvent(this, RECORD_SUFFIX);
+				if (eventsManager.stopExecution() && reversibleExit)
+					return false;
+				foreach (Task subTask in subTasks.ToArray())
+				{
+					if (!subTask.endTask(reversibleExit, onlyDescs) && reversibleExit)
+						return false;
+				}
+				eventsManager.handleInternalEvent(this, TASK_SUFFIX);
+				if (eventsManager.stopExecution() && reversibleExit)
+					return false;
+				aborting = true;
+				clientManager.getGUIManager().removeTimers(this);
+				if (form != null)
+					form.removeRefsToCtrls();
+				if (this == mgd.getFirstTask())
+					mgd.abort();
+				return true;
+			}
+			finally
+			{
+				tryingToStop = false;
+			}
 		}
 
 		/// <summary>

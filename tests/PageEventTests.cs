@@ -65,7 +65,7 @@ namespace browserClient
             Assert.Equal(1006, dv.getCurrRec().getId());
             Assert.Equal("1006", value("ORDER_ID_0"));
             // past the last record the move stops there
-            host.act("key down");
+            host.act("key pagedown");
             Assert.Equal(1006, dv.getCurrRec().getId());
             host.act("click MG_VCR");
             Assert.Equal(1001, dv.getCurrRec().getId());
@@ -132,6 +132,51 @@ namespace browserClient
             vd.evaluate();
             Assert.False(vd.validationFailed());
             Assert.Equal("Yes", vd.getDispValue());
+        }
+
+        [Fact]
+        public void recordsAreCreatedCancelledAndDeletedAfterConfirmation()
+        {
+            host.act("click MG_EDIT 5");
+            Assert.Equal(7, dv.getSize());
+            Assert.True(dv.getCurrRec().isNewRec());
+            Assert.Equal('C', task.getMode());
+            host.act("click MG_EDIT 45");
+            Assert.Equal(6, dv.getSize());
+            Assert.Equal(1001, dv.getCurrRec().getId());
+
+            host.act("confirm no");
+            host.act("click MG_EDIT 25");
+            Assert.Equal(6, dv.getSize());
+            host.act("confirm yes");
+            host.act("click MG_EDIT 25");
+            Assert.Equal(5, dv.getSize());
+            Assert.False(dv.recExistsById(1001));
+            Assert.Equal("1002", value("ORDER_ID_0"));
+        }
+
+        [Fact]
+        public void exitRunsTheTaskSuffixAndUnloadsTheWindow()
+        {
+            host.act("click MG_EXIT");
+            Assert.True(task.isAborting());
+            Assert.Equal(' ', task.getLevel());
+            Assert.True(task.getMGData().isAborting());
+            Assert.Null(window.document.all.item("ORDER_ID_0", 0));
+        }
+
+        [Fact]
+        public void theButtonKeyAndHelpRunTheirHandlers()
+        {
+            host.act("click RAISE");
+            Assert.Equal("1375.55", dv.getCurrRec().getFieldValue(7));
+            host.act("click ORDER_ID_3");
+            host.act("click RAISE");
+            // the verify of the handler stops it before its update
+            Assert.Equal("An amount over 10,000 cannot be raised", status());
+            Assert.Equal("12000.75", dv.getCurrRec().getFieldValue(7));
+            host.act("key f2");
+            Assert.Equal("1", dv.getCurrRec().getFieldValue(4));
         }
     }
 }

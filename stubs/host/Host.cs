@@ -6,15 +6,15 @@
 //   mono Host.exe URL
 //
 // Actions:
-//   click NAME          mouse down, focus, mouse up and click on the control (a check box or a
-//                       radio button is checked the way a click checks it)
+//   click NAME [X]      mouse down, focus, mouse up and click on the control, X pixels from its
+//                       left edge (a check box or a radio button is checked as a click checks it)
 //   type NAME TEXT      focus the control and put TEXT in it (for a selection list: choose the
 //                       option of that text, which fires its change)
 //   key [MODS+]KEY      key down on the focused control: KEY is a name (tab, enter, esc, up, down,
 //                       left, right, pageup, pagedown, home, end, f1 ... f12) or a key code, MODS
 //                       any of shift, ctrl, alt joined with '+'
 //   show                print the page
-//   confirm yes|no      what the page's next confirmations answer
+//   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
 //   quit                unload the page and end
 // NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons).
 using System;
@@ -35,6 +35,7 @@ namespace Host
         };
         // the events that the page's own script hands to the hosted object
         private static readonly string[] SCRIPT_EVENTS = {"onload", "onunload", "onkeydown", "onfocus", "onblur", "onchange"};
+        private const int F1 = 112;
         private static readonly Regex RUN_TIMER = new Regex(@"runTimer\(\s*(\d+)\s*,\s*(true|false)\s*,\s*(\d+)\s*\)");
 
         private readonly Browser browser;
@@ -42,7 +43,7 @@ namespace Host
         private readonly Queue<Window> loads = new Queue<Window>();
         private readonly Dictionary<int, DateTime> timersDue = new Dictionary<int, DateTime>();
         private readonly Window main;
-        private int alertsShown, confirmsShown;
+        private int alertsShown, confirmsShown, logShown;
 
         /// <summary>
         /// hosts the client in the page of the window, as the page's object, and fires the page's
@@ -177,7 +178,7 @@ namespace Host
             switch (words[0])
             {
                 case "click":
-                    click(find(words[1]));
+                    click(find(words[1]), words.Length > 2 ? int.Parse(words[2]) : 0);
                     break;
                 case "type":
                     type(find(words[1]), words.Length > 2 ? words[2] : "");
@@ -221,7 +222,7 @@ namespace Host
             main.fireEvent("focus", el);
         }
 
-        private void click(Element el)
+        private void click(Element el, int offsetX)
         {
             main.fireEvent("mousedown", el, e => e.button = 1);
             focus(el);
@@ -230,8 +231,8 @@ namespace Host
                 input.@checked = !input.@checked;
             else if (input != null && input.type.Equals("radio"))
                 input.@checked = true;
-            main.fireEvent("mouseup", el, e => e.button = 1);
-            main.fireEvent("click", el);
+            main.fireEvent("mouseup", el, e => { e.button = 1; e.offsetX = offsetX; });
+            main.fireEvent("click", el, e => e.offsetX = offsetX);
         }
 
         private void type(Element el, string text)
@@ -277,6 +278,9 @@ namespace Host
                 e.ctrlKey = ctrl;
                 e.altKey = alt;
             });
+            // F1 also asks the page for help, as the browser does
+            if (code == F1)
+                main.fireEvent("help", main.document.activeElement);
         }
 
         /// <summary>
@@ -286,26 +290,50 @@ namespace Host
         private void print()
         {
             Console.WriteLine("page: " + main.document.title);
+            bool shown = false;
             foreach (Element el in ((ElementCollection)main.document.all).elements())
             {
                 string name = el.getAttribute("name", 0) as string;
                 if (name == null || el.getAttribute("number", 0) is DBNull)
                     continue;
                 string line = "  " + name + " = " + valueOf(el);
-                if (!string.IsNullOrEmpty(el.style.visibility) && !el.style.visibility.Equals("visible"))
+                if (isHidden(el))
                     line += " (hidden)";
                 if (((IHTMLElement3)el).disabled)
                     line += " (disabled)";
+                if (true.Equals(el.getAttribute("readOnly", 0)))
+                    line += " (read only)";
                 if (main.document.activeElement == el)
                     line += " <- focus";
                 Console.WriteLine(line);
+                shown = true;
             }
+            if (!shown)
+                Console.WriteLine("  (no controls)");
             if (!string.IsNullOrEmpty(main.status) && !main.status.Trim().Equals(""))
                 Console.WriteLine("status: " + main.status);
             for (; alertsShown < browser.alerts.Count; alertsShown++)
                 Console.WriteLine("alert: " + browser.alerts[alertsShown]);
             for (; confirmsShown < browser.confirms.Count; confirmsShown++)
                 Console.WriteLine("confirm: " + browser.confirms[confirmsShown]);
+            for (; logShown < browser.log.Count; logShown++)
+            {
+                if (browser.log[logShown].StartsWith("help "))
+                    Console.WriteLine("help: " + browser.log[logShown].Substring(5));
+            }
+        }
+
+        /// <summary>
+        /// whether the element, or one it is in, is hidden
+        /// </summary>
+        private static bool isHidden(IHTMLElement el)
+        {
+            for (; el != null; el = el.parentElement)
+            {
+                if ("hidden".Equals(el.style.visibility) || "none".Equals(el.style.display))
+                    return true;
+            }
+            return false;
         }
 
         private static string valueOf(Element el)

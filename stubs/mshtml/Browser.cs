@@ -428,9 +428,13 @@ namespace mshtml
             return browser.scriptHandler == null ? null : browser.scriptHandler(this, code);
         }
 
+        // The page's function that shows or hides a table row with all it holds.
         public void changeSubtreeVisibility(object row, bool visible)
         {
-            browser.scripts.Add(new ScriptCall { window = this, code = "changeSubtreeVisibility(" + ((row as IHTMLElement) == null ? "null" : ((IHTMLElement)row).id) + ", " + (visible ? "true" : "false") + ")", language = "call" });
+            IHTMLElement element = row as IHTMLElement;
+            browser.scripts.Add(new ScriptCall { window = this, code = "changeSubtreeVisibility(" + (element == null ? "null" : element.id) + ", " + (visible ? "true" : "false") + ")", language = "call" });
+            if (element != null)
+                element.style.visibility = visible ? "visible" : "hidden";
         }
 
         public int setInterval(string expression, int msec, ref object language)
