@@ -28,6 +28,8 @@ namespace browserClient
 
 		// the time the GUI thread waits at once for the engine's GUI commands or its end of work
 		private const int JS_LOOP_SLICE = 100;
+		// GUIManager's open-window state while it waits for the page of a window that opens
+		private const char OPENING_WINDOW = 'I';
 
 		// the ids of the runtime messages that the files ask for, and their rows in ErrorMsg's table
 		private static readonly int[][] ERROR_MSG_ROWS = {new int[]{8, 8}, new int[]{10, 5}, new int[]{11, 9}, new int[]{12, 7}};
@@ -64,6 +66,7 @@ namespace browserClient
 		private readonly DcValues emptyChoice;
 
 		private object container;
+		private string pageUrl;
 		private TextWriter log;
 		private bool logGui;
 		private bool serverAccess;
@@ -112,7 +115,7 @@ namespace browserClient
 			xmlParser = new XMLparser();
 			displayConvertor = new DisplayConvertor(this);
 			environment = new Environment(this);
-			server = new Server();
+			server = new Server(this);
 			guiManager = new GUIManager(this);
 			eventsManager = new EventsManager(this);
 			eventProcessor = new EventProcessor(this, guiManager);
@@ -133,6 +136,7 @@ namespace browserClient
 		public void setContainer(object document)
 		{
 			container = document;
+			pageUrl = ((IHTMLDocument2)container).url;
 			guiManager.init(((IHTMLDocument2)container).parentWindow);
 			astra = guiManager.getAstraRecord();
 			eventsManager.init();
@@ -143,6 +147,14 @@ namespace browserClient
 		internal Object getContainer()
 		{
 			return container;
+		}
+
+		/// <summary>
+		/// the URL of the page that hosts the client
+		/// </summary>
+		internal string getPageUrl()
+		{
+			return pageUrl;
 		}
 
 		/* ------------------------------ the page's entry points ------------------------------ */
@@ -454,15 +466,23 @@ namespace browserClient
 			bool isPartParkable)
 		{
 			int wndNum = Int32.Parse(winNum);
+			if (type.Equals(ConstInterface.TIMER) && ConstInterface.OPENWIN_TIMER_STR.Equals(val))
+			{
+				// while a window opens the engine waits for its page: the GUI thread serves its
+				// GUI commands until the page is there, then until the end of its work
+				inJsLoop = true;
+				do
+				{
+					eow.startWait(JS_LOOP_SLICE);
+					executeGuiCommands();
+				}
+				while (guiManager.getOpenWinState() == OPENING_WINDOW);
+				jsLoop();
+				return ConstInterface.PROCESS_EVENT_OK;
+			}
 			if (!eventsManager.getEndOfWork())
 			{
-				// the engine is still working: the open-window timer serves its GUI commands,
-				// any other event comes again later
-				if (type.Equals(ConstInterface.TIMER) && ConstInterface.OPENWIN_TIMER.ToString().Equals(val))
-				{
-					jsLoop();
-					return ConstInterface.PROCESS_EVENT_OK;
-				}
+				// the engine is still working: the event comes again later
 				executeGuiCommands();
 				return ConstInterface.PROCESS_EVENT_RETRY;
 			}
@@ -543,27 +563,18 @@ namespace browserClient
 		/// </summary>
 		private void runEngine(MGData mgd, WaitEvent wakeUp)
 		{
-			bool unloaded = false;
 			try
 			{
-				setCurrWindow(mgd.getId());
-				mgd.start();
-				runLateCmds(mgd.getId());
-			}
-			catch (Exception e)
-			{
-				writeErrorToLog("in ClientManager.runEngine(): the start of window " + mgd.getId() + " failed", e);
+				startWindow(mgd);
 			}
 			finally
 			{
 				eventsManager.setEndOfWork(true);
 			}
+			bool unloaded = false;
 			while (!unloaded)
 			{
-				wakeUp.startWait(-1);
-				JSeventDetails jsed = (JSeventDetails)eventsManager.getJSEventsQueue().get(false);
-				if (jsed == null)
-					continue;
+				JSeventDetails jsed = nextJsEvent(wakeUp);
 				try
 				{
 					unloaded = jsed.type.Equals(ConstInterface.UNLOAD);
@@ -578,6 +589,82 @@ namespace browserClient
 					eventsManager.setEndOfWork(true);
 				}
 			}
+		}
+
+		/// <summary>
+		/// shows the window's first screen and runs the GUI commands kept for it
+		/// </summary>
+		private void startWindow(MGData mgd)
+		{
+			try
+			{
+				setCurrWindow(mgd.getId());
+				mgd.start();
+				runLateCmds(mgd.getId());
+			}
+			catch (Exception e)
+			{
+				writeErrorToLog("in ClientManager.startWindow(): the start of window " + mgd.getId() + " failed", e);
+			}
+		}
+
+		/// <summary>
+		/// waits for the next event of the page that the GUI thread hands over
+		/// </summary>
+		private JSeventDetails nextJsEvent(WaitEvent wakeUp)
+		{
+			JSeventDetails jsed;
+			do
+			{
+				wakeUp.startWait(-1);
+				jsed = (JSeventDetails)eventsManager.getJSEventsQueue().get(false);
+			}
+			while (jsed == null);
+			return jsed;
+		}
+
+		/// <summary>
+		/// shows the modal window that the last initData opened from the parent's window, on the
+		/// parent's engine thread; it returns that window
+		/// </summary>
+		internal MGData startSon(MGData parent)
+		{
+			MGData son = null;
+			lock (newMgds)
+			{
+				foreach (MGData mgd in newMgds)
+				{
+					if (mgd.getParentMGdata() == parent)
+						son = mgd;
+				}
+				newMgds.Remove(son);
+			}
+			engineWakeUps[son] = new WaitEvent();
+			startWindow(son);
+			return son;
+		}
+
+		/// <summary>
+		/// handles the events of the modal window on its parent's engine thread until the window
+		/// ends; the work of its last event goes on in the parent
+		/// </summary>
+		internal void waitForSon(MGData son)
+		{
+			WaitEvent wakeUp = (WaitEvent)engineWakeUps[son];
+			while (!son.isAborting())
+			{
+				eventsManager.setEndOfWork(true);
+				JSeventDetails jsed = nextJsEvent(wakeUp);
+				try
+				{
+					handleJsEvent(son, jsed);
+				}
+				catch (Exception e)
+				{
+					writeErrorToLog("in ClientManager.waitForSon(): the " + jsed.type + " event of window " + son.getId() + " failed", e);
+				}
+			}
+			engineWakeUps.Remove(son);
 		}
 
 		/// <summary>
@@ -724,8 +811,8 @@ namespace browserClient
 
 		/// <summary>
 		/// reads one reply of the server into the window winNum: a new window gets a new MGData,
-		/// one in place the existing. Each top-level tag goes to its class; an unknown tag is
-		/// skipped.
+		/// one in place the existing. Each top-level tag goes to its class, a task that exists is
+		/// read anew; an unknown tag is skipped. The server's commands run after.
 		/// </summary>
 		internal void initData(string xmlData, int winNum, bool inPlace, bool isModal, Task callingTask, Object reserved)
 		{
@@ -739,6 +826,7 @@ namespace browserClient
 					newMgds.Add(mgd);
 			}
 			xmlParser.setXMLdata(xmlData);
+			ArrayList commands = new ArrayList();
 			string tag;
 			while ((tag = xmlParser.getNextTag()) != null)
 			{
@@ -772,9 +860,9 @@ namespace browserClient
 				else if (tag.Equals(ConstInterface.MG_TAG_KBDMAP))
 					kbdMap = KeyboardItem.fillKbdMap(this);
 				else if (tag.Equals(ConstInterface.MG_TAG_TASK))
-					new Task(this).fillData(mgd, callingTask);
+					Task.fillTask(this, mgd, callingTask);
 				else if (tag.Equals(ConstInterface.MG_TAG_COMMAND))
-					mgd.getServerCmdsTab().fillData();
+					commands.Add(Command.fillData(this));
 				else if (tag.Equals(ConstInterface.MG_TAG_EVENTS_QUEUE))
 					RunTimeEvent.fillEventsQueue(this);
 				else if (tag.Equals(ConstInterface.MG_TAG_FLWMTR_CONFIG))
@@ -786,10 +874,13 @@ namespace browserClient
 			}
 			xmlParser.setXMLdata(null);
 			setCurrWindow(winNum);
+			foreach (Command cmd in commands)
+				cmd.execute();
 		}
 
 		/// <summary>
-		/// the request to the server: the commands of every window, then the events queued for it
+		/// the request to the server: the commands of every window, the records changed, the
+		/// events queued for it and what the flow monitor recorded
 		/// </summary>
 		internal string buildXML(StringBuilder message)
 		{
@@ -802,7 +893,12 @@ namespace browserClient
 				if (mgd != null)
 					mgd.getServerCmdsTab().buildXML(message);
 			}
+			mgDataTab.startTasksIteration();
+			Task task;
+			while ((task = mgDataTab.getNextTask()) != null)
+				task.getDataView().buildXML(message);
 			eventsManager.buildXML(message);
+			eventsManager.getFlowMonitorQueue().buildXML(message);
 			message.Append(ConstInterface.TAG_OPEN + "/" + ConstInterface.MG_TAG_XML + ConstInterface.TAG_CLOSE);
 			return message.ToString();
 		}

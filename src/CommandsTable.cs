@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Text;
 
 namespace browserClient
 {
@@ -7,25 +9,25 @@ namespace browserClient
 	/// </summary>
 	class CommandsTable
 	{
+		private readonly ArrayList commands = new ArrayList();
+
 		protected internal virtual void addCmd(Command cmd)
 		{
-			throw new NotImplementedException();
-		}
-
-		/// <summary>
-		/// reads the &lt;command&gt; at the parser's cursor
-		/// </summary>
-		protected internal virtual void fillData()
-		{
-			throw new NotImplementedException();
+			lock (commands)
+				commands.Add(cmd);
 		}
 
 		/// <summary>
 		/// appends the commands to the request and empties the table
 		/// </summary>
-		protected internal virtual void buildXML(System.Text.StringBuilder message)
+		protected internal virtual void buildXML(StringBuilder message)
 		{
-			throw new NotImplementedException();
+			lock (commands)
+			{
+				foreach (Command cmd in commands)
+					cmd.buildXML(message, false);
+				commands.Clear();
+			}
 		}
 	}
 }

@@ -370,6 +370,22 @@ namespace browserClient
 				modifiedRecs.Add(rec);
 		}
 
+		/// <summary>
+		/// appends the records changed for the server, &lt;dataview taskid=".."&gt; with their
+		/// &lt;rec&gt;s, and empties the changed records
+		/// </summary>
+		protected internal virtual void buildXML(System.Text.StringBuilder message)
+		{
+			if (modifiedRecs.Count == 0)
+				return;
+			message.Append(ConstInterface.START_TAG + ConstInterface.MG_TAG_DATAVIEW + " " + ConstInterface.MG_ATTR_TASKID
+				+ "=\"" + task.getTaskId() + "\"" + ConstInterface.TAG_CLOSE);
+			foreach (Record rec in modifiedRecs)
+				rec.buildXML(message);
+			message.Append(ConstInterface.START_TAG + "/" + ConstInterface.MG_TAG_DATAVIEW + ConstInterface.TAG_CLOSE);
+			modifiedRecs.Clear();
+		}
+
 		protected internal virtual bool hasModifiedRecs()
 		{
 			return modifiedRecs.Count > 0;

@@ -60,7 +60,12 @@ namespace browserClient
 		protected internal virtual string evaluate(char resType, int length)
 		{
 			if (!byClient)
-				throw new NotImplementedException();
+			{
+				// the server evaluates it: an evaluate command, whose reply brings the result
+				task.getMGData().getServerCmdsTab().addCmd(Command.createEvaluateCommand(task.getTaskId(), id, resType, length, clientManager));
+				clientManager.getServer().callAppServer(false);
+				return clientManager.getServer().getResult();
+			}
 			NCalc.Expression exp = new NCalc.Expression(text, CultureInfo.InvariantCulture);
 			exp.Options = ExpressionOptions.DecimalAsDefault | ExpressionOptions.AllowNullParameter;
 			FieldsTable fields = task.getDataView().getFieldsTab();

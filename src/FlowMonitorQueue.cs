@@ -48,6 +48,25 @@ namespace browserClient
 				add(internalCode, phase == 0 ? ConstInterface.MG_ATTR_START : ConstInterface.MG_ATTR_END);
 		}
 
+		/// <summary>
+		/// appends the records to a request, &lt;flwmtr_msg&gt;&lt;act type=".." info=".."/&gt;...,
+		/// and empties the queue
+		/// </summary>
+		protected internal virtual void buildXML(System.Text.StringBuilder message)
+		{
+			lock (items)
+			{
+				if (items.Count == 0)
+					return;
+				message.Append(ConstInterface.START_TAG + ConstInterface.MG_TAG_FLWMTR_MSG + ConstInterface.TAG_CLOSE);
+				foreach (Object[] item in items)
+					message.Append(ConstInterface.TAG_OPEN + ConstInterface.MG_TAG_FLWMTR_ACT + " " + ConstInterface.MG_ATTR_TYPE + "=\"" + item[0]
+						+ "\" " + ConstInterface.MG_ATTR_INFO + "=\"" + System.Security.SecurityElement.Escape((string)item[1]) + "\"" + ConstInterface.TAG_TERM);
+				message.Append(ConstInterface.START_TAG + "/" + ConstInterface.MG_TAG_FLWMTR_MSG + ConstInterface.TAG_CLOSE);
+				items.Clear();
+			}
+		}
+
 		private void add(int type, string info)
 		{
 			lock (items)

@@ -19,6 +19,8 @@ namespace browserClient
 		private bool aborting = false;
 		private string frameName;
 		private string winName;
+		// the modal window opened from this one
+		private MGData son;
 		private readonly ColorTable colorTable;
 		private readonly CommandsTable serverCmdsTab = new CommandsTable();
 		// the handlers of expression events of the window's tasks, which the idle timer runs
@@ -143,7 +145,17 @@ namespace browserClient
 		{
 			aborting = true;
 			unloadState_ = ConstInterface.UNLOAD_STATE_INPROCESS;
-			clientManager.getGUIManager().abort();
+			GUIManager guiManager = clientManager.getGUIManager();
+			int prevWnd = guiManager.getCurrWnd();
+			guiManager.setCurrWnd(id);
+			try
+			{
+				guiManager.abort();
+			}
+			finally
+			{
+				guiManager.setCurrWnd(prevWnd);
+			}
 		}
 
 		/// <summary>
@@ -217,14 +229,21 @@ namespace browserClient
 				getFirstTask().start();
 		}
 
+		/// <summary>
+		/// shows the modal window that the last reply opened from this one
+		/// </summary>
 		protected internal virtual void startSon()
 		{
-			throw new NotImplementedException();
+			son = clientManager.startSon(this);
 		}
 
+		/// <summary>
+		/// runs the modal window until it ends
+		/// </summary>
 		protected internal virtual void waitForSon()
 		{
-			throw new NotImplementedException();
+			clientManager.waitForSon(son);
+			son = null;
 		}
 	}
 }

@@ -269,6 +269,20 @@ namespace browserClient
 		}
 
 		/// <summary>
+		/// appends the record to a request: its id, mode and the values with their null flags
+		/// </summary>
+		protected internal virtual void buildXML(StringBuilder message)
+		{
+			message.Append(ConstInterface.START_TAG + ConstInterface.MG_TAG_REC + " " + ConstInterface.MG_ATTR_ID + "=\"" + id + "\" "
+				+ ConstInterface.MG_ATTR_MODE + "=\"" + mode + "\"" + ConstInterface.TAG_CLOSE);
+			for (int i = 0; i < values.Length; i++)
+				message.Append(ConstInterface.TAG_OPEN + ConstInterface.MG_TAG_FLD + " " + ConstInterface.MG_ATTR_VALUE + "=\""
+					+ System.Security.SecurityElement.Escape(values[i]) + "\"" + (nulls[i] ? " " + ConstInterface.MG_ATTR_NULL + "=\"1\"" : "")
+					+ ConstInterface.TAG_TERM);
+			message.Append(ConstInterface.TAG_OPEN + "/" + ConstInterface.MG_TAG_REC + ConstInterface.TAG_CLOSE);
+		}
+
+		/// <summary>
 		/// a value as a byte stream: its UTF-8 bytes, a character each
 		/// </summary>
 		protected internal static string byteStreamToString(string stream)

@@ -74,22 +74,39 @@ namespace browserClient
 		/* ------------------------------ parsing ------------------------------ */
 
 		/// <summary>
+		/// reads the &lt;task&gt; at the parser's cursor: a task the client has is read anew (a
+		/// reply that refreshes it), another is a new task of the window
+		/// </summary>
+		protected internal static void fillTask(ClientManager cm, MGData mgd, Task parent)
+		{
+			XMLparser xmlParser = cm.getXMLParser();
+			int tagStart = xmlParser.getCurrIndex();
+			string taskId = (string)xmlParser.getTagAttributes()[ConstInterface.MG_ATTR_TASKID];
+			xmlParser.setCurrIndex(tagStart);
+			Task task = taskId == null ? null : cm.getMgDataTab().getTaskByID(taskId);
+			(task == null ? new Task(cm) : task).fillData(mgd, parent);
+		}
+
+		/// <summary>
 		/// reads the &lt;task&gt; at the parser's cursor into the window's tasks, with its sub-tasks
 		/// </summary>
 		protected internal virtual void fillData(MGData mgd, Task parent)
 		{
-			this.mgd = mgd;
-			this.parent = parent;
 			Hashtable attrs = xmlParser.getTagAttributes();
+			if (this.mgd == null)
+			{
+				this.mgd = mgd;
+				this.parent = parent;
+				mgd.getTaskTab().addTask(this);
+				if (parent != null)
+					parent.subTasks.Add(this);
+			}
 			taskId = (string)attrs[ConstInterface.MG_ATTR_TASKID];
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_CTL_IDX))
 				compIdx = XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_CTL_IDX]);
 			string level = (string)attrs[ConstInterface.MG_ATTR_TRANS_LEVEL];
 			if (level != null && level.Length > 0)
 				transLevel = level[0];
-			mgd.getTaskTab().addTask(this);
-			if (parent != null)
-				parent.subTasks.Add(this);
 
 			string tag;
 			while ((tag = xmlParser.getNextTag()) != null)
@@ -112,7 +129,7 @@ namespace browserClient
 				else if (tag.Equals(ConstInterface.MG_TAG_USER_EVENTS))
 					fillUserEvents();
 				else if (tag.Equals(ConstInterface.MG_TAG_TASK))
-					new Task(clientManager).fillData(mgd, this);
+					fillTask(clientManager, mgd, this);
 				else if (tag.Equals("/" + ConstInterface.MG_TAG_TASK))
 				{
 					xmlParser.setCurrIndex2EndOfTag();
@@ -703,14 +720,25 @@ namespace browserClient
 
 		/// <summary>
 		/// commits the changed records to the server when the task's transaction ends at this
-		/// level ('P' each record, 'T' the task); a task with no transaction commits nothing
+		/// level ('P' each record, 'T' the task); a task with no transaction commits nothing. The
+		/// reply's transaction command tells whether the commit failed.
 		/// </summary>
 		protected internal virtual bool checkAndCommit(bool reversibleExit, char when)
 		{
 			transFailed = false;
 			if (transLevel != when || !dataView.hasModifiedRecs())
 				return true;
-			throw new NotImplementedException();
+			mgd.getServerCmdsTab().addCmd(Command.createTransactionCommand(taskId, clientManager));
+			clientManager.getServer().callAppServer(false);
+			return !transFailed;
+		}
+
+		/// <summary>
+		/// the server's answer to a commit of the task
+		/// </summary>
+		protected internal virtual void setTransactionFailed(bool failed)
+		{
+			transFailed = failed;
 		}
 
 		/// <summary>

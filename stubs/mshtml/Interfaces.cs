@@ -73,6 +73,7 @@ namespace mshtml
         string readyState { get; }                       // D:2587 D:2762
         string cookie { get; set; }                      // get D:4511-4513 D:4528 D:4541-4543; set D:4564-4569 D:4596-4601
         string charset { get; }                          // G:70
+        string url { get; }                              // ClientManager.setContainer
         void write(params object[] psarray);             // D:3114 (one string)
         IHTMLElement createElement(string eTag);         // D:2604
     }
