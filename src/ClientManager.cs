@@ -29,7 +29,7 @@ namespace browserClient
 		// the time the GUI thread waits at once for the engine's GUI commands or its end of work
 		private const int JS_LOOP_SLICE = 100;
 		// GUIManager's open-window state while it waits for the page of a window that opens
-		private const char OPENING_WINDOW = 'I';
+		private const char OPENING_WINDOW = ConstInterface.OPENWIN_STATE_INPROCESS;
 
 		// the ids of the runtime messages that the files ask for, and their rows in ErrorMsg's table
 		private static readonly int[][] ERROR_MSG_ROWS = {new int[]{8, 8}, new int[]{10, 5}, new int[]{11, 9}, new int[]{12, 7}};
@@ -46,6 +46,7 @@ namespace browserClient
 		private const int HELP_REQUEST = 156;
 		private const int BUTTON_CLICK = 242;
 		private const int ZOOM = 301;
+		private const int HYPERLINK_CLICK = 302;
 		private const int TASK_ABORT = 393;
 		private const int RECORD_PREFIX = 1003;
 		// the six parts of the VCR image: begin table, previous screen, previous row, next row,
@@ -596,6 +597,9 @@ namespace browserClient
 		/// </summary>
 		private void startWindow(MGData mgd)
 		{
+			// a window that a call opened is open now: other timers run again
+			guiManager.setOpenWinState(ConstInterface.OPENWIN_STATE_NONE);
+			guiManager.setInOpenWinVal(false);
 			try
 			{
 				setCurrWindow(mgd.getId());
@@ -733,6 +737,8 @@ namespace browserClient
 				raiseInternal(task, ctrl != null ? ctrl : parked, HELP_REQUEST);
 			else if (type.Equals(ConstInterface.CLICK) && ctrl != null && ctrl.getType() == ConstInterface.CTRL_TYPE_BUTTON)
 				raiseInternal(task, ctrl, BUTTON_CLICK);
+			else if (type.Equals(ConstInterface.CLICK) && ctrl != null && ctrl.getType() == ConstInterface.CTRL_TYPE_HYPERTEXT)
+				raiseInternal(task, ctrl, HYPERLINK_CLICK);
 			else if (ctrl != null && (type.Equals(ConstInterface.FOCUS) || type.Equals(ConstInterface.CLICK)
 				|| type.Equals(ConstInterface.DBLCLICK) || type.Equals(ConstInterface.CHANGE)))
 			{

@@ -13,6 +13,11 @@ namespace browserClient
 	class DataView
 	{
 		private const int RECORD_SUFFIX = 1004;
+		// the events that ask the server for the records before and after those held
+		private const int PREV_CHUNK = 66;
+		private const int NEXT_CHUNK = 67;
+		private const string INSERT_AT_BEGIN = "B";
+		private const string INSERT_AT_END = "E";
 
 		private readonly Task task;
 		private readonly ClientManager clientManager;
@@ -77,8 +82,8 @@ namespace browserClient
 
 		/// <summary>
 		/// reads the &lt;dataview&gt; at the parser's cursor: the selection-list values and the
-		/// records, which replace those held; the current record is the one curr_rec names, or
-		/// the first
+		/// records, which replace those held (the current record is the one curr_rec names, or
+		/// the first), or with insert_at="E" or "B" come after or before them
 		/// </summary>
 		protected internal virtual void fillData()
 		{
@@ -88,7 +93,8 @@ namespace browserClient
 				includesFirst_ = XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_INCLUDE_FIRST]);
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_INCLUDE_LAST))
 				includesLast_ = XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_INCLUDE_LAST]);
-			records.Clear();
+			string insertAt = (string)attrs[ConstInterface.MG_ATTR_INSERT_AT];
+			ArrayList chunk = new ArrayList();
 			string tag;
 			while ((tag = xmlParser.getNextTag()) != null)
 			{
@@ -102,7 +108,7 @@ namespace browserClient
 				{
 					Record rec = new Record(0, fieldsTab.getSize());
 					rec.fillData(xmlParser, fieldsTab);
-					records.Add(rec);
+					chunk.Add(rec);
 				}
 				else
 				{
@@ -111,6 +117,22 @@ namespace browserClient
 					break;
 				}
 			}
+			if (INSERT_AT_END.Equals(insertAt))
+			{
+				records.AddRange(chunk);
+				return;
+			}
+			if (INSERT_AT_BEGIN.Equals(insertAt))
+			{
+				records.InsertRange(0, chunk);
+				if (currRecIdx != Int32.MinValue)
+					currRecIdx += chunk.Count;
+				if (topRecIdx != Int32.MinValue)
+					topRecIdx += chunk.Count;
+				return;
+			}
+			records.Clear();
+			records.AddRange(chunk);
 			currRecIdx = records.Count == 0 ? Int32.MinValue : 0;
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_CURR_REC))
 			{
@@ -118,6 +140,30 @@ namespace browserClient
 				if (idx >= 0)
 					currRecIdx = idx;
 			}
+		}
+
+		/// <summary>
+		/// asks the server for the records after (or before) those held, when the view has more;
+		/// it tells how many came, and moves the index of a record before the first ones over
+		/// those put before
+		/// </summary>
+		private int fetchChunk(ref int idx)
+		{
+			bool after = idx >= records.Count;
+			if (after ? includesLast_ : includesFirst_)
+				return 0;
+			int held = records.Count;
+			task.getMGData().getServerCmdsTab().addCmd(Command.createEventCommand(task.getTaskId(), after ? NEXT_CHUNK : PREV_CHUNK, clientManager));
+			clientManager.getServer().execRequest();
+			int fetched = records.Count - held;
+			// a server that has no more ends the view there
+			if (fetched == 0 && after)
+				includesLast_ = true;
+			else if (fetched == 0)
+				includesFirst_ = true;
+			if (!after)
+				idx += fetched;
+			return fetched;
 		}
 
 		private int getIdxById(int id)
@@ -228,7 +274,8 @@ namespace browserClient
 
 		/// <summary>
 		/// makes the record of the index current (Int32.MinValue: the first, Int32.MaxValue: the
-		/// last). Past the records held it throws RecordOutOfDataViewException. With doSuffix, the
+		/// last). A move past the records held first asks the server for more, when the view has
+		/// more; past those it throws RecordOutOfDataViewException. With doSuffix, the
 		/// record left goes through its record suffix first; a suffix that stops the execution
 		/// keeps it current and throws. With ignoreCurrRec the move is a plain rebind: no suffix,
 		/// and the current record is set again.
@@ -239,6 +286,9 @@ namespace browserClient
 				idx = 0;
 			else if (idx == ConstInterface.MG_DATAVIEW_LAST_RECORD)
 				idx = records.Count - 1;
+			// a record past those held is asked from the server, when the view has more
+			if (!recExists(idx))
+				fetchChunk(ref idx);
 			if (!recExists(idx))
 				throw new RecordOutOfDataViewException("in DataView.setCurrRecByIdx(): no record at index " + idx);
 			Record target = (Record)records[idx];

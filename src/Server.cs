@@ -52,6 +52,23 @@ namespace browserClient
 		/// </summary>
 		protected internal virtual void callAppServer(bool flag)
 		{
+			GUIManager guiManager = clientManager.getGUIManager();
+			int currWnd = guiManager.getCurrWnd();
+			execRequest();
+			MGDataTable mgDataTab = clientManager.getMgDataTab();
+			mgDataTab.startTasksIteration();
+			Task task;
+			while ((task = mgDataTab.getNextTask()) != null)
+				task.refreshDisplay(false);
+			clientManager.setCurrWindow(currWnd);
+		}
+
+		/// <summary>
+		/// sends the request of the windows' commands and events, and reads the reply into the
+		/// current window, with no display
+		/// </summary>
+		protected internal virtual void execRequest()
+		{
 			EventsManager eventsManager = clientManager.getEventsManager();
 			GUIManager guiManager = clientManager.getGUIManager();
 			string request = clientManager.buildXML(null);
@@ -66,14 +83,7 @@ namespace browserClient
 				clientManager.setScramble();
 			if (clientManager.isScrambled())
 				reply = clientManager.getXMLParser().unScramble(reply);
-			int currWnd = guiManager.getCurrWnd();
-			clientManager.initData(reply, currWnd, true, true, null, null);
-			MGDataTable mgDataTab = clientManager.getMgDataTab();
-			mgDataTab.startTasksIteration();
-			Task task;
-			while ((task = mgDataTab.getNextTask()) != null)
-				task.refreshDisplay(false);
-			clientManager.setCurrWindow(currWnd);
+			clientManager.initData(reply, guiManager.getCurrWnd(), true, true, null, null);
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using mshtml;
 using Xunit;
@@ -54,16 +53,6 @@ namespace browserClient
             // NOTES is enabled by the expression "not PAID", and the first order is paid
             Assert.True(((IHTMLElement3)window.document.all.item("NOTES", 0)).disabled);
             Assert.Same(window.document.all.item("ORDER_ID_0", 0), window.document.activeElement);
-        }
-
-        [Fact]
-        public void aRecordPastTheFetchedOnesIsOutOfTheDataView()
-        {
-            DataView dv = task.getDataView();
-            Assert.Throws<RecordOutOfDataViewException>(() => dv.setCurrRecByIdx(dv.getSize(), false, true, true));
-            Assert.Equal(0, dv.getCurrRecIdx());
-            dv.setCurrRecByIdx(Int32.MaxValue, false, true, true);
-            Assert.Equal(1006, dv.getCurrRec().getId());
         }
     }
 }

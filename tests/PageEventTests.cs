@@ -1,4 +1,3 @@
-using System.IO;
 using mshtml;
 using Xunit;
 
@@ -7,17 +6,17 @@ namespace browserClient
     /// <summary>
     /// The user's actions on the sample's main window, fired by the host as the browser fires them.
     /// </summary>
-    public class PageEventTests
+    public class PageEventTests : IClassFixture<ServerFixture>
     {
         private readonly Window window;
         private readonly Host.Host host;
         private readonly Task task;
         private readonly DataView dv;
 
-        public PageEventTests()
+        public PageEventTests(ServerFixture server)
         {
             Browser browser = new Browser();
-            window = browser.openHtml(File.ReadAllText(Path.Combine(TestPaths.root, "stubs/server/app/main.html")));
+            window = browser.openUrl(server.url + "main.html");
             host = new Host.Host(browser, window);
             task = host.getClient().getMgDataTab().getMGData(0).getFirstTask();
             dv = task.getDataView();
@@ -61,12 +60,14 @@ namespace browserClient
         {
             host.act("key down");
             Assert.Equal(1002, dv.getCurrRec().getId());
+            // the next page asks the server for the records after those held
             host.act("key pagedown");
-            Assert.Equal(1006, dv.getCurrRec().getId());
+            Assert.Equal(1007, dv.getCurrRec().getId());
             Assert.Equal("1006", value("ORDER_ID_0"));
+            Assert.Equal("1009", value("ORDER_ID_3"));
             // past the last record the move stops there
             host.act("key pagedown");
-            Assert.Equal(1006, dv.getCurrRec().getId());
+            Assert.Equal(1007, dv.getCurrRec().getId());
             host.act("click MG_VCR");
             Assert.Equal(1001, dv.getCurrRec().getId());
             Assert.Equal("1001", value("ORDER_ID_0"));

@@ -60,6 +60,14 @@ namespace browserClient
         }
 
         [Fact]
+        public void errorsOfThePageGoToTheErrorWindow()
+        {
+            Browser browser = new Browser();
+            load(browser.openHtml(PAGE.Replace("<form name=f>", "<div id=MG_ERRORS><li>Order 7 is locked</li></div><form name=f>")));
+            Assert.Contains("Order 7 is locked", browser.findWindow("__MG_Errors").document.body.innerHTML);
+        }
+
+        [Fact]
         public void getXMLReadsTheIslandAndSwitchesToScrambledReplies()
         {
             Window window = new Browser().openHtml(PAGE);

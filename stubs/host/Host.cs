@@ -14,6 +14,7 @@
 //                       left, right, pageup, pagedown, home, end, f1 ... f12) or a key code, MODS
 //                       any of shift, ctrl, alt joined with '+'
 //   show                print the page
+//   close               close the window the user works in (not the main one)
 //   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
 //   quit                unload the page and end
 // NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons).
@@ -36,6 +37,10 @@ namespace Host
         // the events that the page's own script hands to the hosted object
         private static readonly string[] SCRIPT_EVENTS = {"onload", "onunload", "onkeydown", "onfocus", "onblur", "onchange"};
         private const int F1 = 112;
+        // the program's timer that runs while a window opens
+        private const int OPEN_WINDOW_TIMER = 9876;
+        // the longest the host waits for a window to open
+        private const int SETTLE_SECONDS = 10;
         private static readonly Regex RUN_TIMER = new Regex(@"runTimer\(\s*(\d+)\s*,\s*(true|false)\s*,\s*(\d+)\s*\)");
 
         private readonly Browser browser;
@@ -123,7 +128,6 @@ namespace Host
                 {
                     Console.WriteLine("! " + e.Message);
                 }
-                runDue();
                 print();
             }
         }
@@ -143,6 +147,23 @@ namespace Host
             if (m.Success)
                 client.runTimer(int.Parse(m.Groups[1].Value), m.Groups[2].Value.Equals("true"), int.Parse(m.Groups[3].Value));
             return null;
+        }
+
+        /// <summary>
+        /// lets the page finish what the action started: while a window opens (the program's
+        /// open-window timer runs), the loads and timers run as they come due, for some seconds
+        /// at most
+        /// </summary>
+        private void settle()
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(SETTLE_SECONDS);
+            do
+            {
+                runDue();
+                Thread.Sleep(20);
+            }
+            while (DateTime.Now < deadline
+                && (loads.Count > 0 || browser.timers.Exists(t => t.script.Contains("runTimer(" + OPEN_WINDOW_TIMER))));
         }
 
         /// <summary>
@@ -174,6 +195,18 @@ namespace Host
         /// </summary>
         public void act(string line)
         {
+            try
+            {
+                perform(line);
+            }
+            finally
+            {
+                settle();
+            }
+        }
+
+        private void perform(string line)
+        {
             string[] words = line.Split(new[] {' '}, 3, StringSplitOptions.RemoveEmptyEntries);
             switch (words[0])
             {
@@ -191,9 +224,24 @@ namespace Host
                     break;
                 case "show":
                     break;
+                case "close":
+                    Window win = current();
+                    if (win == main)
+                        throw new ArgumentException("the main window closes with quit");
+                    win.fireEvent("unload", null);
+                    win.close();
+                    break;
                 default:
                     throw new ArgumentException("unknown action " + words[0]);
             }
+        }
+
+        /// <summary>
+        /// the window the user works in: the last one opened that is still open
+        /// </summary>
+        private Window current()
+        {
+            return browser.windows.FindLast(w => !w.closed) ?? main;
         }
 
         private Element find(string name)
@@ -205,7 +253,7 @@ namespace Host
                 nth = int.Parse(name.Substring(hash + 1));
                 name = name.Substring(0, hash);
             }
-            Element el = main.document.all.item(name, nth - 1) as Element;
+            Element el = current().document.all.item(name, nth - 1) as Element;
             if (el == null)
                 throw new ArgumentException("no control " + name);
             return el;
@@ -213,26 +261,26 @@ namespace Host
 
         private void focus(Element el)
         {
-            if (main.document.activeElement == el)
+            if (current().document.activeElement == el)
                 return;
-            IHTMLElement previous = main.document.activeElement;
-            if (previous != main.document.body)
-                main.fireEvent("blur", previous);
+            IHTMLElement previous = current().document.activeElement;
+            if (previous != current().document.body)
+                current().fireEvent("blur", previous);
             el.focus();
-            main.fireEvent("focus", el);
+            current().fireEvent("focus", el);
         }
 
         private void click(Element el, int offsetX)
         {
-            main.fireEvent("mousedown", el, e => e.button = 1);
+            current().fireEvent("mousedown", el, e => e.button = 1);
             focus(el);
             InputElement input = el as InputElement;
             if (input != null && input.type.Equals("checkbox"))
                 input.@checked = !input.@checked;
             else if (input != null && input.type.Equals("radio"))
                 input.@checked = true;
-            main.fireEvent("mouseup", el, e => { e.button = 1; e.offsetX = offsetX; });
-            main.fireEvent("click", el, e => e.offsetX = offsetX);
+            current().fireEvent("mouseup", el, e => { e.button = 1; e.offsetX = offsetX; });
+            current().fireEvent("click", el, e => e.offsetX = offsetX);
         }
 
         private void type(Element el, string text)
@@ -245,7 +293,7 @@ namespace Host
                 if (option < 0)
                     throw new ArgumentException("no option " + text);
                 select.selectedIndex = option;
-                main.fireEvent("change", el);
+                current().fireEvent("change", el);
             }
             else if (el is TextAreaElement)
                 ((TextAreaElement)el).value = text;
@@ -271,7 +319,7 @@ namespace Host
                 code += 111;
             else
                 code = int.Parse(name);
-            main.fireEvent("keydown", main.document.activeElement, e =>
+            current().fireEvent("keydown", current().document.activeElement, e =>
             {
                 e.keyCode = code;
                 e.shiftKey = shift;
@@ -280,7 +328,7 @@ namespace Host
             });
             // F1 also asks the page for help, as the browser does
             if (code == F1)
-                main.fireEvent("help", main.document.activeElement);
+                current().fireEvent("help", current().document.activeElement);
         }
 
         /// <summary>
@@ -289,9 +337,9 @@ namespace Host
         /// </summary>
         private void print()
         {
-            Console.WriteLine("page: " + main.document.title);
+            Console.WriteLine("page: " + current().document.title);
             bool shown = false;
-            foreach (Element el in ((ElementCollection)main.document.all).elements())
+            foreach (Element el in ((ElementCollection)current().document.all).elements())
             {
                 string name = el.getAttribute("name", 0) as string;
                 if (name == null || el.getAttribute("number", 0) is DBNull)
@@ -303,15 +351,15 @@ namespace Host
                     line += " (disabled)";
                 if (true.Equals(el.getAttribute("readOnly", 0)))
                     line += " (read only)";
-                if (main.document.activeElement == el)
+                if (current().document.activeElement == el)
                     line += " <- focus";
                 Console.WriteLine(line);
                 shown = true;
             }
             if (!shown)
                 Console.WriteLine("  (no controls)");
-            if (!string.IsNullOrEmpty(main.status) && !main.status.Trim().Equals(""))
-                Console.WriteLine("status: " + main.status);
+            if (!string.IsNullOrEmpty(current().status) && !current().status.Trim().Equals(""))
+                Console.WriteLine("status: " + current().status);
             for (; alertsShown < browser.alerts.Count; alertsShown++)
                 Console.WriteLine("alert: " + browser.alerts[alertsShown]);
             for (; confirmsShown < browser.confirms.Count; confirmsShown++)

@@ -506,7 +506,15 @@ namespace mshtml
         // Keeps a window-level handler (e.g. for "onload"), as IE's window.attachEvent.
         public bool attachEvent(string @event, object pdisp)
         {
-            handlers.Add(new KeyValuePair<string, object>(@event, pdisp));
+            return Window.attach(handlers, @event, pdisp);
+        }
+
+        // Keeps the handler of the event; one already kept for the event is not kept twice.
+        internal static bool attach(List<KeyValuePair<string, object>> handlers, string evt, object sink)
+        {
+            KeyValuePair<string, object> handler = new KeyValuePair<string, object>(evt, sink);
+            if (!handlers.Contains(handler))
+                handlers.Add(handler);
             return true;
         }
 

@@ -108,8 +108,7 @@ namespace mshtml
 
         public bool attachEvent(string @event, object pdisp)
         {
-            handlers.Add(new KeyValuePair<string, object>(@event, pdisp));
-            return true;
+            return Window.attach(handlers, @event, pdisp);
         }
 
         public void Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, ref object pvaIn, ref object pvaOut)

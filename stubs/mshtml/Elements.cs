@@ -278,8 +278,7 @@ namespace mshtml
 
         public bool attachEvent(string @event, object pdisp)
         {
-            handlers.Add(new KeyValuePair<string, object>(@event, pdisp));
-            return true;
+            return Window.attach(handlers, @event, pdisp);
         }
 
         public void detachEvent(string @event, object pdisp)

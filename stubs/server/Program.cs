@@ -14,9 +14,10 @@
 //          else "<!--REQ_NOT_RECIEVED-->";
 //     s=1: the reply kept for request id n again (404 when there is none).
 //   GET /name   the file APPDIR/name (404 when missing; a path holding ".." is refused).
-//   POST        the Nth POST (counting from 1, pings not counted) gets APPDIR/replies/N.xml,
-//               else APPDIR/replies/N.html, else 404. A POST with a REQID form field keeps
-//               its reply under that id for the pings.
+//   POST        the reply file that APPDIR/replies.txt names for the request: each line of it is
+//               a text to look for in the request's XML (the DATA field decoded), a tab, and a
+//               file of APPDIR; the first line whose text the request holds wins, else 404. A
+//               POST with a REQID form field keeps its reply under that id for the pings.
 // It runs until killed.
 using System;
 using System.Collections.Generic;
@@ -30,7 +31,6 @@ namespace AppServer
 	{
 		static string appDir;
 		static StreamWriter log;
-		static int postCount;
 		// Replies sent for a request id: the file's bytes and its content type.
 		static Dictionary<string, KeyValuePair<byte[], string>> sent = new Dictionary<string, KeyValuePair<byte[], string>>();
 
@@ -79,6 +79,7 @@ namespace AppServer
 		static void handle(HttpListenerRequest req, HttpListenerResponse resp)
 		{
 			List<KeyValuePair<string, string>> form = null;
+			string request = "";
 			StringBuilder entry = new StringBuilder();
 			entry.Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")).Append(' ')
 				.Append(req.HttpMethod).Append(' ').Append(req.Url.PathAndQuery).Append('\n');
@@ -89,7 +90,13 @@ namespace AppServer
 					body = r.ReadToEnd();
 				form = parseForm(body);
 				foreach (KeyValuePair<string, string> f in form)
+				{
 					entry.Append("  ").Append(f.Key).Append('=').Append(f.Value).Append('\n');
+					// the client writes the request's XML URL-encoded, with '@' for '%'
+					if (f.Key == "DATA")
+						request = WebUtility.UrlDecode(f.Value.Replace('@', '%'));
+				}
+				entry.Append("  request: ").Append(request).Append('\n');
 			}
 			log.Write(entry.Append('\n').ToString());
 			log.Flush();
@@ -112,12 +119,7 @@ namespace AppServer
 
 			string file = null;
 			if (req.HttpMethod == "POST")
-			{
-				postCount++;
-				string name = Path.Combine(appDir, "replies", postCount.ToString());
-				if (File.Exists(name + ".xml")) file = name + ".xml";
-				else if (File.Exists(name + ".html")) file = name + ".html";
-			}
+				file = replyFor(request);
 			else if (req.HttpMethod == "GET")
 			{
 				string rel = Uri.UnescapeDataString(req.Url.AbsolutePath).TrimStart('/');
@@ -137,6 +139,24 @@ namespace AppServer
 				foreach (KeyValuePair<string, string> f in form)
 					if (f.Key == "REQID") sent[f.Value] = new KeyValuePair<byte[], string>(content, type);
 			send(resp, content, type);
+		}
+
+		// The reply file that replies.txt names for the request's XML; null when none does.
+		static string replyFor(string request)
+		{
+			string rules = Path.Combine(appDir, "replies.txt");
+			if (!File.Exists(rules))
+				return null;
+			foreach (string line in File.ReadAllLines(rules))
+			{
+				int tab = line.IndexOf('\t');
+				if (tab > 0 && request.Contains(line.Substring(0, tab)))
+				{
+					string file = Path.Combine(appDir, line.Substring(tab + 1).Trim());
+					return File.Exists(file) ? file : null;
+				}
+			}
+			return null;
 		}
 
 		// The fields of an application/x-www-form-urlencoded body, URL-decoded, in their order.

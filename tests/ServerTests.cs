@@ -1,0 +1,147 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using mshtml;
+using Xunit;
+
+namespace browserClient
+{
+    /// <summary>
+    /// The server stand-in, started on a free port of this machine for the tests of this class.
+    /// </summary>
+    public sealed class ServerFixture : IDisposable
+    {
+        internal readonly string url;
+        internal readonly string log = Path.GetTempFileName();
+        private readonly Process server;
+
+        public ServerFixture()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            url = "http://127.0.0.1:" + port + "/";
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(TestPaths.root, "stubs/server/bin/Debug/net48/AppServer.exe")
+                + "\" " + port + " \"" + log + "\" \"" + Path.Combine(TestPaths.root, "stubs/server/app") + "\"");
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            server = Process.Start(start);
+            server.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            server.Kill();
+        }
+    }
+
+    /// <summary>
+    /// Requests to the server and its replies: built, applied in place, and the windows they open.
+    /// </summary>
+    public class ServerTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture server;
+        private readonly Browser browser = new Browser();
+        private readonly Host.Host host;
+        private readonly ClientManager client;
+        private readonly Task orders;
+
+        public ServerTests(ServerFixture server)
+        {
+            this.server = server;
+            host = new Host.Host(browser, browser.openUrl(server.url + "main.html"));
+            client = host.getClient();
+            orders = client.getMgDataTab().getTaskByID("1");
+        }
+
+        private string value(Window window, string name)
+        {
+            return ((IHTMLInputElement)window.document.all.item(name, 0)).value;
+        }
+
+        [Fact]
+        public void aModalWindowOpensAndReturnsToItsCaller()
+        {
+            host.act("click CARD");
+            Window card = browser.windows[1];
+            Assert.Equal("Customer card", card.document.title);
+            Assert.Equal("5,000.00", value(card, "CREDIT"));
+            Assert.True(client.getMgDataTab().getMGData(1).isModal());
+
+            // the server operation's reply refreshes the card's record and brings a message
+            host.act("click CHECK");
+            Assert.Equal("7,500.00", value(card, "CREDIT"));
+            Assert.Contains("Credit checked: the limit is now 7,500.00", browser.alerts);
+            Assert.Contains("handlerid=\"21\"", File.ReadAllText(server.log));
+
+            host.act("click MG_EXIT");
+            Assert.True(card.closed);
+            Assert.True(client.getMgDataTab().getMGData(1).isAborting());
+            host.act("key tab");
+            Assert.Equal("CUSTOMER", orders.getLastParkedCtrl().getControlName());
+        }
+
+        [Fact]
+        public void theRequestCarriesCommandsRecordsAndEvents()
+        {
+            orders.getMGData().getServerCmdsTab().addCmd(Command.createUnloadCommand(client));
+            orders.getDataView().getCurrRec().setFieldValue(1, "A & B", false);
+            orders.getDataView().addCurrToModified();
+            RunTimeEvent evt = new RunTimeEvent(orders);
+            evt.setInternal(1003);
+            client.getEventsManager().addToTail(evt);
+
+            string request = client.buildXML(null);
+            Assert.StartsWith("<xml id=\"MGDATA\">", request);
+            Assert.Contains("<command type=\"U\"/>", request);
+            Assert.Contains("<dataview taskid=\"1\">", request);
+            Assert.Contains("<rec id=\"1001\" mode=\" \"><fld val=\"1001\"/><fld val=\"A &amp; B\"/>", request);
+            Assert.Contains("<eventsqueue>", request);
+            Assert.Contains("<event type=\"I\" internalevent=\"1003\" taskid=\"1\"/>", request);
+            // what was sent is not sent again
+            Assert.DoesNotContain("<command", client.buildXML(null));
+        }
+
+        [Fact]
+        public void aReplyRefreshesItsTaskInPlace()
+        {
+            client.initData("<task taskid=\"1\"><dataview><rec id=\"7\"><fld val=\"7\"/><fld val=\"New\"/></rec></dataview></task>",
+                0, true, true, null, null);
+            Assert.Same(orders, client.getMgDataTab().getMGData(0).getFirstTask());
+            Assert.Equal(1, client.getMgDataTab().getMGData(0).getTaskTab().getSize());
+            Assert.Equal(1, orders.getDataView().getSize());
+            Assert.Equal("New", orders.getDataView().getCurrRec().getFieldValue(1));
+        }
+
+        [Fact]
+        public void recordsPastThoseHeldComeFromTheServer()
+        {
+            DataView dv = orders.getDataView();
+            Assert.Equal(6, dv.getSize());
+            dv.setCurrRecByIdx(6, false, true, true);
+            Assert.Equal(9, dv.getSize());
+            Assert.Equal(1007, dv.getCurrRec().getId());
+            // the server said there are no more
+            Assert.Throws<RecordOutOfDataViewException>(() => dv.setCurrRecByIdx(9, false, true, true));
+            Assert.Equal(1007, dv.getCurrRec().getId());
+            dv.setCurrRecByIdx(System.Int32.MaxValue, false, true, true);
+            Assert.Equal(1009, dv.getCurrRec().getId());
+        }
+
+        [Fact]
+        public void theServerIsAskedAboutARequest()
+        {
+            Server link = client.getServer();
+            long reqId = link.generateReqId();
+            Assert.True(link.generateReqId() > reqId);
+            Assert.Equal(ConstInterface.REQ_NOT_RECIEVED, link.pingSrvr(null, reqId));
+            new WebClient().UploadString(server.url + "requester", "REQID=" + reqId + "&DATA=" + WebUtility.UrlEncode("handlerid=\"21\""));
+            Assert.Equal(ConstInterface.REQ_COMPLETE, link.pingSrvr(null, reqId));
+            Assert.Equal(ConstInterface.EXCEPTION, link.pingSrvr("http://127.0.0.1:1/requester", reqId));
+        }
+    }
+}
