@@ -126,6 +126,7 @@ namespace browserClient
 					if (response == null || attempt >= ConstInterface.MAX_RETRY_COUNT
 						|| (response.StatusCode != HttpStatusCode.Unauthorized && response.StatusCode != HttpStatusCode.ProxyAuthenticationRequired))
 						throw;
+					response.Close();
 					int screen = response.StatusCode == HttpStatusCode.Unauthorized ? SERVER_SCREEN : PROXY_SCREEN;
 					GUIManager guiManager = clientManager.getGUIManager();
 					guiManager.callCSCommand(screen, new object[]{null, url}, guiManager.getCurrWnd());
