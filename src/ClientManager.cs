@@ -97,6 +97,8 @@ namespace browserClient
 		private readonly Hashtable lateCmds = new Hashtable();
 		// the windows that initData created and startProg has not started yet
 		private readonly ArrayList newMgds = new ArrayList();
+		// the windows whose engine thread serves their modal son
+		private readonly ArrayList sonsCallers = new ArrayList();
 		private readonly Stack modalWins = new Stack();
 
 		/// <summary>
@@ -499,8 +501,10 @@ namespace browserClient
 			}
 
 			MGData mgd = mgDataTab.getMGData(wndNum);
-			if (mgd == null)
-				return ConstInterface.PROCESS_EVENT_OK;
+			// a modal window blocks its caller: the caller's events (its timers) are not run
+			lock (sonsCallers)
+				if (mgd == null || sonsCallers.Contains(mgd))
+					return ConstInterface.PROCESS_EVENT_OK;
 			JSeventDetails jsed = new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode);
 			// a key is a system event, with the key and its modifier
 			isSystemEvent = type.Equals(ConstInterface.KEYDOWN);
@@ -655,6 +659,8 @@ namespace browserClient
 		internal void waitForSon(MGData son)
 		{
 			WaitEvent wakeUp = (WaitEvent)engineWakeUps[son];
+			lock (sonsCallers)
+				sonsCallers.Add(son.getParentMGdata());
 			while (!son.isAborting())
 			{
 				eventsManager.setEndOfWork(true);
@@ -669,6 +675,8 @@ namespace browserClient
 				}
 			}
 			engineWakeUps.Remove(son);
+			lock (sonsCallers)
+				sonsCallers.Remove(son.getParentMGdata());
 		}
 
 		/// <summary>

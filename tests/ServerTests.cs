@@ -71,6 +71,9 @@ namespace browserClient
             Assert.Equal("Customer card", card.document.title);
             Assert.Equal("5,000.00", value(card, "CREDIT"));
             Assert.True(client.getMgDataTab().getMGData(1).isModal());
+            // the caller's timer does not wait for the caller's engine, which serves the card
+            Assert.True(System.Threading.Tasks.Task.Run(() => client.getEventProcessor().callProcessEvent(
+                ConstInterface.TIMER, "", "10", "", "1", "0", "", "", 0)).Wait(10000));
 
             // the server operation's reply refreshes the card's record and brings a message
             host.act("click CHECK");

@@ -16,6 +16,8 @@
 //   show                print the page
 //   close               close the window the user works in (not the main one)
 //   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
+//   login USER PASSWORD while the client's credentials dialog is open: enter them and press OK
+//   login cancel        while the dialog is open: press Cancel
 //   quit                unload the page and end
 // NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons).
 using System;
@@ -49,6 +51,11 @@ namespace Host
         private readonly Dictionary<int, DateTime> timersDue = new Dictionary<int, DateTime>();
         private readonly Window main;
         private int alertsShown, confirmsShown, logShown;
+        private readonly Queue<string> lines = new Queue<string>();
+        // the credentials dialog holds this thread in its own loop while it is open: a timer
+        // started in that loop answers it from the user's login line
+        private System.Windows.Forms.Timer dialogTimer;
+        private System.Windows.Forms.Form prompted;
 
         /// <summary>
         /// hosts the client in the page of the window, as the page's object, and fires the page's
@@ -88,7 +95,15 @@ namespace Host
         {
             print();
 
-            Queue<string> lines = new Queue<string>();
+            System.Windows.Forms.Application.Idle += (sender, e) =>
+            {
+                if (dialogTimer != null)
+                    return;
+                dialogTimer = new System.Windows.Forms.Timer();
+                dialogTimer.Interval = 100;
+                dialogTimer.Tick += (s, args) => answerDialog();
+                dialogTimer.Start();
+            };
             Thread reader = new Thread(() =>
             {
                 string line;
@@ -130,6 +145,39 @@ namespace Host
                 }
                 print();
             }
+        }
+
+        /// <summary>
+        /// answers the open dialog from the user's next line when that is a login line
+        /// </summary>
+        private void answerDialog()
+        {
+            if (System.Windows.Forms.Application.OpenForms.Count == 0)
+                return;
+            System.Windows.Forms.Form form = System.Windows.Forms.Application.OpenForms[0];
+            if (form != prompted)
+            {
+                prompted = form;
+                Console.WriteLine("dialog: " + form.Text + " (login USER PASSWORD, or login cancel)");
+            }
+            string line = null;
+            lock (lines)
+                if (lines.Count > 0 && lines.Peek().Trim().StartsWith("login"))
+                    line = lines.Dequeue().Trim();
+            if (line == null)
+                return;
+            Console.WriteLine("> " + line);
+            string[] words = line.Split(new[] {' '}, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 2 && words[1].Equals("cancel"))
+            {
+                ((System.Windows.Forms.IButtonControl)form.CancelButton).PerformClick();
+                return;
+            }
+            int box = 0;
+            foreach (System.Windows.Forms.Control c in form.Controls)
+                if (c is System.Windows.Forms.TextBox)
+                    c.Text = box++ == 0 ? (words.Length > 1 ? words[1] : "") : (words.Length > 2 ? words[2] : "");
+            ((System.Windows.Forms.IButtonControl)form.AcceptButton).PerformClick();
         }
 
         private void attachScriptEvents(Window win)
@@ -224,6 +272,8 @@ namespace Host
                     break;
                 case "show":
                     break;
+                case "login":
+                    throw new ArgumentException("no credentials dialog is open");
                 case "close":
                     Window win = current();
                     if (win == main)

@@ -18,6 +18,8 @@
 //               a text to look for in the request's XML (the DATA field decoded), a tab, and a
 //               file of APPDIR; the first line whose text the request holds wins, else 404. A
 //               POST with a REQID form field keeps its reply under that id for the pings.
+// When the variable APP_SERVER_LOGIN holds USER:PASSWORD, a POST that does not carry those
+// credentials (Basic) is answered 401, and the log names the user of each POST that does.
 // It runs until killed.
 using System;
 using System.Collections.Generic;
@@ -30,6 +32,7 @@ namespace AppServer
 	class Program
 	{
 		static string appDir;
+		static string login = Environment.GetEnvironmentVariable("APP_SERVER_LOGIN");
 		static StreamWriter log;
 		// Replies sent for a request id: the file's bytes and its content type.
 		static Dictionary<string, KeyValuePair<byte[], string>> sent = new Dictionary<string, KeyValuePair<byte[], string>>();
@@ -98,8 +101,21 @@ namespace AppServer
 				}
 				entry.Append("  request: ").Append(request).Append('\n');
 			}
+			bool refused = false;
+			if (req.HttpMethod == "POST" && !string.IsNullOrEmpty(login))
+			{
+				string given = req.Headers["Authorization"];
+				refused = given != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login));
+				entry.Append(refused ? "  refused: no credentials of the login\n" : "  user: " + login.Split(':')[0] + "\n");
+			}
 			log.Write(entry.Append('\n').ToString());
 			log.Flush();
+			if (refused)
+			{
+				resp.StatusCode = 401;
+				resp.AddHeader("WWW-Authenticate", "Basic realm=\"sample\"");
+				return;
+			}
 
 			string reqId = req.QueryString["REQID"];
 			string reqStatus = req.QueryString["REQSTATUS"];
