@@ -97,6 +97,9 @@ namespace browserClient
 		private readonly Hashtable lateCmds = new Hashtable();
 		// the windows that initData created and startProg has not started yet
 		private readonly ArrayList newMgds = new ArrayList();
+		// the windows that startProg was asked to start: one engine works at a time, so each starts
+		// on the GUI thread when the work in progress has ended
+		private readonly ArrayList readyMgds = new ArrayList();
 		// the windows whose engine thread serves their modal son
 		private readonly ArrayList sonsCallers = new ArrayList();
 		private readonly Stack modalWins = new Stack();
@@ -520,7 +523,8 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// serves the GUI commands of the engine threads until their work ends
+		/// serves the GUI commands of the engine threads until their work ends, and starts the
+		/// windows that the work opened
 		/// </summary>
 		private void jsLoop()
 		{
@@ -530,7 +534,7 @@ namespace browserClient
 				eow.startWait(JS_LOOP_SLICE);
 				executeGuiCommands();
 			}
-			while (!eventsManager.getEndOfWork());
+			while (!eventsManager.getEndOfWork() || startReadyMgd());
 		}
 
 		private void executeGuiCommands()
@@ -540,26 +544,43 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// starts an engine thread for each window that the last initData created
+		/// starts an engine thread for each window that the last initData created: on the GUI
+		/// thread the first at once, the others (and those an engine thread opened) when the work in
+		/// progress ends
 		/// </summary>
 		internal void startProg()
 		{
-			MGData[] mgds;
 			lock (newMgds)
 			{
-				mgds = (MGData[])newMgds.ToArray(typeof(MGData));
+				readyMgds.AddRange(newMgds);
 				newMgds.Clear();
 			}
-			foreach (MGData mgd in mgds)
+			if (!isMagicThread())
+				startReadyMgd();
+		}
+
+		/// <summary>
+		/// starts the engine thread of the next window that startProg was asked to start; false when
+		/// there is none
+		/// </summary>
+		private bool startReadyMgd()
+		{
+			MGData mgd;
+			lock (newMgds)
 			{
-				WaitEvent wakeUp = new WaitEvent();
-				engineWakeUps[mgd] = wakeUp;
-				eventsManager.setEndOfWork(false);
-				Thread engine = new Thread(() => runEngine(mgd, wakeUp));
-				engine.Name = ConstInterface.MG_THREAD + mgd.getId();
-				engine.IsBackground = true;
-				engine.Start();
+				if (readyMgds.Count == 0)
+					return false;
+				mgd = (MGData)readyMgds[0];
+				readyMgds.RemoveAt(0);
 			}
+			WaitEvent wakeUp = new WaitEvent();
+			engineWakeUps[mgd] = wakeUp;
+			eventsManager.setEndOfWork(false);
+			Thread engine = new Thread(() => runEngine(mgd, wakeUp));
+			engine.Name = ConstInterface.MG_THREAD + mgd.getId();
+			engine.IsBackground = true;
+			engine.Start();
+			return true;
 		}
 
 		/// <summary>

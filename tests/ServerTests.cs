@@ -12,13 +12,20 @@ namespace browserClient
     /// <summary>
     /// The server stand-in, started on a free port of this machine for the tests of this class.
     /// </summary>
-    public sealed class ServerFixture : IDisposable
+    public class ServerFixture : IDisposable
     {
         internal readonly string url;
         internal readonly string log = Path.GetTempFileName();
         private readonly Process server;
 
-        public ServerFixture()
+        public ServerFixture() : this(Path.Combine(TestPaths.root, "stubs/server/app"))
+        {
+        }
+
+        /// <summary>
+        /// serves the sample application of the folder
+        /// </summary>
+        protected ServerFixture(string app)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -26,7 +33,7 @@ namespace browserClient
             probe.Stop();
             url = "http://127.0.0.1:" + port + "/";
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(TestPaths.root, "stubs/server/bin/Debug/net48/AppServer.exe")
-                + "\" " + port + " \"" + log + "\" \"" + Path.Combine(TestPaths.root, "stubs/server/app") + "\"");
+                + "\" " + port + " \"" + log + "\" \"" + app + "\"");
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             server = Process.Start(start);

@@ -15,11 +15,13 @@
 //                       any of shift, ctrl, alt joined with '+'
 //   show                print the page
 //   close               close the window the user works in (not the main one)
+//   window N            work in the Nth window the browser opened (0 the main one), until another opens
 //   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
 //   login USER PASSWORD while the client's credentials dialog is open: enter them and press OK
 //   login cancel        while the dialog is open: press Cancel
 //   quit                unload the page and end
-// NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons).
+// NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons). The controls
+// of the window's frames count with its own, after them, and print marked with the frame's name.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -56,6 +58,9 @@ namespace Host
         // started in that loop answers it from the user's login line
         private System.Windows.Forms.Timer dialogTimer;
         private System.Windows.Forms.Form prompted;
+        // the window the user switched to, while no other has opened since
+        private Window chosen;
+        private int windowsWhenChosen;
 
         /// <summary>
         /// hosts the client in the page of the window, as the page's object, and fires the page's
@@ -281,17 +286,51 @@ namespace Host
                     win.fireEvent("unload", null);
                     win.close();
                     break;
+                case "window":
+                    chosen = browser.windows[int.Parse(words[1])];
+                    windowsWhenChosen = browser.windows.Count;
+                    if (chosen.closed)
+                        throw new ArgumentException("window " + words[1] + " is closed");
+                    break;
                 default:
                     throw new ArgumentException("unknown action " + words[0]);
             }
         }
 
         /// <summary>
-        /// the window the user works in: the last one opened that is still open
+        /// the window the user works in: the one switched to, else the last one opened that is
+        /// still open
         /// </summary>
         private Window current()
         {
+            if (chosen != null && !chosen.closed && browser.windows.Count == windowsWhenChosen)
+                return chosen;
             return browser.windows.FindLast(w => !w.closed) ?? main;
+        }
+
+        /// <summary>
+        /// the window and its frames, in the order of the page
+        /// </summary>
+        private static List<Window> withFrames(Window win)
+        {
+            List<Window> all = new List<Window> {win};
+            foreach (Window frame in win.frameList)
+                all.AddRange(withFrames(frame));
+            return all;
+        }
+
+        /// <summary>
+        /// the window or frame of the window the user works in that holds the focus
+        /// </summary>
+        private Window focused()
+        {
+            Window win = browser.focusedWindow;
+            return win != null && !win.closed && win.top == current() ? win : current();
+        }
+
+        private static Window windowOf(Element el)
+        {
+            return (Window)((IHTMLDocument2)el.document).parentWindow;
         }
 
         private Element find(string name)
@@ -303,34 +342,39 @@ namespace Host
                 nth = int.Parse(name.Substring(hash + 1));
                 name = name.Substring(0, hash);
             }
-            Element el = current().document.all.item(name, nth - 1) as Element;
-            if (el == null)
-                throw new ArgumentException("no control " + name);
-            return el;
+            foreach (Window win in withFrames(current()))
+            {
+                Element el;
+                for (int i = 0; (el = win.document.all.item(name, i) as Element) != null; i++)
+                    if (--nth == 0)
+                        return el;
+            }
+            throw new ArgumentException("no control " + name);
         }
 
         private void focus(Element el)
         {
-            if (current().document.activeElement == el)
+            IHTMLElement previous = focused().document.activeElement;
+            if (previous == el)
                 return;
-            IHTMLElement previous = current().document.activeElement;
-            if (previous != current().document.body)
-                current().fireEvent("blur", previous);
+            if (previous != focused().document.body)
+                focused().fireEvent("blur", previous);
             el.focus();
-            current().fireEvent("focus", el);
+            windowOf(el).fireEvent("focus", el);
         }
 
         private void click(Element el, int offsetX)
         {
-            current().fireEvent("mousedown", el, e => e.button = 1);
+            Window win = windowOf(el);
+            win.fireEvent("mousedown", el, e => e.button = 1);
             focus(el);
             InputElement input = el as InputElement;
             if (input != null && input.type.Equals("checkbox"))
                 input.@checked = !input.@checked;
             else if (input != null && input.type.Equals("radio"))
                 input.@checked = true;
-            current().fireEvent("mouseup", el, e => { e.button = 1; e.offsetX = offsetX; });
-            current().fireEvent("click", el, e => e.offsetX = offsetX);
+            win.fireEvent("mouseup", el, e => { e.button = 1; e.offsetX = offsetX; });
+            win.fireEvent("click", el, e => e.offsetX = offsetX);
         }
 
         private void type(Element el, string text)
@@ -343,7 +387,7 @@ namespace Host
                 if (option < 0)
                     throw new ArgumentException("no option " + text);
                 select.selectedIndex = option;
-                current().fireEvent("change", el);
+                windowOf(el).fireEvent("change", el);
             }
             else if (el is TextAreaElement)
                 ((TextAreaElement)el).value = text;
@@ -369,7 +413,8 @@ namespace Host
                 code += 111;
             else
                 code = int.Parse(name);
-            current().fireEvent("keydown", current().document.activeElement, e =>
+            Window win = focused();
+            win.fireEvent("keydown", win.document.activeElement, e =>
             {
                 e.keyCode = code;
                 e.shiftKey = shift;
@@ -378,7 +423,7 @@ namespace Host
             });
             // F1 also asks the page for help, as the browser does
             if (code == F1)
-                current().fireEvent("help", current().document.activeElement);
+                win.fireEvent("help", win.document.activeElement);
         }
 
         /// <summary>
@@ -389,27 +434,29 @@ namespace Host
         {
             Console.WriteLine("page: " + current().document.title);
             bool shown = false;
-            foreach (Element el in ((ElementCollection)current().document.all).elements())
+            foreach (Window win in withFrames(current()))
+            foreach (Element el in ((ElementCollection)win.document.all).elements())
             {
                 string name = el.getAttribute("name", 0) as string;
                 if (name == null || el.getAttribute("number", 0) is DBNull)
                     continue;
-                string line = "  " + name + " = " + valueOf(el);
+                string line = "  " + (win == current() ? "" : "[" + win.name + "] ") + name + " = " + valueOf(el);
                 if (isHidden(el))
                     line += " (hidden)";
                 if (((IHTMLElement3)el).disabled)
                     line += " (disabled)";
                 if (true.Equals(el.getAttribute("readOnly", 0)))
                     line += " (read only)";
-                if (current().document.activeElement == el)
+                if (focused().document.activeElement == el)
                     line += " <- focus";
                 Console.WriteLine(line);
                 shown = true;
             }
             if (!shown)
                 Console.WriteLine("  (no controls)");
-            if (!string.IsNullOrEmpty(current().status) && !current().status.Trim().Equals(""))
-                Console.WriteLine("status: " + current().status);
+            foreach (Window win in withFrames(current()))
+                if (!string.IsNullOrEmpty(win.status) && !win.status.Trim().Equals(""))
+                    Console.WriteLine("status: " + (win == current() ? "" : "[" + win.name + "] ") + win.status);
             for (; alertsShown < browser.alerts.Count; alertsShown++)
                 Console.WriteLine("alert: " + browser.alerts[alertsShown]);
             for (; confirmsShown < browser.confirms.Count; confirmsShown++)

@@ -44,6 +44,7 @@ namespace mshtml
         public List<WindowTimer> timers = new List<WindowTimer>();
         public List<string> log = new List<string>();            // navigation, focus, help, commands...
         public OrderedDictionary cookies = new OrderedDictionary();
+        public Window focusedWindow;                             // the window or frame of the element last focused
         // Statements execScript/callJs/eval cannot apply themselves (function calls, mainWnd.runTimer(...)).
         public Func<Window, string, object> scriptHandler;
         // Called after a window loaded a page by navigation (open with a URL, location.replace, form submit).

@@ -274,7 +274,12 @@ namespace mshtml
 
         // ---- focus and events ----
 
-        public void focus() { doc.focused = this; }
+        // The browser's focus is in one window or frame at a time: the one of the element last focused.
+        public void focus()
+        {
+            doc.focused = this;
+            doc.window.browser.focusedWindow = doc.window;
+        }
 
         public bool attachEvent(string @event, object pdisp)
         {

@@ -1,0 +1,95 @@
+using System.IO;
+using mshtml;
+using Xunit;
+
+namespace browserClient
+{
+    /// <summary>
+    /// The sample with its files changed as a user changes them: the card in a window that is not
+    /// modal, and (frame.html) a main page whose CARD handler calls the card into its frame.
+    /// </summary>
+    public sealed class ChangedSampleFixture : ServerFixture
+    {
+        public ChangedSampleFixture() : base(changedSample())
+        {
+        }
+
+        private static string changedSample()
+        {
+            string app = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(app);
+            foreach (string file in Directory.GetFiles(Path.Combine(TestPaths.root, "stubs/server/app")))
+                File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
+            string card = Path.Combine(app, "card.html");
+            File.WriteAllText(card, File.ReadAllText(card).Replace("<modal>1</modal>", "<modal>0</modal>"));
+            string main = File.ReadAllText(Path.Combine(app, "main.html")).Replace("<oper type=\"7\"/>", "<oper type=\"7\" frame=\"detail\"/>");
+            File.WriteAllText(Path.Combine(app, "frame.html"), main.Replace("</body>", "<iframe name=\"detail\" src=\"help.html\"></iframe></body>"));
+            return app;
+        }
+    }
+
+    /// <summary>
+    /// Programs called into windows that are not modal and into frames.
+    /// </summary>
+    public class WindowTests : IClassFixture<ChangedSampleFixture>
+    {
+        private readonly ChangedSampleFixture server;
+        private readonly Browser browser = new Browser();
+
+        public WindowTests(ChangedSampleFixture server)
+        {
+            this.server = server;
+        }
+
+        private static string value(Window window, string name)
+        {
+            return ((IHTMLInputElement)window.document.all.item(name, 0)).value;
+        }
+
+        [Fact]
+        public void aWindowThatIsNotModalWorksBesideItsCaller()
+        {
+            Host.Host host = new Host.Host(browser, browser.openUrl(server.url + "main.html"));
+            ClientManager client = host.getClient();
+            Task orders = client.getMgDataTab().getTaskByID("1");
+            host.act("click CARD");
+            Window card = browser.windows[1];
+            Assert.False(client.getMgDataTab().getMGData(1).isModal());
+            Assert.Equal("5,000.00", value(card, "CREDIT"));
+
+            // the user goes back to the orders and on to the card again
+            host.act("window 0");
+            host.act("key tab");
+            Assert.Equal("CUSTOMER", orders.getLastParkedCtrl().getControlName());
+            host.act("window 1");
+            host.act("click CHECK");
+            Assert.Equal("7,500.00", value(card, "CREDIT"));
+            Assert.Contains("Credit checked: the limit is now 7,500.00", browser.alerts);
+
+            host.act("close");
+            Assert.True(client.getMgDataTab().getMGData(1).getFirstTask().isAborting());
+            host.act("key down");
+            Assert.Equal(1002, orders.getDataView().getCurrRec().getId());
+        }
+
+        [Fact]
+        public void aProgramCalledIntoAFrameRunsInIt()
+        {
+            Host.Host host = new Host.Host(browser, browser.openUrl(server.url + "frame.html"));
+            ClientManager client = host.getClient();
+            host.act("click CARD");
+            Window detail = browser.findWindow("detail");
+            Assert.Equal("Customer card", detail.document.title);
+            Assert.Equal("5,000.00", value(detail, "CREDIT"));
+            Assert.Same(detail.document.all.item("NAME", 0), detail.document.activeElement);
+
+            host.act("click CHECK");
+            Assert.Equal("7,500.00", value(detail, "CREDIT"));
+            Assert.Contains("Credit checked: the limit is now 7,500.00", browser.alerts);
+            // the frame's exit button comes after the page's
+            host.act("click MG_EXIT#2");
+            Assert.True(client.getMgDataTab().getMGData(1).isAborting());
+            Assert.Null(detail.document.all.item("NAME", 0));
+        }
+    }
+}
