@@ -100,8 +100,8 @@ namespace browserClient
 		// the windows that startProg was asked to start: one engine works at a time, so each starts
 		// on the GUI thread when the work in progress has ended
 		private readonly ArrayList readyMgds = new ArrayList();
-		// the windows whose engine thread serves their modal son
-		private readonly ArrayList sonsCallers = new ArrayList();
+		// the windows whose engine thread serves their modal son, with the son
+		private readonly Hashtable sonsCallers = new Hashtable();
 		private readonly Stack modalWins = new Stack();
 
 		/// <summary>
@@ -486,14 +486,20 @@ namespace browserClient
 				jsLoop();
 				return ConstInterface.PROCESS_EVENT_OK;
 			}
+			MGData mgd = mgDataTab.getMGData(wndNum);
+			bool unload = type.Equals(ConstInterface.UNLOAD);
 			if (!eventsManager.getEndOfWork())
 			{
-				// the engine is still working: the event comes again later
+				// the engine is still working: the event comes again later, an unload once the
+				// engine is free (the program's own exit when it is the main window's)
 				executeGuiCommands();
-				return ConstInterface.PROCESS_EVENT_RETRY;
+				if (!unload)
+					return ConstInterface.PROCESS_EVENT_RETRY;
+				eventProcessor.addUnload(new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode));
+				return wndNum == 0 ? ConstInterface.PROCESS_EVENT_BUSY_EXIT : ConstInterface.PROCESS_EVENT_UNLOAD_DELAYED;
 			}
 
-			if (type.Equals(ConstInterface.LOAD) && mgDataTab.getMGData(wndNum) == null)
+			if (type.Equals(ConstInterface.LOAD) && mgd == null)
 			{
 				setCurrWindow(wndNum);
 				string xml = guiManager.getXML();
@@ -503,11 +509,18 @@ namespace browserClient
 				return ConstInterface.PROCESS_EVENT_OK;
 			}
 
-			MGData mgd = mgDataTab.getMGData(wndNum);
-			// a modal window blocks its caller: the caller's events (its timers) are not run
+			// a modal window blocks its caller: the caller's events (its timers) are not run, but
+			// its unload goes to the engine that serves the (last) son, and ends the sons with it; a
+			// window whose engine has ended runs none
+			MGData son = null;
 			lock (sonsCallers)
-				if (mgd == null || sonsCallers.Contains(mgd))
-					return ConstInterface.PROCESS_EVENT_OK;
+				for (MGData next = mgd == null ? null : (MGData)sonsCallers[mgd]; next != null; next = (MGData)sonsCallers[next])
+					son = next;
+			if (son != null && !unload)
+				return ConstInterface.PROCESS_EVENT_OK;
+			WaitEvent wakeUp = mgd == null ? null : (WaitEvent)engineWakeUps[son != null ? son : mgd];
+			if (wakeUp == null)
+				return ConstInterface.PROCESS_EVENT_OK;
 			JSeventDetails jsed = new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode);
 			// a key is a system event, with the key and its modifier
 			isSystemEvent = type.Equals(ConstInterface.KEYDOWN);
@@ -515,9 +528,9 @@ namespace browserClient
 			eventsManager.setEndOfWork(false);
 			clearEOW();
 			eventsManager.getJSEventsQueue().put(jsed);
-			((WaitEvent)engineWakeUps[mgd]).signal();
+			wakeUp.signal();
 			jsLoop();
-			if (type.Equals(ConstInterface.UNLOAD) && wndNum == 0)
+			if (unload && wndNum == 0)
 				return ConstInterface.PROCESS_EVENT_EXIT;
 			return ConstInterface.PROCESS_EVENT_OK;
 		}
@@ -615,6 +628,7 @@ namespace browserClient
 					eventsManager.setEndOfWork(true);
 				}
 			}
+			engineWakeUps.Remove(mgd);
 		}
 
 		/// <summary>
@@ -675,20 +689,21 @@ namespace browserClient
 
 		/// <summary>
 		/// handles the events of the modal window on its parent's engine thread until the window
-		/// ends; the work of its last event goes on in the parent
+		/// ends (an unload of a caller ends it too); the work of its last event goes on in the
+		/// parent
 		/// </summary>
 		internal void waitForSon(MGData son)
 		{
 			WaitEvent wakeUp = (WaitEvent)engineWakeUps[son];
 			lock (sonsCallers)
-				sonsCallers.Add(son.getParentMGdata());
+				sonsCallers[son.getParentMGdata()] = son;
 			while (!son.isAborting())
 			{
 				eventsManager.setEndOfWork(true);
 				JSeventDetails jsed = nextJsEvent(wakeUp);
 				try
 				{
-					handleJsEvent(son, jsed);
+					handleJsEvent(jsed.winNum == son.getId() ? son : mgDataTab.getMGData(jsed.winNum), jsed);
 				}
 				catch (Exception e)
 				{
@@ -723,7 +738,16 @@ namespace browserClient
 			eventsManager.setStopExecution(false);
 
 			if (type.Equals(ConstInterface.UNLOAD))
+			{
 				eventsManager.handleNonReversibleEvent(mgd.getFirstTask(), EXIT);
+				// the unload of the main window ends the program: the server gets it with what is
+				// still to send
+				if (mgd.getId() == 0)
+				{
+					mgd.getServerCmdsTab().addCmd(Command.createUnloadCommand(this));
+					server.execRequest();
+				}
+			}
 			else if (type.Equals(ConstInterface.CLICK) && jsed.ctrlName != null && jsed.ctrlName.StartsWith(ConstInterface.MG_VCR))
 				raiseInternal(task, parked, VCR_EVENTS[Int32.Parse(jsed.value_Renamed) - 1]);
 			else if (type.Equals(ConstInterface.CLICK) && jsed.ctrlName != null && jsed.ctrlName.StartsWith(ConstInterface.MG_EDIT))

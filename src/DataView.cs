@@ -431,7 +431,10 @@ namespace browserClient
 			message.Append(ConstInterface.START_TAG + ConstInterface.MG_TAG_DATAVIEW + " " + ConstInterface.MG_ATTR_TASKID
 				+ "=\"" + task.getTaskId() + "\"" + ConstInterface.TAG_CLOSE);
 			foreach (Record rec in modifiedRecs)
+			{
 				rec.buildXML(message);
+				rec.setUpdated();
+			}
 			message.Append(ConstInterface.START_TAG + "/" + ConstInterface.MG_TAG_DATAVIEW + ConstInterface.TAG_CLOSE);
 			modifiedRecs.Clear();
 		}

@@ -191,6 +191,14 @@ namespace browserClient
 			updated_ = false;
 		}
 
+		/// <summary>
+		/// the server has taken the record's changes
+		/// </summary>
+		protected internal virtual void setUpdated()
+		{
+			updated_ = true;
+		}
+
 		protected internal virtual void setLateCompute(bool val)
 		{
 			lateCompute = val;

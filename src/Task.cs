@@ -704,6 +704,9 @@ namespace browserClient
 				eventsManager.handleInternalEvent(this, TASK_SUFFIX);
 				if (eventsManager.stopExecution() && reversibleExit)
 					return false;
+				// a transaction at the task level ends with the task
+				if (!checkAndCommit(reversibleExit, ConstInterface.TRANS_TASK_PREFIX) && reversibleExit)
+					return false;
 				aborting = true;
 				clientManager.getGUIManager().removeTimers(this);
 				if (form != null)

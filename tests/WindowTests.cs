@@ -6,7 +6,8 @@ namespace browserClient
 {
     /// <summary>
     /// The sample with its files changed as a user changes them: the card in a window that is not
-    /// modal, and (frame.html) a main page whose CARD handler calls the card into its frame.
+    /// modal, (frame.html) a main page whose CARD handler calls the card into its frame, and a
+    /// server that refuses commits.
     /// </summary>
     public sealed class ChangedSampleFixture : ServerFixture
     {
@@ -24,6 +25,7 @@ namespace browserClient
             File.WriteAllText(card, File.ReadAllText(card).Replace("<modal>1</modal>", "<modal>0</modal>"));
             string main = File.ReadAllText(Path.Combine(app, "main.html")).Replace("<oper type=\"7\"/>", "<oper type=\"7\" frame=\"detail\"/>");
             File.WriteAllText(Path.Combine(app, "frame.html"), main.Replace("</body>", "<iframe name=\"detail\" src=\"help.html\"></iframe></body>"));
+            File.WriteAllText(Path.Combine(app, "commit.xml"), "<command type=\"T\" taskid=\"1\" ack=\"0\"/>");
             return app;
         }
     }

@@ -283,7 +283,6 @@ namespace Host
                     Window win = current();
                     if (win == main)
                         throw new ArgumentException("the main window closes with quit");
-                    win.fireEvent("unload", null);
                     win.close();
                     break;
                 case "window":

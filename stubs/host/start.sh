@@ -13,4 +13,7 @@ mono stubs/server/bin/Debug/net48/AppServer.exe "$port" stubs/server/server.log 
 server=$!
 trap 'kill $server 2>/dev/null; rm -f "$out"' EXIT
 until grep -q listening "$out"; do sleep 0.1; done
-mono stubs/host/bin/Debug/net48/Host.exe "http://127.0.0.1:$port/main.html"
+# Windows Forms needs a display: Xvfb gives one when there is none
+display=()
+[ -n "${DISPLAY:-}" ] || display=(xvfb-run -a)
+"${display[@]}" mono stubs/host/bin/Debug/net48/Host.exe "http://127.0.0.1:$port/main.html"

@@ -186,6 +186,7 @@ namespace mshtml
         public List<KeyValuePair<string, object>> handlers = new List<KeyValuePair<string, object>>();
         Document doc;
         Window parentWin;
+        bool closing;
         Location loc;
         ScreenInfo scr = new ScreenInfo();
         OptionFactory options;
@@ -471,8 +472,13 @@ namespace mshtml
         public void focus() { browser.log.Add("focus " + name); }
         public void blur() { browser.log.Add("blur " + name); }
 
+        // As a browser does, a window that closes unloads its page first (once).
         public void close()
         {
+            if (closing)
+                return;
+            closing = true;
+            fireEvent("unload", null);
             closed = true;
             foreach (Window f in frameList)
                 f.close();
