@@ -25,6 +25,8 @@ namespace browserClient
 		}
 
 		private const int MAX_LEN = 255;
+		// the control verification event
+		private const int VERIFY = 1007;
 
 		private Task task;
 		private Event evt;
@@ -65,6 +67,16 @@ namespace browserClient
 					break;
 				}
 			}
+			// a handler of the control verification event marks the controls it is bound to
+			if (evt != null && evt.getType() == ConstInterface.EVENT_TYPE_INTERNAL && evt.getInternalCode() == VERIFY
+				&& task.getForm() != null)
+			{
+				for (int i = 0; i < task.getForm().getCtrlCount(); i++)
+				{
+					if (isBoundTo(task.getForm().getCtrl(i)))
+						task.getForm().getCtrl(i).setVerifyHandler(true);
+				}
+			}
 		}
 
 		protected internal virtual Task getTask()
@@ -98,9 +110,15 @@ namespace browserClient
 		protected internal virtual bool isSpecificHandlerOf(RunTimeEvent rtEvt)
 		{
 			Control ctrl = rtEvt.getCtrl();
-			if (!isBound() || ctrl == null || ctrl.getTask() != task || !handles(rtEvt))
-				return false;
-			return ctrl.getDitIdx() == ditIdx || (ctrl.getField() != null && ctrl.getField().getId() == fieldId);
+			return isBound() && ctrl != null && handles(rtEvt) && isBoundTo(ctrl);
+		}
+
+		/// <summary>
+		/// whether the handler is bound to the control of its task or to its field
+		/// </summary>
+		private bool isBoundTo(Control ctrl)
+		{
+			return ctrl.getTask() == task && (ctrl.getDitIdx() == ditIdx || (ctrl.getField() != null && ctrl.getField().getId() == fieldId));
 		}
 
 		/// <summary>

@@ -179,5 +179,15 @@ namespace browserClient
             host.act("key f2");
             Assert.Equal("1", dv.getCurrRec().getFieldValue(4));
         }
+
+        [Fact]
+        public void theVerifyHandlerOfAControlKeepsTheCursorOnIt()
+        {
+            host.act("key tab");
+            host.act("type CUSTOMER_0 ");
+            host.act("key tab");
+            Assert.Equal("The customer is required", status());
+            Assert.Equal("CUSTOMER", parkedOn());
+        }
     }
 }
