@@ -49,6 +49,10 @@ namespace browserClient
 		private const int HYPERLINK_CLICK = 302;
 		private const int TASK_ABORT = 393;
 		private const int RECORD_PREFIX = 1003;
+		private const int PREV_ROW = 64;
+		private const int NEXT_ROW = 65;
+		// the wheel delta of a notch, as the browser reports it
+		private const int WHEEL_NOTCH = 120;
 		// the six parts of the VCR image: begin table, previous screen, previous row, next row,
 		// next screen, end table; and the three of the EDIT image: create, delete, cancel
 		private static readonly int[] VCR_EVENTS = {72, 66, 64, 65, 67, 73};
@@ -725,6 +729,13 @@ namespace browserClient
 				else
 					evt.setKbdItm(currKbdItm);
 				eventsManager.addToTail(evt);
+			}
+			else if (type.Equals(ConstInterface.MOUSEWHEEL))
+			{
+				// a notch moves one row: back for a positive delta (the wheel turned away from the user),
+				// on for a negative one
+				for (int notches = Int32.Parse(jsed.keyCode) / WHEEL_NOTCH; notches != 0; notches -= Math.Sign(notches))
+					raiseInternal(task, parked, notches > 0 ? PREV_ROW : NEXT_ROW);
 			}
 			else if (type.Equals(ConstInterface.TIMER) && "idle".Equals(jsed.ctrlName))
 			{

@@ -189,5 +189,14 @@ namespace browserClient
             Assert.Equal("The customer is required", status());
             Assert.Equal("CUSTOMER", parkedOn());
         }
+
+        [Fact]
+        public void theWheelMovesARowANotch()
+        {
+            host.act("wheel ORDER_ID_0 -240");
+            Assert.Equal(1003, dv.getCurrRec().getId());
+            host.act("wheel AMOUNT_2 120");
+            Assert.Equal(1002, dv.getCurrRec().getId());
+        }
     }
 }

@@ -13,6 +13,8 @@
 //   key [MODS+]KEY      key down on the focused control: KEY is a name (tab, enter, esc, up, down,
 //                       left, right, pageup, pagedown, home, end, f1 ... f12) or a key code, MODS
 //                       any of shift, ctrl, alt joined with '+'
+//   wheel NAME DELTA    turn the mouse wheel over the control: DELTA as the browser reports it,
+//                       120 a notch away from the user, -120 a notch towards the user
 //   show                print the page
 //   close               close the window the user works in (not the main one)
 //   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
@@ -266,6 +268,9 @@ namespace Host
                     break;
                 case "key":
                     key(words[1]);
+                    break;
+                case "wheel":
+                    current().fireEvent("mousewheel", find(words[1]), e => e.wheelDelta = int.Parse(words[2]));
                     break;
                 case "confirm":
                     browser.confirmAnswer = words[1].Equals("yes");
