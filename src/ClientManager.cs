@@ -601,7 +601,8 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// shows the window's first screen and runs the GUI commands kept for it
+		/// shows the window's first screen, runs the GUI commands kept for it and the events its
+		/// page queued
 		/// </summary>
 		private void startWindow(MGData mgd)
 		{
@@ -613,6 +614,8 @@ namespace browserClient
 				setCurrWindow(mgd.getId());
 				mgd.start();
 				runLateCmds(mgd.getId());
+				// the events that the page queued
+				eventsManager.handleEvents();
 			}
 			catch (Exception e)
 			{

@@ -89,6 +89,13 @@ namespace browserClient
         }
 
         [Fact]
+        public void theEventsThatAPageQueuesRunWhenItsWindowStarts()
+        {
+            host.act("click CARD");
+            Assert.Equal("Check credit asks the server for the current limit", browser.windows[1].status);
+        }
+
+        [Fact]
         public void theRequestCarriesCommandsRecordsAndEvents()
         {
             orders.getMGData().getServerCmdsTab().addCmd(Command.createUnloadCommand(client));
