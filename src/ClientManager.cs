@@ -112,8 +112,10 @@ namespace browserClient
 		public ClientManager()
 		{
 			string logFile = setting(LOG_SETTING);
+			// shared with the other clients of the browser's process, a page loaded again among them
 			if (logFile != null)
-				log = TextWriter.Synchronized(new StreamWriter(logFile, true, new UTF8Encoding(false)));
+				log = TextWriter.Synchronized(new StreamWriter(new FileStream(logFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite),
+					new UTF8Encoding(false)));
 			logGui = setting(LOG_GUI_SETTING) != null;
 			serverAccess = setting(SERVER_ACCESS_SETTING) != null;
 			spawnIE = setting(SPAWN_IE_SETTING) != null;
@@ -998,6 +1000,20 @@ namespace browserClient
 			{
 				byte[] bytes = Encoding.UTF8.GetBytes(plain);
 				return Convert.ToBase64String(encryptor.TransformFinalBlock(bytes, 0, bytes.Length));
+			}
+		}
+
+		/// <summary>
+		/// the text that encryptString gave
+		/// </summary>
+		internal string decryptString(string encrypted)
+		{
+			using (Aes aes = Aes.Create())
+			using (ICryptoTransform decryptor = aes.CreateDecryptor(Encoding.ASCII.GetBytes(ConstInterface.ENCRYPT_KEY),
+				Encoding.ASCII.GetBytes(ConstInterface.ENCRYPT_IV)))
+			{
+				byte[] bytes = Convert.FromBase64String(encrypted);
+				return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(bytes, 0, bytes.Length));
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -10,7 +11,8 @@ namespace browserClient
 	/// The link to the application server. A request is the XML that ClientManager.buildXML
 	/// builds, posted to the server's URL as the form fields CTX, SESSION, APPNAME and DATA (the
 	/// XML URL-encoded, with '%' written '@'), as the page posts it; the reply is applied in place.
-	/// A server or proxy that asks for credentials gets those the user enters in their dialog.
+	/// A server or proxy that asks for credentials gets those that the page's cookies keep, else
+	/// those the user enters in their dialog.
 	/// </summary>
 	class Server
 	{
@@ -23,6 +25,8 @@ namespace browserClient
 		private NetworkCredential proxyCredentials;
 		private NetworkCredential serverCredentials;
 		private bool formCanceled = false;
+		// whether the credentials kept in the page's cookies were tried
+		private bool keptTried = false;
 		// the result of the expression that the server evaluated last
 		private string result;
 		private long lastReqId = 0;
@@ -88,8 +92,8 @@ namespace browserClient
 
 		/// <summary>
 		/// posts the fields (or gets the URL when there are none) and returns the answer; a server
-		/// or proxy that asks for credentials gets those the user enters, up to
-		/// ConstInterface.MAX_RETRY_COUNT times, unless the user cancels
+		/// or proxy that asks for credentials gets those the page's cookies keep, once, and those
+		/// the user enters, up to ConstInterface.MAX_RETRY_COUNT times, unless the user cancels
 		/// </summary>
 		private string send(string url, string fields)
 		{
@@ -127,6 +131,14 @@ namespace browserClient
 						|| (response.StatusCode != HttpStatusCode.Unauthorized && response.StatusCode != HttpStatusCode.ProxyAuthenticationRequired))
 						throw;
 					response.Close();
+					// the credentials kept in the page's cookies go first: the user is asked when
+					// there are none, or when they are refused
+					if (!keptTried)
+					{
+						keptTried = true;
+						if (takeKeptCredentials())
+							continue;
+					}
 					int screen = response.StatusCode == HttpStatusCode.Unauthorized ? SERVER_SCREEN : PROXY_SCREEN;
 					GUIManager guiManager = clientManager.getGUIManager();
 					guiManager.callCSCommand(screen, new object[]{null, url}, guiManager.getCurrWnd());
@@ -148,6 +160,37 @@ namespace browserClient
 			if (serverCredentials != null)
 				guiManager.callCSCommand(SET_COOKIES, new object[]{null, serverCredentials.UserName, serverCredentials.Password, serverCredentials.Domain,
 					ConstInterface.USER_SERVER_COOKIE, ConstInterface.PASSWORD_SERVER_COOKIE, ConstInterface.DOMAIN_SERVER_COOKIE}, guiManager.getCurrWnd());
+		}
+
+		/// <summary>
+		/// takes the credentials that the page's cookies keep (GUI command 80); it tells whether
+		/// they keep any
+		/// </summary>
+		private bool takeKeptCredentials()
+		{
+			GUIManager guiManager = clientManager.getGUIManager();
+			Hashtable cookies = new Hashtable();
+			foreach (string cookie in guiManager.getCookies(guiManager.getCurrWnd()).Split(';'))
+			{
+				int eq = cookie.IndexOf('=');
+				if (eq > 0)
+					cookies[cookie.Substring(0, eq).Trim()] = cookie.Substring(eq + 1).Trim();
+			}
+			if (cookies.ContainsKey(ConstInterface.USER_PROXY_COOKIE))
+				setProxyParams(kept(cookies, ConstInterface.USER_PROXY_COOKIE), kept(cookies, ConstInterface.PASSWORD_PROXY_COOKIE),
+					kept(cookies, ConstInterface.DOMAIN_PROXY_COOKIE), null);
+			if (cookies.ContainsKey(ConstInterface.USER_SERVER_COOKIE))
+				setServerParams(kept(cookies, ConstInterface.USER_SERVER_COOKIE), kept(cookies, ConstInterface.PASSWORD_SERVER_COOKIE),
+					kept(cookies, ConstInterface.DOMAIN_SERVER_COOKIE), null);
+			return cookies.ContainsKey(ConstInterface.USER_PROXY_COOKIE) || cookies.ContainsKey(ConstInterface.USER_SERVER_COOKIE);
+		}
+
+		/// <summary>
+		/// the text of the encrypted cookie of the name; empty when there is none
+		/// </summary>
+		private string kept(Hashtable cookies, string name)
+		{
+			return cookies.ContainsKey(name) ? clientManager.decryptString((string)cookies[name]) : "";
 		}
 
 		/// <summary>

@@ -15,7 +15,7 @@ namespace browserClient
     public class CredentialsTests
     {
         [Fact]
-        public void theServersCredentialsComeFromTheDialogAndAreKeptInCookies()
+        public void theServersCredentialsComeFromTheDialogAndAreKeptForThePageLoadedAgain()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -27,10 +27,12 @@ namespace browserClient
             listener.Start();
             Thread server = new Thread(() =>
             {
-                for (bool known = false; !known; )
+                // two requests with the credentials: the page's and the page's loaded again
+                for (int served = 0; served < 2; )
                 {
                     HttpListenerContext ctx = listener.GetContext();
-                    known = expected.Equals(ctx.Request.Headers["Authorization"]);
+                    bool known = expected.Equals(ctx.Request.Headers["Authorization"]);
+                    served += known ? 1 : 0;
                     ctx.Response.StatusCode = known ? 200 : 401;
                     if (!known)
                         ctx.Response.AddHeader("WWW-Authenticate", "Basic realm=\"sample\"");
@@ -41,33 +43,46 @@ namespace browserClient
             });
             server.Start();
 
+            const string PAGE = "<html><body><object id=MGBC_ASSEMBLY></object><xml id=MGDATA><httpreq>requester</httpreq></xml></body></html>";
             Browser browser = new Browser();
-            Window window = browser.openHtml("<html><body><object id=MGBC_ASSEMBLY></object><xml id=MGDATA><httpreq>requester</httpreq></xml></body></html>", url + "page.html");
-            ClientManager client = PageTests.load(window);
-            // the user types the credentials into the dialog and presses OK
+            browser.fetch = (page, post) => PAGE;
+            Host.Host host = new Host.Host(browser, browser.openHtml(PAGE, url + "page.html"));
+            // the user types the credentials into each dialog and presses OK
+            int asked = 0;
             Thread user = new Thread(() =>
             {
-                System.Windows.Forms.Form form;
-                while ((form = Application.OpenForms.Count == 0 ? null : Application.OpenForms[0]) == null || !form.Visible)
-                    Thread.Sleep(100);
-                form.Invoke((MethodInvoker)(() =>
+                while (true)
                 {
-                    int box = 0;
-                    foreach (System.Windows.Forms.Control c in form.Controls)
+                    System.Windows.Forms.Form form;
+                    while ((form = Application.OpenForms.Count == 0 ? null : Application.OpenForms[0]) == null || !form.Visible)
+                        Thread.Sleep(100);
+                    asked++;
+                    form.Invoke((MethodInvoker)(() =>
                     {
-                        if (c is TextBox)
-                            c.Text = box++ == 0 ? "ann" : "secret";
-                    }
-                    ((IButtonControl)form.AcceptButton).PerformClick();
-                }));
+                        int box = 0;
+                        foreach (System.Windows.Forms.Control c in form.Controls)
+                        {
+                            if (c is TextBox)
+                                c.Text = box++ == 0 ? "ann" : "secret";
+                        }
+                        ((IButtonControl)form.AcceptButton).PerformClick();
+                    }));
+                    while (form.Visible)
+                        Thread.Sleep(100);
+                }
             });
             user.IsBackground = true;
             user.Start();
-            client.getServer().callAppServer(false);
-            listener.Stop();
+            host.getClient().getServer().callAppServer(false);
+            Assert.Equal("AUTH", host.getClient().getEventsManager().getContextId());
+            Assert.Contains(ConstInterface.USER_SERVER_COOKIE + "=" + host.getClient().encryptString("ann"), browser.windows[0].document.cookie);
 
-            Assert.Equal("AUTH", client.getEventsManager().getContextId());
-            Assert.Contains(ConstInterface.USER_SERVER_COOKIE + "=" + client.encryptString("ann"), window.document.cookie);
+            // the page loaded again takes them from its cookies: the user is not asked again
+            host.act("reload");
+            host.getClient().getServer().callAppServer(false);
+            listener.Stop();
+            Assert.Equal("AUTH", host.getClient().getEventsManager().getContextId());
+            Assert.Equal(1, asked);
         }
     }
 }

@@ -20,6 +20,7 @@
 //   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
 //   login USER PASSWORD while the client's credentials dialog is open: enter them and press OK
 //   login cancel        while the dialog is open: press Cancel
+//   reload              unload the page and load it again in the same browser, whose cookies stay
 //   quit                unload the page and end
 // NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons).
 using System;
@@ -48,10 +49,10 @@ namespace Host
         private static readonly Regex RUN_TIMER = new Regex(@"runTimer\(\s*(\d+)\s*,\s*(true|false)\s*,\s*(\d+)\s*\)");
 
         private readonly Browser browser;
-        private readonly ClientManager client = new ClientManager();
+        private ClientManager client;
         private readonly Queue<Window> loads = new Queue<Window>();
         private readonly Dictionary<int, DateTime> timersDue = new Dictionary<int, DateTime>();
-        private readonly Window main;
+        private Window main;
         private int alertsShown, confirmsShown, logShown;
         private readonly Queue<string> lines = new Queue<string>();
         // the credentials dialog holds this thread in its own loop while it is open: a timer
@@ -66,9 +67,18 @@ namespace Host
         public Host(Browser browser, Window main)
         {
             this.browser = browser;
-            this.main = main;
             browser.scriptHandler = runScript;
             browser.loaded = w => loads.Enqueue(w);
+            host(main);
+        }
+
+        /// <summary>
+        /// hosts a new client in the page of the window, the main one from now on
+        /// </summary>
+        private void host(Window page)
+        {
+            main = page;
+            client = new ClientManager();
             client.setContainer(main.document);
             attachScriptEvents(main);
             main.fireEvent("load", null);
@@ -279,6 +289,11 @@ namespace Host
                     break;
                 case "login":
                     throw new ArgumentException("no credentials dialog is open");
+                case "reload":
+                    main.fireEvent("unload", null);
+                    main.close();
+                    host(browser.openHtml(browser.fetch(main.url, null), main.url));
+                    break;
                 case "close":
                     Window win = current();
                     if (win == main)

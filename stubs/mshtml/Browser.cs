@@ -473,6 +473,7 @@ namespace mshtml
         public void close()
         {
             closed = true;
+            browser.timers.RemoveAll(t => t.window == this); // a closed window's timers stop
             foreach (Window f in frameList)
                 f.close();
         }
