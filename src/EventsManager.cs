@@ -2249,6 +2249,8 @@ namespace browserClient {
 		/* ****************************** COMMUNICATION FIELDS AND METHODS ******************************* */
 		protected internal virtual void setSessionCount(long newCount) {
 			sessionCount = newCount;
+			// the count of the session's server accesses goes into the page
+			guiManager.writeServerAccess(newCount);
 		}
 
 		protected internal virtual void setVer(int ver_) {

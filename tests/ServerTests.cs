@@ -96,6 +96,18 @@ namespace browserClient
         }
 
         [Fact]
+        public void eachServerAccessWritesTheCountIntoThePage()
+        {
+            System.Environment.SetEnvironmentVariable("BROWSER_CLIENT_SERVER_ACCESS", "1");
+            Window counted = new Browser().openUrl(server.url + "main.html");
+            Host.Host counting = new Host.Host(counted.browser, counted);
+            System.Environment.SetEnvironmentVariable("BROWSER_CLIENT_SERVER_ACCESS", null);
+            Assert.Equal(1, ((Document)counted.document).expandos["MG_SERVER_ACCESS"]);
+            counting.act("key pagedown");
+            Assert.Equal(2, ((Document)counted.document).expandos["MG_SERVER_ACCESS"]);
+        }
+
+        [Fact]
         public void theRequestCarriesCommandsRecordsAndEvents()
         {
             orders.getMGData().getServerCmdsTab().addCmd(Command.createUnloadCommand(client));

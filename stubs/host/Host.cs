@@ -402,8 +402,8 @@ namespace Host
         }
 
         /// <summary>
-        /// the page's controls with their values, then what the program wrote to the status line
-        /// and in alerts
+        /// the page's controls with their values, then the server accesses that the program wrote
+        /// into the main page, what it wrote to the status line and in alerts
         /// </summary>
         private void print()
         {
@@ -428,6 +428,9 @@ namespace Host
             }
             if (!shown)
                 Console.WriteLine("  (no controls)");
+            object accesses;
+            if (((Document)main.document).expandos.TryGetValue("MG_SERVER_ACCESS", out accesses))
+                Console.WriteLine("server accesses: " + accesses);
             if (!string.IsNullOrEmpty(current().status) && !current().status.Trim().Equals(""))
                 Console.WriteLine("status: " + current().status);
             for (; alertsShown < browser.alerts.Count; alertsShown++)
