@@ -80,7 +80,17 @@ namespace browserClient
 			string data = HttpUtility.UrlEncode(guiManager.getEncoding().GetBytes(request)).Replace("'", "%27").Replace("%", "@");
 			string fields = "CTX=" + HttpUtility.UrlEncode(eventsManager.getContextId()) + "&SESSION=" + eventsManager.getSessionCount()
 				+ "&APPNAME=" + HttpUtility.UrlEncode(clientManager.getEnvironment().getSystem()) + "&DATA=" + HttpUtility.UrlEncode(data);
-			string reply = send(getServerURL(), fields);
+			// the wait cursor while the server answers
+			guiManager.setCursorNow(true, guiManager.getCurrWnd());
+			string reply;
+			try
+			{
+				reply = send(getServerURL(), fields);
+			}
+			finally
+			{
+				guiManager.setCursorNow(false, guiManager.getCurrWnd());
+			}
 			eventsManager.setSessionCount(eventsManager.getSessionCount() + 1);
 			clientManager.writeQcToLog("\nREPLY FROM SERVER: \n" + reply);
 			if (!clientManager.isScrambled() && !reply.Trim().StartsWith(ConstInterface.TAG_OPEN))

@@ -108,6 +108,13 @@ namespace browserClient
         }
 
         [Fact]
+        public void theCursorWaitsWhileTheServerAnswers()
+        {
+            host.act("key pagedown");
+            Assert.Equal(new[] {"exec 2420 True", "exec 2420 False"}, browser.log.FindAll(l => l.StartsWith("exec 2420")));
+        }
+
+        [Fact]
         public void theRequestCarriesCommandsRecordsAndEvents()
         {
             orders.getMGData().getServerCmdsTab().addCmd(Command.createUnloadCommand(client));

@@ -403,7 +403,7 @@ namespace Host
 
         /// <summary>
         /// the page's controls with their values, then the server accesses that the program wrote
-        /// into the main page, what it wrote to the status line and in alerts
+        /// into the main page, what it wrote to the status line and in alerts, and the cursors it set
         /// </summary>
         private void print()
         {
@@ -441,6 +441,10 @@ namespace Host
             {
                 if (browser.log[logShown].StartsWith("help "))
                     Console.WriteLine("help: " + browser.log[logShown].Substring(5));
+                // the program sets the cursor with the document's command 2420: the wait cursor
+                // with True, the one before it with False
+                else if (browser.log[logShown].StartsWith("exec 2420 "))
+                    Console.WriteLine("cursor: " + (browser.log[logShown].EndsWith("True") ? "wait" : "default"));
             }
         }
 
