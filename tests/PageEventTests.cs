@@ -198,5 +198,23 @@ namespace browserClient
             host.act("wheel AMOUNT_2 120");
             Assert.Equal(1002, dv.getCurrRec().getId());
         }
+
+        [Fact]
+        public void aPageWithoutControlsShowsItsText()
+        {
+            host.act("click HELPLINK");
+            System.IO.StringWriter output = new System.IO.StringWriter();
+            System.IO.TextWriter console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                host.print();
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            Assert.Contains("page: Orders: help\n  Orders are kept by the order number.\n", output.ToString());
+        }
     }
 }

@@ -402,10 +402,11 @@ namespace Host
         }
 
         /// <summary>
-        /// the page's controls with their values, then the server accesses that the program wrote
-        /// into the main page, what it wrote to the status line and in alerts, and the cursors it set
+        /// the page's controls with their values (a page without controls: its text), then the
+        /// server accesses that the program wrote into the main page, what it wrote to the status
+        /// line and in alerts, and the cursors it set
         /// </summary>
-        private void print()
+        public void print()
         {
             Console.WriteLine("page: " + current().document.title);
             bool shown = false;
@@ -426,8 +427,15 @@ namespace Host
                 Console.WriteLine(line);
                 shown = true;
             }
+            // a page without controls (the errors, a help page) shows its text
             if (!shown)
-                Console.WriteLine("  (no controls)");
+            {
+                foreach (string text in current().document.body.innerText.Split('\n'))
+                {
+                    if (text.Trim().Length > 0)
+                        Console.WriteLine("  " + text.Trim());
+                }
+            }
             object accesses;
             if (((Document)main.document).expandos.TryGetValue("MG_SERVER_ACCESS", out accesses))
                 Console.WriteLine("server accesses: " + accesses);
