@@ -49,6 +49,10 @@ namespace browserClient
 		private const int HYPERLINK_CLICK = 302;
 		private const int TASK_ABORT = 393;
 		private const int RECORD_PREFIX = 1003;
+		private const int PREV_ROW = 64;
+		private const int NEXT_ROW = 65;
+		// the wheel delta of a notch, as the browser reports it
+		private const int WHEEL_NOTCH = 120;
 		// the six parts of the VCR image: begin table, previous screen, previous row, next row,
 		// next screen, end table; and the three of the EDIT image: create, delete, cancel
 		private static readonly int[] VCR_EVENTS = {72, 66, 64, 65, 67, 73};
@@ -111,8 +115,10 @@ namespace browserClient
 		public ClientManager()
 		{
 			string logFile = setting(LOG_SETTING);
+			// shared with the other clients of the browser's process, a page loaded again among them
 			if (logFile != null)
-				log = TextWriter.Synchronized(new StreamWriter(logFile, true, new UTF8Encoding(false)));
+				log = TextWriter.Synchronized(new StreamWriter(new FileStream(logFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite),
+					new UTF8Encoding(false)));
 			logGui = setting(LOG_GUI_SETTING) != null;
 			serverAccess = setting(SERVER_ACCESS_SETTING) != null;
 			spawnIE = setting(SPAWN_IE_SETTING) != null;
@@ -632,7 +638,8 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// shows the window's first screen and runs the GUI commands kept for it
+		/// shows the window's first screen, runs the GUI commands kept for it and the events its
+		/// page queued
 		/// </summary>
 		private void startWindow(MGData mgd)
 		{
@@ -644,6 +651,8 @@ namespace browserClient
 				setCurrWindow(mgd.getId());
 				mgd.start();
 				runLateCmds(mgd.getId());
+				// the events that the page queued
+				eventsManager.handleEvents();
 			}
 			catch (Exception e)
 			{
@@ -770,6 +779,13 @@ namespace browserClient
 				else
 					evt.setKbdItm(currKbdItm);
 				eventsManager.addToTail(evt);
+			}
+			else if (type.Equals(ConstInterface.MOUSEWHEEL))
+			{
+				// a notch moves one row: back for a positive delta (the wheel turned away from the user),
+				// on for a negative one
+				for (int notches = Int32.Parse(jsed.keyCode) / WHEEL_NOTCH; notches != 0; notches -= Math.Sign(notches))
+					raiseInternal(task, parked, notches > 0 ? PREV_ROW : NEXT_ROW);
 			}
 			else if (type.Equals(ConstInterface.TIMER) && "idle".Equals(jsed.ctrlName))
 			{
@@ -1029,6 +1045,20 @@ namespace browserClient
 			{
 				byte[] bytes = Encoding.UTF8.GetBytes(plain);
 				return Convert.ToBase64String(encryptor.TransformFinalBlock(bytes, 0, bytes.Length));
+			}
+		}
+
+		/// <summary>
+		/// the text that encryptString gave
+		/// </summary>
+		internal string decryptString(string encrypted)
+		{
+			using (Aes aes = Aes.Create())
+			using (ICryptoTransform decryptor = aes.CreateDecryptor(Encoding.ASCII.GetBytes(ConstInterface.ENCRYPT_KEY),
+				Encoding.ASCII.GetBytes(ConstInterface.ENCRYPT_IV)))
+			{
+				byte[] bytes = Convert.FromBase64String(encrypted);
+				return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(bytes, 0, bytes.Length));
 			}
 		}
 

@@ -179,5 +179,42 @@ namespace browserClient
             host.act("key f2");
             Assert.Equal("1", dv.getCurrRec().getFieldValue(4));
         }
+
+        [Fact]
+        public void theVerifyHandlerOfAControlKeepsTheCursorOnIt()
+        {
+            host.act("key tab");
+            host.act("type CUSTOMER_0 ");
+            host.act("key tab");
+            Assert.Equal("The customer is required", status());
+            Assert.Equal("CUSTOMER", parkedOn());
+        }
+
+        [Fact]
+        public void theWheelMovesARowANotch()
+        {
+            host.act("wheel ORDER_ID_0 -240");
+            Assert.Equal(1003, dv.getCurrRec().getId());
+            host.act("wheel AMOUNT_2 120");
+            Assert.Equal(1002, dv.getCurrRec().getId());
+        }
+
+        [Fact]
+        public void aPageWithoutControlsShowsItsText()
+        {
+            host.act("click HELPLINK");
+            System.IO.StringWriter output = new System.IO.StringWriter();
+            System.IO.TextWriter console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                host.print();
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            Assert.Contains("page: Orders: help\n  Orders are kept by the order number.\n", output.ToString());
+        }
     }
 }

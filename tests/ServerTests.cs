@@ -96,6 +96,32 @@ namespace browserClient
         }
 
         [Fact]
+        public void theEventsThatAPageQueuesRunWhenItsWindowStarts()
+        {
+            host.act("click CARD");
+            Assert.Equal("Check credit asks the server for the current limit", browser.windows[1].status);
+        }
+
+        [Fact]
+        public void eachServerAccessWritesTheCountIntoThePage()
+        {
+            System.Environment.SetEnvironmentVariable("BROWSER_CLIENT_SERVER_ACCESS", "1");
+            Window counted = new Browser().openUrl(server.url + "main.html");
+            Host.Host counting = new Host.Host(counted.browser, counted);
+            System.Environment.SetEnvironmentVariable("BROWSER_CLIENT_SERVER_ACCESS", null);
+            Assert.Equal(1, ((Document)counted.document).expandos["MG_SERVER_ACCESS"]);
+            counting.act("key pagedown");
+            Assert.Equal(2, ((Document)counted.document).expandos["MG_SERVER_ACCESS"]);
+        }
+
+        [Fact]
+        public void theCursorWaitsWhileTheServerAnswers()
+        {
+            host.act("key pagedown");
+            Assert.Equal(new[] {"exec 2420 True", "exec 2420 False"}, browser.log.FindAll(l => l.StartsWith("exec 2420")));
+        }
+
+        [Fact]
         public void theRequestCarriesCommandsRecordsAndEvents()
         {
             orders.getMGData().getServerCmdsTab().addCmd(Command.createUnloadCommand(client));

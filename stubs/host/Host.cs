@@ -13,12 +13,15 @@
 //   key [MODS+]KEY      key down on the focused control: KEY is a name (tab, enter, esc, up, down,
 //                       left, right, pageup, pagedown, home, end, f1 ... f12) or a key code, MODS
 //                       any of shift, ctrl, alt joined with '+'
+//   wheel NAME DELTA    turn the mouse wheel over the control: DELTA as the browser reports it,
+//                       120 a notch away from the user, -120 a notch towards the user
 //   show                print the page
 //   close               close the window the user works in (not the main one)
 //   window N            work in the Nth window the browser opened (0 the main one), until another opens
 //   confirm yes|no      what the page's confirmations answer from now on (yes at the start)
 //   login USER PASSWORD while the client's credentials dialog is open: enter them and press OK
 //   login cancel        while the dialog is open: press Cancel
+//   reload              unload the page and load it again in the same browser, whose cookies stay
 //   quit                unload the page and end
 // NAME may end in #N for the Nth control of that name (a table's rows, a radio's buttons). The controls
 // of the window's frames count with its own, after them, and print marked with the frame's name.
@@ -48,10 +51,10 @@ namespace Host
         private static readonly Regex RUN_TIMER = new Regex(@"runTimer\(\s*(\d+)\s*,\s*(true|false)\s*,\s*(\d+)\s*\)");
 
         private readonly Browser browser;
-        private readonly ClientManager client = new ClientManager();
+        private ClientManager client;
         private readonly Queue<Window> loads = new Queue<Window>();
         private readonly Dictionary<int, DateTime> timersDue = new Dictionary<int, DateTime>();
-        private readonly Window main;
+        private Window main;
         private int alertsShown, confirmsShown, logShown;
         private readonly Queue<string> lines = new Queue<string>();
         // the credentials dialog holds this thread in its own loop while it is open: a timer
@@ -69,9 +72,18 @@ namespace Host
         public Host(Browser browser, Window main)
         {
             this.browser = browser;
-            this.main = main;
             browser.scriptHandler = runScript;
             browser.loaded = w => loads.Enqueue(w);
+            host(main);
+        }
+
+        /// <summary>
+        /// hosts a new client in the page of the window, the main one from now on
+        /// </summary>
+        private void host(Window page)
+        {
+            main = page;
+            client = new ClientManager();
             client.setContainer(main.document);
             attachScriptEvents(main);
             main.fireEvent("load", null);
@@ -272,6 +284,10 @@ namespace Host
                 case "key":
                     key(words[1]);
                     break;
+                case "wheel":
+                    Element wheeled = find(words[1]);
+                    windowOf(wheeled).fireEvent("mousewheel", wheeled, e => e.wheelDelta = int.Parse(words[2]));
+                    break;
                 case "confirm":
                     browser.confirmAnswer = words[1].Equals("yes");
                     break;
@@ -279,6 +295,10 @@ namespace Host
                     break;
                 case "login":
                     throw new ArgumentException("no credentials dialog is open");
+                case "reload":
+                    main.close();
+                    host(browser.openHtml(browser.fetch(main.url, null), main.url));
+                    break;
                 case "close":
                     Window win = current();
                     if (win == main)
@@ -426,10 +446,11 @@ namespace Host
         }
 
         /// <summary>
-        /// the page's controls with their values, then what the program wrote to the status line
-        /// and in alerts
+        /// the page's controls with their values (a page without controls: its text), then the
+        /// server accesses that the program wrote into the main page, what it wrote to the status
+        /// line and in alerts, and the cursors it set
         /// </summary>
-        private void print()
+        public void print()
         {
             Console.WriteLine("page: " + current().document.title);
             bool shown = false;
@@ -451,8 +472,18 @@ namespace Host
                 Console.WriteLine(line);
                 shown = true;
             }
+            // a page without controls (the errors, a help page) shows its text
             if (!shown)
-                Console.WriteLine("  (no controls)");
+            {
+                foreach (string text in current().document.body.innerText.Split('\n'))
+                {
+                    if (text.Trim().Length > 0)
+                        Console.WriteLine("  " + text.Trim());
+                }
+            }
+            object accesses;
+            if (((Document)main.document).expandos.TryGetValue("MG_SERVER_ACCESS", out accesses))
+                Console.WriteLine("server accesses: " + accesses);
             foreach (Window win in withFrames(current()))
                 if (!string.IsNullOrEmpty(win.status) && !win.status.Trim().Equals(""))
                     Console.WriteLine("status: " + (win == current() ? "" : "[" + win.name + "] ") + win.status);
@@ -464,6 +495,10 @@ namespace Host
             {
                 if (browser.log[logShown].StartsWith("help "))
                     Console.WriteLine("help: " + browser.log[logShown].Substring(5));
+                // the program sets the cursor with the document's command 2420: the wait cursor
+                // with True, the one before it with False
+                else if (browser.log[logShown].StartsWith("exec 2420 "))
+                    Console.WriteLine("cursor: " + (browser.log[logShown].EndsWith("True") ? "wait" : "default"));
             }
         }
 

@@ -480,6 +480,7 @@ namespace mshtml
             closing = true;
             fireEvent("unload", null);
             closed = true;
+            browser.timers.RemoveAll(t => t.window == this); // a closed window's timers stop
             foreach (Window f in frameList)
                 f.close();
         }
