@@ -8,9 +8,9 @@ namespace browserClient
 {
 	/// <summary>
 	/// A command of a request to the server, &lt;command type=".." .../&gt;, or one that a reply
-	/// brings: a message to show (verify, 'V' with text), the result of an expression the server
-	/// evaluated ('S' with val), the end of a task ('A' with taskid), or the answer to a commit
-	/// ('T' with taskid and ack="1" when it succeeded).
+	/// brings: a verify ('V' with text, mode and display, as a handler's verify), the result of an
+	/// expression the server evaluated ('S' with val), the end of a task ('A' with taskid), or the
+	/// answer to a commit ('T' with taskid and ack="1" when it succeeded).
 	/// </summary>
 	class Command
 	{
@@ -166,7 +166,7 @@ namespace browserClient
 			switch (type)
 			{
 				case ConstInterface.CMD_TYPE_VERIFY:
-					clientManager.getGUIManager().writeToMessageBox((string)attrs[ConstInterface.MG_ATTR_TEXT]);
+					EventHandler.verify(clientManager, (string)attrs[ConstInterface.MG_ATTR_TEXT], attrs);
 					break;
 				case ConstInterface.CMD_TYPE_RESULT:
 					clientManager.getServer().setResult((string)attrs[ConstInterface.MG_ATTR_VALUE]);
@@ -176,6 +176,8 @@ namespace browserClient
 					Task task = clientManager.getMgDataTab().getTaskByID((string)attrs[ConstInterface.MG_ATTR_TASKID]);
 					if (task != null && type == ConstInterface.CMD_TYPE_ABORT)
 						task.endTask(false, false);
+					else if (type == ConstInterface.CMD_TYPE_ABORT && !clientManager.getEventsManager().ignoreUnknownAbort())
+						clientManager.writeErrorToLog("in Command.execute(): abort of an unknown task: " + attrs[ConstInterface.MG_ATTR_TASKID]);
 					else if (task != null)
 						task.setTransactionFailed(!XMLparser.getBoolean((string)attrs[ConstInterface.MG_ATTR_ACK]));
 					break;

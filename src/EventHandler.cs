@@ -226,6 +226,22 @@ namespace browserClient
 			}
 		}
 
+		/// <summary>
+		/// a verify, of a handler or from the server: the message in a box (display 'B') or on the
+		/// status line, a beep, and unless it is a warning (mode 'W') the execution stops
+		/// </summary>
+		protected internal static void verify(ClientManager clientManager, string msg, Hashtable attrs)
+		{
+			GUIManager guiManager = clientManager.getGUIManager();
+			if ("B".Equals(attrs[ConstInterface.MG_ATTR_DISPLAY]))
+				guiManager.writeToMessageBox(msg);
+			else
+				guiManager.writeToStatus(msg);
+			guiManager.beep();
+			if (!"W".Equals(attrs[ConstInterface.MG_ATTR_MODE]))
+				clientManager.getEventsManager().setStopExecution(true);
+		}
+
 		private void runOperation(int idx, Hashtable oper, RunTimeEvent rtEvt)
 		{
 			EventsManager eventsManager = clientManager.getEventsManager();
@@ -235,17 +251,8 @@ namespace browserClient
 			switch (getType(idx))
 			{
 				case ConstInterface.MG_OPER_VERIFY:
-				{
-					string msg = exp != null ? XMLparser.rtrim(exp.evaluate(ConstInterface.DATA_TYPE_ALPHA, MAX_LEN)) : (string)oper[ConstInterface.MG_ATTR_TEXT];
-					if ("B".Equals(oper[ConstInterface.MG_ATTR_DISPLAY]))
-						guiManager.writeToMessageBox(msg);
-					else
-						guiManager.writeToStatus(msg);
-					guiManager.beep();
-					if (!"W".Equals(oper[ConstInterface.MG_ATTR_MODE]))
-						eventsManager.setStopExecution(true);
+					verify(clientManager, exp != null ? XMLparser.rtrim(exp.evaluate(ConstInterface.DATA_TYPE_ALPHA, MAX_LEN)) : (string)oper[ConstInterface.MG_ATTR_TEXT], oper);
 					break;
-				}
 				case ConstInterface.MG_OPER_EVALUATE:
 					exp.evaluate(' ', MAX_LEN);
 					break;

@@ -398,6 +398,8 @@ namespace browserClient
 			{
 
                 callCSCommand(56, args, openerNum);
+                // the request is posted: the next one posts the next count ("-4" takes it back)
+                em.setSessionCount(em.getSessionCount() + 1);
 
 				// Milliseconds since 1970-01-01 UTC: DateTime ticks are 100 ns, 621355968000000000
 				// is the tick count at that date, and dividing by 10000 turns ticks into

@@ -72,6 +72,8 @@ namespace browserClient
 			EventsManager eventsManager = clientManager.getEventsManager();
 			GUIManager guiManager = clientManager.getGUIManager();
 			string request = clientManager.buildXML(null);
+			// a reply that holds no result leaves none
+			result = null;
 			clientManager.writeQcToLog("\nMESSAGE TO SERVER: \n" + request);
 			string data = HttpUtility.UrlEncode(guiManager.getEncoding().GetBytes(request)).Replace("'", "%27").Replace("%", "@");
 			string fields = "CTX=" + HttpUtility.UrlEncode(eventsManager.getContextId()) + "&SESSION=" + eventsManager.getSessionCount()

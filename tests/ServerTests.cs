@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using mshtml;
 using Xunit;
 
@@ -86,6 +88,60 @@ namespace browserClient
             Assert.True(client.getMgDataTab().getMGData(1).isAborting());
             host.act("key tab");
             Assert.Equal("CUSTOMER", orders.getLastParkedCtrl().getControlName());
+        }
+
+        [Fact]
+        public void eachRequestPostsTheNextSessionCount()
+        {
+            int seen = File.ReadAllText(server.log).Length;
+            host.act("click CARD");
+            host.act("click CHECK");
+            // the call that opens the card posts the page's count, the card's server operation the next
+            MatchCollection posted = Regex.Matches(File.ReadAllText(server.log).Substring(seen), "SESSION=\\d+");
+            Assert.Equal(new[] { "SESSION=1", "SESSION=2" }, posted.Cast<Match>().Select(m => m.Value));
+        }
+
+        [Fact]
+        public void anEvaluationReturnsOnlyTheResultOfItsOwnReply()
+        {
+            host.act("click CARD");
+            Task card = client.getMgDataTab().getTaskByID("2");
+            Assert.Equal("5000", card.getExpById(1).evaluate(ConstInterface.DATA_TYPE_NUMERIC, 255));
+            // the server could not compute the overdue amount: its reply holds no result
+            Assert.Null(card.getExpById(2).evaluate(ConstInterface.DATA_TYPE_NUMERIC, 255));
+        }
+
+        [Fact]
+        public void aVerifyFromTheServerActsAsAHandlersVerify()
+        {
+            host.act("click CARD");
+            client.getMgDataTab().getTaskByID("2").getExpById(2).evaluate(ConstInterface.DATA_TYPE_NUMERIC, 255);
+            // an error, on the status line (shown when the handling ends): the execution stops
+            client.getGUIManager().execJSqueue();
+            Assert.Equal("The overdue amount is not known: the accounts are being closed", browser.windows[1].status);
+            Assert.Empty(browser.alerts);
+            Assert.True(client.getEventsManager().stopExecution());
+        }
+
+        [Fact]
+        public void anAbortOfAnUnknownTaskIsAnErrorUnlessAnOverlayFailed()
+        {
+            TextWriter stderr = Console.Error;
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            try
+            {
+                // the exit of task 5, which failed to overlay the orders: the server ends it, the client never had it
+                client.getEventsManager().failTaskOverlay("5", orders.getMGData());
+                Assert.DoesNotContain("unknown task: 5", errors.ToString());
+                orders.getMGData().getServerCmdsTab().addCmd(Command.createNonReversibleExitCommand("5", client));
+                client.getServer().callAppServer(false);
+                Assert.Contains("abort of an unknown task: 5", errors.ToString());
+            }
+            finally
+            {
+                Console.SetError(stderr);
+            }
         }
 
         [Fact]
