@@ -132,6 +132,7 @@ namespace browserClient
             // the call that opens the card posts the page's count, the card's server operation the next
             MatchCollection posted = Regex.Matches(File.ReadAllText(server.log).Substring(seen), "SESSION=\\d+");
             Assert.Equal(new[] { "SESSION=1", "SESSION=2" }, posted.Cast<Match>().Select(m => m.Value));
+            host.act("click MG_EXIT");
         }
 
         [Fact]
@@ -142,6 +143,7 @@ namespace browserClient
             Assert.Equal("5000", card.getExpById(1).evaluate(ConstInterface.DATA_TYPE_NUMERIC, 255));
             // the server could not compute the overdue amount: its reply holds no result
             Assert.Null(card.getExpById(2).evaluate(ConstInterface.DATA_TYPE_NUMERIC, 255));
+            host.act("click MG_EXIT");
         }
 
         [Fact]
@@ -154,6 +156,7 @@ namespace browserClient
             Assert.Equal("The overdue amount is not known: the accounts are being closed", browser.windows[1].status);
             Assert.Empty(browser.alerts);
             Assert.True(client.getEventsManager().stopExecution());
+            host.act("click MG_EXIT");
         }
 
         [Fact]
