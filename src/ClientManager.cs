@@ -494,6 +494,7 @@ namespace browserClient
 			}
 			MGData mgd = mgDataTab.getMGData(wndNum);
 			bool unload = type.Equals(ConstInterface.UNLOAD);
+			JSeventDetails jsed = new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode);
 			if (!eventsManager.getEndOfWork())
 			{
 				// the engine is still working: the event comes again later, an unload once the
@@ -501,7 +502,7 @@ namespace browserClient
 				executeGuiCommands();
 				if (!unload)
 					return ConstInterface.PROCESS_EVENT_RETRY;
-				eventProcessor.addUnload(new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode));
+				eventProcessor.addUnload(jsed);
 				return wndNum == 0 ? ConstInterface.PROCESS_EVENT_BUSY_EXIT : ConstInterface.PROCESS_EVENT_UNLOAD_DELAYED;
 			}
 
@@ -527,7 +528,6 @@ namespace browserClient
 			WaitEvent wakeUp = mgd == null ? null : (WaitEvent)engineWakeUps[son != null ? son : mgd];
 			if (wakeUp == null)
 				return ConstInterface.PROCESS_EVENT_OK;
-			JSeventDetails jsed = new JSeventDetails(type, name, val, srcNum, tsk, wndNum, modifier, keyCode);
 			// a key is a system event, with the key and its modifier
 			isSystemEvent = type.Equals(ConstInterface.KEYDOWN);
 			currKbdItm = isSystemEvent ? new KeyboardItem(Int32.Parse(keyCode), modifier[0]) : null;
