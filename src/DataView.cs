@@ -35,6 +35,8 @@ namespace browserClient
 		// the current record as it was when it was entered, for cancelling its changes
 		private Record original;
 		private Record prevCurrRec;
+		// changed records went to the server since the task's transaction was last committed
+		private bool sentSinceCommit;
 		// the id the next record that the client creates gets
 		private int newRecId = -1;
 
@@ -437,11 +439,26 @@ namespace browserClient
 			}
 			message.Append(ConstInterface.START_TAG + "/" + ConstInterface.MG_TAG_DATAVIEW + ConstInterface.TAG_CLOSE);
 			modifiedRecs.Clear();
+			sentSinceCommit = true;
 		}
 
 		protected internal virtual bool hasModifiedRecs()
 		{
 			return modifiedRecs.Count > 0;
+		}
+
+		/// <summary>
+		/// whether records changed since the task's transaction was last committed: still to
+		/// send, or gone with an earlier request
+		/// </summary>
+		protected internal virtual bool changedSinceCommit()
+		{
+			return hasModifiedRecs() || sentSinceCommit;
+		}
+
+		protected internal virtual void setCommitted()
+		{
+			sentSinceCommit = false;
 		}
 
 		protected internal virtual bool recInModifiedTab(int id)

@@ -729,10 +729,14 @@ namespace browserClient
 		protected internal virtual bool checkAndCommit(bool reversibleExit, char when)
 		{
 			transFailed = false;
-			if (transLevel != when || !dataView.hasModifiedRecs())
+			bool changed = when == ConstInterface.TRANS_TASK_PREFIX ? dataView.changedSinceCommit()
+				: dataView.hasModifiedRecs();
+			if (transLevel != when || !changed)
 				return true;
 			mgd.getServerCmdsTab().addCmd(Command.createTransactionCommand(taskId, clientManager));
 			clientManager.getServer().callAppServer(false);
+			if (!transFailed)
+				dataView.setCommitted();
 			return !transFailed;
 		}
 

@@ -66,6 +66,21 @@ namespace browserClient
         }
 
         [Fact]
+        public void aTaskLevelTransactionCommitsTheChangesAnEarlierRequestTook()
+        {
+            host.act("type CUSTOMER_0 Kite Partners");
+            host.act("key down");
+            // the call of the card takes the changed record to the server
+            host.act("click CARD");
+            host.act("click MG_EXIT");
+            Assert.Contains("<fld val=\"Kite Partners\"/>", logged(server));
+            int called = logged(server).Length;
+            host.act("click MG_EXIT");
+            Assert.True(orders.isAborting());
+            Assert.Contains("<command type=\"T\" taskid=\"1\"/>", logged(server).Substring(called));
+        }
+
+        [Fact]
         public void theUnloadOfThePageEndsTheProgramAndTellsTheServer()
         {
             host.act("type CUSTOMER_0 Kite Partners");
@@ -88,6 +103,8 @@ namespace browserClient
             Assert.True(client.getEventProcessor().callProcessEvent(ConstInterface.UNLOAD, null, "", null, null, "0", null, null, 0));
             Assert.True(card.isAborting());
             Assert.True(orders.isAborting());
+            // nothing changed, nothing to commit
+            Assert.DoesNotContain("<command type=\"T\"", logged(server));
             Assert.Contains("<command type=\"U\"/>", logged(server));
         }
 
