@@ -26,8 +26,8 @@ namespace browserClient
         public const char CTRL_TYPE_NONE = 'N';
         public const char CTRL_TYPE_STATIC = 'L'; //Label field ("Text" HTML object)
 
-        public const int KEY_CTRL = 16;
-        public const int KEY_SHIFT = 18;
+        public const int KEY_CTRL = 17;
+        public const int KEY_SHIFT = 16;
 
         public const int OPENWIN_TIMER = 9876;
         /// <summary>

@@ -854,7 +854,7 @@ namespace browserClient
 								string[][] tmp;
 								tmp = this.choiceDisps;
                                 tmp[line] = this.choiceLinks[line] = new string[] { };
-								throw new ApplicationException("in Control.computeChoice : Number of value options does not match number of display items for control " + getName());
+								throw new SystemException("in Control.computeChoice : Number of value options does not match number of display items for control " + getName());
 							}
 							if (comma2ndPos == -1 && idx == tokensLength - 1)
 							{

@@ -801,9 +801,10 @@ namespace browserClient
         protected internal virtual void updateBordersVisibility(int ctrlIdx, String visible)
         {
             IHTMLElement ctrl = getCtrlById(ctrlIdx, 0);
-            TableDivs borders = getTableDiv(ctrl, getCtrlIdx(ctrl.id));
+            int tableIdx = getCtrlIdx(ctrl.id);
+            TableDivs borders = tableIdx >= 0 ? getTableDiv(ctrl, tableIdx) : null;
 
-            if (borders != null)
+            if (borders != null && borders.top != null && borders.bottom != null && borders.left != null && borders.right != null)
             {
                 borders.top.visibility = visible;
                 borders.bottom.visibility = visible;
@@ -1846,7 +1847,7 @@ namespace browserClient
 			{
 				return Int32.Parse(padStr.Substring(0, padStr.IndexOf("px")));
 			}
-			catch (FormatException)
+			catch (SystemException)
 			{
 				return 0;
 			}			
@@ -1863,7 +1864,7 @@ namespace browserClient
 		{
 			int retVal = 0;
 
-			if (ctrl != null || ctrl.Equals(currWin))
+			if (ctrl != null && !ctrl.Equals(currWin))
 			{
 				if (propType==244)
 				{
@@ -2546,11 +2547,11 @@ namespace browserClient
             IHTMLElement dataElem;
 
             //create the post url text
-            str = "<FORM name='" + formName + "' method='" + method + "' action='" + URL + "' + " + 
+            str = "<FORM name='" + formName + "' method='" + method + "' action='" + HttpUtility.HtmlAttributeEncode(URL) + "' + " + 
 				"ENCTYPE='application/x-www-form-urlencoded'>\n" +
-                "<input type=hidden name='CTX'     value='" + CTX + "'>\n" +
+                "<input type=hidden name='CTX'     value='" + HttpUtility.HtmlAttributeEncode(CTX) + "'>\n" +
                 "<input type=hidden name='SESSION' value='" + session + "'>\n" +
-                "<input type=hidden name='APPNAME' value='" + app + "'>";
+                "<input type=hidden name='APPNAME' value='" + HttpUtility.HtmlAttributeEncode(app) + "'>";
 
 			if (reqId > 0 && BCRecoveryTime > 0)
 			{
@@ -2560,15 +2561,15 @@ namespace browserClient
 
 			if (additionalArgs != null)
 			{
-				str = str + "\n<input type=hidden name='ARGUMENTS' value='" + additionalArgs + "'>";
+				str = str + "\n<input type=hidden name='ARGUMENTS' value='" + HttpUtility.HtmlAttributeEncode(additionalArgs) + "'>";
 			}
 
 			if (additionalVars != null)
 			{
-				str = str + "\n<input type=hidden name='VARIABLES' value='" + additionalVars + "'>";
+				str = str + "\n<input type=hidden name='VARIABLES' value='" + HttpUtility.HtmlAttributeEncode(additionalVars) + "'>";
 			}
 
-			str = str + "\n<input type=hidden name='DATA'    value='" + XMLData + "'></FORM>";
+			str = str + "\n<input type=hidden name='DATA'    value='" + HttpUtility.HtmlAttributeEncode(XMLData) + "'></FORM>";
 
             try
             {
@@ -2634,7 +2635,7 @@ namespace browserClient
 					else
 					{
 						wnd = guiManager.getWindowsArrayElement(newWndNum);
-						tempWin = wnd.getWinRef();
+						tempWin = wnd != null ? wnd.getWinRef() : null;
                 	}
 				}
 				else
@@ -3076,7 +3077,7 @@ namespace browserClient
 		private void setMouseMove2VCR_EDIT()
 		{
 			String[] temp = new String[] {"MG_VCR", "MG_EDIT", 
-				"MG_CANCEL", "MG_EXIT" + "," + "MG_QUIT"};
+				"MG_CANCEL", "MG_EXIT", "MG_QUIT"};
             IHTMLElement2 ctrlElement;
 
 			foreach (String name in temp)
@@ -4351,7 +4352,7 @@ namespace browserClient
 			    left = ((IHTMLWindow3)win).screenLeft;
 				top = ((IHTMLWindow3)win).screenTop;
 
-				if (left < win.screen.availHeight && top < win.screen.availWidth)
+				if (left < win.screen.availWidth && top < win.screen.availHeight)
 				{
 					wndFeatures = wndFeatures + ", height=" + ((IHTMLElement2)win.document.body).clientHeight + ", " + 
 						"width=" + ((IHTMLElement2)win.document.body).clientWidth + ", " + "left=" + ((IHTMLWindow3)win).screenLeft + ", " + 

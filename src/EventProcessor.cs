@@ -1204,8 +1204,8 @@ namespace browserClient
 				// If the opener check left focus unchanged, focus moves to the requested window.
 				if (currWnd == currFocussedWnd)
 				{
-					setFocus(newWinNum);
 					setCurrFocussedWnd(newWinNum);
+					setFocus(newWinNum);
 				}
 			}
 			preventFocusExec = false;
@@ -1265,11 +1265,11 @@ namespace browserClient
 			if (openerNum == -1)
 				openerNum = currFocussedWnd;
 			// The opener takes over focus; an unknown opener keeps the window that has focus now.
+			setCurrFocussedWnd(openerNum);
 			if (currWnd != openerNum)
 			{
 				setFocus(openerNum);
 			}
-			setCurrFocussedWnd(openerNum);
 		}
 		/*********************************************/
 		private bool isChildOf(int parent, int child)

@@ -352,11 +352,9 @@ namespace browserClient {
 							}
 
 							// A record prefix handler that stopped execution does not end the
-							// chain; the stop is cleared and the next handler is not looked up
-							// again, so the loop runs the same handler once more.
+							// chain; the stop is cleared and the next handler is looked up.
 							if ((rtEvt.getType() == ('I')) && (rtEvt.getInternalCode() == RECORD_PREFIX) && stopExecution()) {
 								setStopExecution(false);
-								continue;
 							}
 						} finally {
 							evtHandler.getTask().setContextTask(taskContext);
@@ -656,7 +654,7 @@ namespace browserClient {
 							if (line >= 0) {
 								oldRec = tmpDataView.getCurrRec();
 								oldMode = task.getMode();
-								oldRecId = oldRec.getId();
+								oldRecId = oldRec != null ? oldRec.getId() : Int32.MinValue;
 								try {
 									curRow = tmpForm.getCurrRow();
 									tmpForm.setCurrRow(line, true, false);
@@ -1281,7 +1279,9 @@ namespace browserClient {
 							if (task.transactionFailed(COMMIT_PREFIX)) {
 								handleInternalEvent(ctrl, ROLLBACK);
 							}
-							ctrl.setStyle(true, false);
+							if (ctrl != null) {
+								ctrl.setStyle(true, false);
+							}
 							if (tmpForm != null) {
 								// In create mode the previous current record is restored; in other
 								// modes a copy of the current record becomes the previous one.
@@ -1290,7 +1290,9 @@ namespace browserClient {
 								} else {
 									tmpDataView.setPrevCurrRec(tmpDataView.getCurrRec().replicate());
 								}
-								task.getLastParkedCtrl().resetPrevVal();
+								if (task.getLastParkedCtrl() != null) {
+									task.getLastParkedCtrl().resetPrevVal();
+								}
 								tmpForm.cancelEdit();
 								task.setLevel(LEVEL_TRANSACTION);
 							}
@@ -1432,7 +1434,7 @@ namespace browserClient {
 							server.callAppServer(false);
 
 							// A view refresh of a table form goes back to the first row.
-							if (internalCode == VIEW_REFRESH && !tmpForm.isScreenMode()) {
+							if (internalCode == VIEW_REFRESH && tmpForm != null && !tmpForm.isScreenMode()) {
 								// return to the first row
 								tmpDataView.setTopRecIdx(0);
 								tmpForm.restoreOldCurrRow(0);
@@ -1676,7 +1678,7 @@ namespace browserClient {
 							}
 							setStopExecution(false);
 							Control tmpCtrl1 = task.getLastParkedCtrl();
-							if (tmpCtrl1 != null || !task.isSubForm()) {
+							if (tmpCtrl1 != null) {
 								handleInternalEvent(tmpCtrl1, CONTROL_PREFIX);
 							}
 							setStopExecution(true);

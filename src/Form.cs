@@ -294,13 +294,15 @@ namespace browserClient
             int origCurrRow = getCurrRow();
             int origCurrRec = dv.getCurrRecIdx();
             // On the first table refresh the top record is placed so the current record is
-            // visible: with 10 rows and current index 14, top becomes 14 - 5 + 1 = 10.
+            // visible: with 10 rows and current index 14, top becomes 14 - 5 + 1 = 10 and the
+            // cursor row 4.
             if (!tableRefreshed && origCurrRec >= 0)
             {
                 origCurrRow = dv.getCurrRecIdx();
                 if (origCurrRow + 1 > getTableSize())
                 {
                     dv.setTopRecIdx(origCurrRow - (getTableSize() / 2) + 1);
+                    origCurrRow -= dv.getTopRecIdx();
                 }
                 else
                 {

@@ -1045,7 +1045,9 @@ namespace browserClient
         protected internal virtual void obtainFocus(int newWnd, bool preventFocus)
         {
             System.Object[] args = new System.Object[] { newWnd, preventFocus };
-            currWinNum = (int)callCSCommand(67, args, getCurrWnd());
+            System.Object newWinNum = callCSCommand(67, args, getCurrWnd());
+            if (newWinNum != null)
+                setCurrWnd((int)newWinNum);
         }
         protected internal virtual bool moveInField(Control ctrl, char direction)
         {
@@ -1882,7 +1884,7 @@ namespace browserClient
                 recoveryResendCount++;
 
                 newXMLData = openWin(lMainWin, newMainWinNum, frame, winName, parentModalWin, openUrlCmd, standAlone, byBatch);
-                if (!newXMLData.Equals("<!--REQ_NOT_RECIEVED-->")) break;
+                if (!"<!--REQ_NOT_RECIEVED-->".Equals(newXMLData)) break;
             }
 
             if (!standAlone)

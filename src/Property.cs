@@ -783,7 +783,7 @@ namespace browserClient
 							
 							bool newReadOnly = !DisplayConvertor.toBoolean(value_Renamed);
 							if (!newReadOnly && p != null)
-								newReadOnly = p.getValueBoolean();
+								newReadOnly = !p.getValueBoolean();
 							
 							// A command is sent only when the state really changes and the form is
 							// not in the middle of its own refresh. Making a field writable is

@@ -9,11 +9,22 @@ namespace browserClient
     /// </summary>
     public class FirstScreenTests
     {
-        private readonly Window window = new Browser().openHtml(File.ReadAllText(Path.Combine(TestPaths.root, "stubs/server/app/main.html")));
-        private readonly Task task;
+        private static readonly string sample = File.ReadAllText(Path.Combine(TestPaths.root, "stubs/server/app/main.html"));
+        private Window window = new Browser().openHtml(sample);
+        private Task task;
 
         public FirstScreenTests()
         {
+            task = PageTests.load(window).getMgDataTab().getMGData(0).getFirstTask();
+        }
+
+        /// <summary>
+        /// the sample's main page with a change
+        /// </summary>
+        private void open(string from, string to)
+        {
+            Assert.Contains(from, sample);
+            window = new Browser().openHtml(sample.Replace(from, to));
             task = PageTests.load(window).getMgDataTab().getMGData(0).getFirstTask();
         }
 
@@ -52,6 +63,26 @@ namespace browserClient
             Assert.True(((IHTMLInputElement)window.document.all.item("PRIORITY", 2)).@checked);
             // NOTES is enabled by the expression "not PAID", and the first order is paid
             Assert.True(((IHTMLElement3)window.document.all.item("NOTES", 0)).disabled);
+            Assert.Same(window.document.all.item("ORDER_ID_0", 0), window.document.activeElement);
+        }
+
+        [Fact]
+        public void theCurrentRecordThatTheServerNamesIsShownOnItsRow()
+        {
+            // six orders in five rows: the sixth comes second in the rows, from the fifth on
+            open("include_last=\"0\">", "include_last=\"1\" curr_rec=\"1006\">");
+            Assert.Equal(1006, task.getDataView().getCurrRec().getId());
+            Assert.Equal(1, task.getForm().getCurrRow());
+            Assert.Equal("1005", value("ORDER_ID_0"));
+            Assert.Same(window.document.all.item("ORDER_ID_1", 0), window.document.activeElement);
+        }
+
+        [Fact]
+        public void aListWhoseValuesDoNotMatchItsTextsIsLeftEmpty()
+        {
+            open("val=\"Red,Green,Blue\"", "val=\"Red,Green,Blue,Gold\"");
+            Assert.Equal(0, ((IHTMLSelectElement)window.document.all.item("COLOR", 0)).length);
+            Assert.Equal("Ashford Ltd", value("CUSTOMER_0"));
             Assert.Same(window.document.all.item("ORDER_ID_0", 0), window.document.activeElement);
         }
     }

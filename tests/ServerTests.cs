@@ -51,17 +51,19 @@ namespace browserClient
     /// <summary>
     /// Requests to the server and its replies: built, applied in place, and the windows they open.
     /// </summary>
-    public class ServerTests : IClassFixture<ServerFixture>
+    public class ServerTests : IClassFixture<ServerFixture>, IClassFixture<ChangedSampleFixture>
     {
         private readonly ServerFixture server;
+        private readonly ChangedSampleFixture changed;
         private readonly Browser browser = new Browser();
         private readonly Host.Host host;
         private readonly ClientManager client;
         private readonly Task orders;
 
-        public ServerTests(ServerFixture server)
+        public ServerTests(ServerFixture server, ChangedSampleFixture changed)
         {
             this.server = server;
+            this.changed = changed;
             host = new Host.Host(browser, browser.openUrl(server.url + "main.html"));
             client = host.getClient();
             orders = client.getMgDataTab().getTaskByID("1");
@@ -133,6 +135,18 @@ namespace browserClient
             MatchCollection posted = Regex.Matches(File.ReadAllText(server.log).Substring(seen), "SESSION=\\d+");
             Assert.Equal(new[] { "SESSION=1", "SESSION=2" }, posted.Cast<Match>().Select(m => m.Value));
             host.act("click MG_EXIT");
+        }
+
+        [Fact]
+        public void theRequestPostsTheApplicationsNameAsItIs()
+        {
+            int seen = File.ReadAllText(changed.log).Length;
+            Window shop = new Browser().openUrl(changed.url + "shop.html");
+            // the card opens in a window that posts the call
+            Host.Host shopping = new Host.Host(shop.browser, shop);
+            shopping.act("click CARD");
+            Assert.Contains("APPNAME=Ann's Shop\n", File.ReadAllText(changed.log).Substring(seen));
+            shopping.act("click MG_EXIT");
         }
 
         [Fact]

@@ -26,6 +26,7 @@ namespace browserClient
             string main = File.ReadAllText(Path.Combine(app, "main.html")).Replace("<oper type=\"7\"/>", "<oper type=\"7\" frame=\"detail\"/>");
             File.WriteAllText(Path.Combine(app, "frame.html"), main.Replace("</body>", "<iframe name=\"detail\" src=\"help.html\"></iframe></body>"));
             File.WriteAllText(Path.Combine(app, "commit.xml"), "<command type=\"T\" taskid=\"1\" ack=\"0\"/>");
+            File.WriteAllText(Path.Combine(app, "shop.html"), File.ReadAllText(Path.Combine(app, "main.html")).Replace("system=\"Sample\"", "system=\"Ann's Shop\""));
             return app;
         }
     }
@@ -70,6 +71,9 @@ namespace browserClient
 
             host.act("close");
             Assert.True(client.getMgDataTab().getMGData(1).getFirstTask().isAborting());
+            // the card closed: with the user's next key in the orders the program gives them the focus
+            host.act("key f2");
+            Assert.Same(browser.windows[0], browser.focusedWindow);
             host.act("key down");
             Assert.Equal(1002, orders.getDataView().getCurrRec().getId());
         }
