@@ -646,7 +646,7 @@ namespace browserClient {
 						}
 						// Int32.MinValue means "no table" or "no line"; only table forms with a
 						// given line move the current row.
-						if (tmpForm.getTableSize() > Int32.MinValue && line > Int32.MinValue) {
+						if (tmpForm != null && tmpForm.getTableSize() > Int32.MinValue && line > Int32.MinValue) {
 							// look for the nearest existing line
 							while (!tmpDataView.recExists(tmpDataView.getTopRecIdx() + line) && line > 0) {
 								line--;
@@ -699,7 +699,9 @@ namespace browserClient {
 							task.endTask(true, false);
 							return false;
 						}
-						tmpForm.refreshDisplay('C');
+						if (tmpForm != null) {
+							tmpForm.refreshDisplay('C');
+						}
 						// Record prefix only runs from transaction level; entering it twice is
 						// ignored.
 						if (task.getLevel() != LEVEL_TRANSACTION) {

@@ -150,6 +150,21 @@ namespace browserClient
         }
 
         [Fact]
+        public void aViewRefreshOfATaskWithoutAFormAsksTheServer()
+        {
+            Window plain = new Browser().openUrl(changed.url + "noform.html");
+            ClientManager alone = new Host.Host(plain.browser, plain).getClient();
+            Task task = alone.getMgDataTab().getTaskByID("1");
+            Assert.Null(task.getForm());
+            int seen = File.ReadAllText(changed.log).Length;
+            RunTimeEvent evt = new RunTimeEvent(task);
+            evt.setInternal(295);
+            alone.getEventsManager().addToTail(evt);
+            alone.getEventsManager().handleEvents();
+            Assert.Contains("magicevent=\"295\"", File.ReadAllText(changed.log).Substring(seen));
+        }
+
+        [Fact]
         public void anEvaluationReturnsOnlyTheResultOfItsOwnReply()
         {
             host.act("click CARD");

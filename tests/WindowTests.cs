@@ -26,6 +26,11 @@ namespace browserClient
             string main = File.ReadAllText(Path.Combine(app, "main.html")).Replace("<oper type=\"7\"/>", "<oper type=\"7\" frame=\"detail\"/>");
             File.WriteAllText(Path.Combine(app, "frame.html"), main.Replace("</body>", "<iframe name=\"detail\" src=\"help.html\"></iframe></body>"));
             File.WriteAllText(Path.Combine(app, "commit.xml"), "<command type=\"T\" taskid=\"1\" ack=\"0\"/>");
+            // a task without a form, whose view refresh the server answers with nothing
+            string orders = File.ReadAllText(Path.Combine(app, "main.html"));
+            File.WriteAllText(Path.Combine(app, "noform.html"), orders.Remove(orders.IndexOf("<form name=\"Orders\">"), orders.IndexOf("<dataview") - orders.IndexOf("<form name=\"Orders\">")));
+            File.AppendAllText(Path.Combine(app, "replies.txt"), "magicevent=\"295\"\tnone.xml\n");
+            File.WriteAllText(Path.Combine(app, "none.xml"), "");
             File.WriteAllText(Path.Combine(app, "shop.html"), File.ReadAllText(Path.Combine(app, "main.html")).Replace("system=\"Sample\"", "system=\"Ann's Shop\""));
             return app;
         }
