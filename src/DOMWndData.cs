@@ -1549,7 +1549,7 @@ namespace browserClient
                         retVal = retVal + ConstInterface.NAMES_SEPARATOR + "undefined";
                     }
 
-					String tagName = ((IHTMLElement)elemObject).tagName;
+					String tagName = ((IHTMLElement)allElements.item(nameArr[i], 0)).tagName;
 
 					if (tagName != null && tagName.ToUpper().Equals(ConstInterface.CTRL_HTMLTYPE_TEXTAREA))
 					{

@@ -212,7 +212,8 @@ namespace browserClient {
 				}
 				evt = getEvent();
 				// An event queued without a task is bound to the last focused control's task;
-				// events with no focused control are dropped.
+				// events with no focused control, or with only aborting tasks above it, are
+				// dropped.
 				if (evt.getTask() == null) {
 					ctrl = clientManager.getLastFocusedControl();
 					if (ctrl == null) {
@@ -228,6 +229,8 @@ namespace browserClient {
 					if (task != null) {
 						evt.setCtrl(task.getLastParkedCtrl());
 						evt.setTask(task);
+					} else {
+						continue;
 					}
 				}
 
