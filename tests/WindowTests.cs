@@ -6,8 +6,9 @@ namespace browserClient
 {
     /// <summary>
     /// The sample with its files changed as a user changes them: the card in a window that is not
-    /// modal, (frame.html) a main page whose CARD handler calls the card into its frame, and a
-    /// server that refuses commits.
+    /// modal, (frame.html) a main page whose CARD handler calls the card into its frame, a server
+    /// that refuses commits, (noform.html) the orders' task without its form and (shop.html) an
+    /// application whose name has an apostrophe.
     /// </summary>
     public sealed class ChangedSampleFixture : ServerFixture
     {
@@ -31,7 +32,7 @@ namespace browserClient
             File.WriteAllText(Path.Combine(app, "noform.html"), orders.Remove(orders.IndexOf("<form name=\"Orders\">"), orders.IndexOf("<dataview") - orders.IndexOf("<form name=\"Orders\">")));
             File.AppendAllText(Path.Combine(app, "replies.txt"), "magicevent=\"295\"\tnone.xml\n");
             File.WriteAllText(Path.Combine(app, "none.xml"), "");
-            File.WriteAllText(Path.Combine(app, "shop.html"), File.ReadAllText(Path.Combine(app, "main.html")).Replace("system=\"Sample\"", "system=\"Ann's Shop\""));
+            File.WriteAllText(Path.Combine(app, "shop.html"), orders.Replace("system=\"Sample\"", "system=\"Ann's Shop\""));
             return app;
         }
     }
