@@ -758,9 +758,9 @@ namespace browserClient
 				}
 			}
 			else if (type.Equals(ConstInterface.CLICK) && jsed.ctrlName != null && jsed.ctrlName.StartsWith(ConstInterface.MG_VCR))
-				raiseInternal(task, parked, VCR_EVENTS[Int32.Parse(jsed.value_Renamed) - 1]);
+				raiseInternal(task, parked, VCR_EVENTS[Int32.Parse(jsed.value_) - 1]);
 			else if (type.Equals(ConstInterface.CLICK) && jsed.ctrlName != null && jsed.ctrlName.StartsWith(ConstInterface.MG_EDIT))
-				raiseInternal(task, parked, EDIT_EVENTS[Int32.Parse(jsed.value_Renamed) - 1]);
+				raiseInternal(task, parked, EDIT_EVENTS[Int32.Parse(jsed.value_) - 1]);
 			else if (type.Equals(ConstInterface.CLICK) && ConstInterface.MG_EXIT.Equals(jsed.ctrlName))
 				raiseInternal(task, parked, EXIT);
 			else if (type.Equals(ConstInterface.CLICK) && ConstInterface.MG_CANCEL.Equals(jsed.ctrlName))
@@ -797,7 +797,7 @@ namespace browserClient
 			{
 				RunTimeEvent evt = new RunTimeEvent(task);
 				evt.setCtrl(parked);
-				evt.setTimer(Int32.Parse(jsed.value_Renamed));
+				evt.setTimer(Int32.Parse(jsed.value_));
 				eventsManager.addToTail(evt);
 			}
 			else if (type.Equals(ConstInterface.MOUSEDOWN))
@@ -815,7 +815,7 @@ namespace browserClient
 				if (moveTo(task, ctrl, line) && (ctrl.getType() == ConstInterface.CTRL_TYPE_CHECKBOX
 					&& type.Equals(ConstInterface.CLICK) || ctrl.getType() == ConstInterface.CTRL_TYPE_RADIO
 					&& type.Equals(ConstInterface.CLICK) || ctrl.isOptListCtrl() && type.Equals(ConstInterface.CHANGE)))
-					eventsManager.validCtrlValue(jsed.value_Renamed, ctrl, true);
+					eventsManager.validCtrlValue(jsed.value_, ctrl, true);
 				if (type.Equals(ConstInterface.DBLCLICK))
 					raiseInternal(task, ctrl, ZOOM);
 			}

@@ -15,7 +15,7 @@ namespace browserClient
 		private string name = null;
 		private string[] htmlIds = null;
 		private char type = '\0';
-		private bool isTextArea_Renamed_Field = false;
+		private bool isTextArea_ = false;
 		private char dataType = '\0';
 		private bool dataCtrl = false;
 		private bool repeatable = false;
@@ -28,7 +28,7 @@ namespace browserClient
 		private Field field = null;
 		private Expression valExp = null;
 		private Task task = null;
-		private string value_Renamed = null;
+		private string value_ = null;
 		private string[] prevValues = null;
 		private string[] prevSelectString = null;
 		private Form form = null;
@@ -51,9 +51,9 @@ namespace browserClient
 		private EventsManager eventsManager = null;
 		private DisplayConvertor displayConvertor = null;
 		private string[] emptyVec = new String[]{""};
-		private bool forceRefresh_Renamed_Field = false;
-		private bool keyStrokeOn_Renamed_Field = false;
-		private bool modifiedByUser_Renamed_Field = false;
+		private bool forceRefresh_ = false;
+		private bool keyStrokeOn_ = false;
+		private bool modifiedByUser_ = false;
 		private bool[] JSparkable = null;
 		private long[] JSparkableTimestamp = null;
 		private string[] currCssStyle = null;
@@ -211,7 +211,7 @@ namespace browserClient
 					}
 					else if (header.Equals(ConstInterface.MG_ATTR_TEXTAREA))
 					{
-						isTextArea_Renamed_Field = XMLparser.getBoolean(token);
+						isTextArea_ = XMLparser.getBoolean(token);
 					}
 					else
 					{
@@ -257,7 +257,7 @@ namespace browserClient
 		private ValidationDetails getCopyOfVD()
 		{
 			if (vd == null)
-				return new ValidationDetails(this.value_Renamed, this.value_Renamed, range, pic, this, clientManager);
+				return new ValidationDetails(this.value_, this.value_, range, pic, this, clientManager);
 			
 			return new ValidationDetails(vd, clientManager);
 		}
@@ -395,7 +395,7 @@ namespace browserClient
 			bool setDispValue = true;
 			if (mgVal == null)
 			{
-				this.value_Renamed = "";
+				this.value_ = "";
 				if (field == null)
 					mgVal = Field.getMagicDefaultValue(dataType);
 			}
@@ -406,7 +406,7 @@ namespace browserClient
 					line = 0;
 				// For select controls the displayed value is the index of the choice, not the
 				// text. The display conversion below is therefore skipped.
-				value_Renamed = "" + getIndexOfChoice(mgVal, line, field != null && field.isNull());
+				value_ = "" + getIndexOfChoice(mgVal, line, field != null && field.isNull());
 				setDispValue = false;
 			}
 
@@ -416,13 +416,13 @@ namespace browserClient
 				{
 					try
 					{
-						value_Renamed = displayConvertor.mg2disp(mgVal, range, pic, type == 'S', task.getCompIdx());
-						value_Renamed = XMLparser.rtrim(value_Renamed);
+						value_ = displayConvertor.mg2disp(mgVal, range, pic, type == 'S', task.getCompIdx());
+						value_ = XMLparser.rtrim(value_);
 					}
 					catch (SystemException e)
 					{
 						clientManager.writeErrorToLog("in Control.setValue() of control '" + name + "': mgval: " + mgVal, e);
-						value_Renamed = "";
+						value_ = "";
 						mgVal = Field.getMagicDefaultValue(dataType);
 					}
 				}
@@ -434,7 +434,7 @@ namespace browserClient
                     {
                         mgVal = mgVal.Substring(0, pic.getMaskLength());
                     }
-					value_Renamed = mgVal;
+					value_ = mgVal;
 				}
 			}
 			refreshDispValue(mgVal);
@@ -454,7 +454,7 @@ namespace browserClient
 				
 				if ( line < 0 ) line = 0;
 				
-				if ( form.formRefreshed () || forceRefresh_Renamed_Field )
+				if ( form.formRefreshed () || forceRefresh_ )
 				{
 					dcVals = dw.getDcValues ( dcId );
 					guiManager.setOptionsToSelectCtrl ( this, getDispVals( line ), dcVals.getDispVals (), cmdsBuf );
@@ -478,7 +478,7 @@ namespace browserClient
 			object[] cmds = null;
 			if (form.formRefreshed())
 			{
-				forceRefresh_Renamed_Field = false;
+				forceRefresh_ = false;
 			}
 			
 			try 
@@ -521,7 +521,7 @@ namespace browserClient
 							// but the new id is recorded either way.
 							if ( isDataCtrl () && dcRef != dcId )
 							{
-								if ( form.formRefreshed () || forceRefresh_Renamed_Field )
+								if ( form.formRefreshed () || forceRefresh_ )
 								{
 									clearRange( line );
 									refr = true;
@@ -535,7 +535,7 @@ namespace browserClient
 						{
 							cmds = new object[3];
 							cmds[0] = int.Parse(getHtmlId());
-							cmds[1] = value_Renamed;
+							cmds[1] = value_;
 	                        cmds[2] = false;
 							if (type == 'S')
 							{
@@ -546,7 +546,7 @@ namespace browserClient
 							// expression is computed on the client alone. Every early return in
 							// this block skips the addCommands call below, but the finally block
 							// still runs.
-							if (type == 'S' || form.formRefreshed () || forceRefresh_Renamed_Field ||
+							if (type == 'S' || form.formRefreshed () || forceRefresh_ ||
 								(valExp != null && valExp.computedByClientOnly ()))
 							{
 	                            cmdsBuf.addCSCommand  ( 28, cmds );
@@ -563,11 +563,11 @@ namespace browserClient
 					{
                         if (refr)
                         {
-                            if (form.formRefreshed() || forceRefresh_Renamed_Field)
+                            if (form.formRefreshed() || forceRefresh_)
                             {
                                 cmds = new object[2];
                                 cmds[0] = int.Parse(getHtmlId());
-                                cmds[1] = value_Renamed;
+                                cmds[1] = value_;
                                 
                                 cmdsBuf.addCSCommand(29,cmds);
                             }
@@ -601,7 +601,7 @@ namespace browserClient
                                 return;
                             }
                         }
-						guiManager.setRadioChecked(this, value_Renamed);
+						guiManager.setRadioChecked(this, value_);
 						return;
 					}
 					else if (type == 'A' || type == 'M' || type == 'O')
@@ -611,9 +611,9 @@ namespace browserClient
 					else if (type == 'I')
 					{
 						//image
-						if (refr && value_Renamed != null && value_Renamed.Length >= 0)
+						if (refr && value_ != null && value_.Length >= 0)
 						{
-							guiManager.setImage(this, value_Renamed);
+							guiManager.setImage(this, value_);
 						}
 						return;
 					}
@@ -663,12 +663,12 @@ namespace browserClient
 				
                 // The field is written only when the text really changed or keystroke mode is on,
                 // which avoids starting a recompute for a value that was only redisplayed.
-                if ((field != null) && (!dispVal.Equals(value_Renamed) || keyStrokeOn()))
+                if ((field != null) && (!dispVal.Equals(value_) || keyStrokeOn()))
                 {
                     field.setValueAndStartRcmp(mgVal, isNull, true, true);
                 }
 
-				value_Renamed = dispVal;
+				value_ = dispVal;
 			}
 		}
 
@@ -1023,7 +1023,7 @@ namespace browserClient
 				}
 				else if (type != 'A' && type != 'M' && type != 'O')
 				{
-					refreshDispValue(value_Renamed);
+					refreshDispValue(value_);
 				}
 				
                 // In enter mode, or when the control cannot take focus or be changed, the control
@@ -1070,7 +1070,7 @@ namespace browserClient
 
 		protected internal virtual string getValue()
 		{
-			return value_Renamed;
+			return value_;
 		}
 
 		protected internal virtual void  setRange(string newRange)
@@ -1570,7 +1570,7 @@ namespace browserClient
 
 		protected internal virtual void  forceRefresh()
 		{
-			forceRefresh_Renamed_Field = true;
+			forceRefresh_ = true;
 		}
 
 		protected internal virtual Control getControlFromTable()
@@ -1579,12 +1579,12 @@ namespace browserClient
 		}
 		protected internal virtual void  setKeyStrokeOn(bool val)
 		{
-			keyStrokeOn_Renamed_Field = val;
+			keyStrokeOn_ = val;
 		}
 
 		protected internal virtual bool keyStrokeOn()
 		{
-			return keyStrokeOn_Renamed_Field;
+			return keyStrokeOn_;
 		}
 
 		protected internal virtual string getHtmlNames()
@@ -1641,28 +1641,28 @@ namespace browserClient
 				return getHtmlId(0);
 		}
 
-		protected internal virtual void  setCurrCssStyle(string value_Renamed, int line)
+		protected internal virtual void  setCurrCssStyle(string value_, int line)
         {
-            this.currCssStyle[line] = value_Renamed;
+            this.currCssStyle[line] = value_;
         }
 
 		protected internal virtual void  setTextArea()
 		{
-			isTextArea_Renamed_Field = true;
+			isTextArea_ = true;
 		}
 
 		protected internal virtual bool isTextArea()
 		{
-			return isTextArea_Renamed_Field;
+			return isTextArea_;
 		}
 		protected internal virtual bool modifiedByUser()
 		{
-			return modifiedByUser_Renamed_Field;
+			return modifiedByUser_;
 		}
 
 		protected internal virtual void  setModifiedByUser(bool val)
 		{
-			modifiedByUser_Renamed_Field = val;
+			modifiedByUser_ = val;
 		}
 
 		protected internal virtual void  setCurrReadyOnly(bool newVal)

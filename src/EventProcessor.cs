@@ -802,7 +802,7 @@ namespace browserClient
 						 eventData != null;
 						 eventData = getPendingUnload())
 					{
-						callProcessEvent(eventData.type, eventData.ctrlName, eventData.value_Renamed, eventData.ctrlNumber, 
+						callProcessEvent(eventData.type, eventData.ctrlName, eventData.value_, eventData.ctrlNumber, 
 										eventData.tskId, eventData.winNum+"",
 										eventData.modifierKey, eventData.keyCode, eventData.winNum);
 						if (eventData.winNum>0)

@@ -26,7 +26,7 @@ namespace browserClient
 		private XMLparser xmlParser = null;
 		
 		private bool inRefreshDisp = false;
-		private bool inRestore_Renamed_Field = false;
+		private bool inRestore_ = false;
 		
 		//Head of the tabbing order controls list 
 		private Control ctrlOrderHead = null;
@@ -36,7 +36,7 @@ namespace browserClient
 
         private bool tableRefreshed = false;
 
-        private bool formRefreshed_Renamed_Field = false;
+        private bool formRefreshed_ = false;
 
         //Used to accelerate the refresh display of repeatable controls in line mode 
         private System.Collections.ArrayList ctrlsOfDiffTabs = null;
@@ -133,11 +133,11 @@ namespace browserClient
 				for (int i = 0; i < tokens.Count; i += 2)
 				{
 					String aName = (String) tokens[i];
-					String value_Renamed = (String) tokens[i + 1];
+					String value_ = (String) tokens[i + 1];
 					
 					if (aName.Equals(ConstInterface.MG_ATTR_NAME))
 					{
-						name = xmlParser.ChangeSpecial(value_Renamed);
+						name = xmlParser.ChangeSpecial(value_);
 					}
 					else
 					{
@@ -218,7 +218,7 @@ namespace browserClient
             {
                 if (!isLineMode() || tableRefreshed)
                 {
-                    formRefreshed_Renamed_Field = true;
+                    formRefreshed_ = true;
                 }
             }
 		}
@@ -1106,7 +1106,7 @@ namespace browserClient
 			// inRestore; a record missing from the data view is ignored.
 			try
 			{
-                inRestore_Renamed_Field = true;
+                inRestore_ = true;
 				setCurrRow(oldCurrRow, false, true);
 			}
 			catch (RecordOutOfDataViewException)
@@ -1114,13 +1114,13 @@ namespace browserClient
 			}
             finally
             {
-                inRestore_Renamed_Field = false;
+                inRestore_ = false;
             }
 		}
 		
 		internal bool inRestore()
 		{
-			return inRestore_Renamed_Field;
+			return inRestore_;
 		}
 		
 		internal void  addRec(bool doSuffix)
@@ -1391,12 +1391,12 @@ namespace browserClient
 
         internal bool formRefreshed()
         {
-            return this.formRefreshed_Renamed_Field;
+            return this.formRefreshed_;
         }
 
         internal void setFormRefreshed()
         {
-            this.formRefreshed_Renamed_Field = true;
+            this.formRefreshed_ = true;
         }
 
 		// <summary> 

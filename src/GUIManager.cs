@@ -76,10 +76,10 @@ namespace browserClient
                 HTMLcharset = "iso-8859-1";
             }
         }
-        protected internal virtual void setAttr(System.String objectName, System.String attr, System.String value_Renamed, int winNum)
+        protected internal virtual void setAttr(System.String objectName, System.String attr, System.String value_, int winNum)
         {
             System.String jsCommand =
-                objectName + '.' + attr + '=' + value_Renamed;
+                objectName + '.' + attr + '=' + value_;
             callCSCommand(37, new System.Object[] { jsCommand, (bool)false }, winNum);
         }       
         protected internal virtual void setFocus(Control ctrl)
@@ -111,11 +111,11 @@ namespace browserClient
                 afterGUICommands(currWin);
             }
         }
-        protected internal virtual void writeServerAccess(long value_Renamed)
+        protected internal virtual void writeServerAccess(long value_)
         {
             if (clientManager.isServerAccess())
             {
-                setAttr("document.all", "MG_SERVER_ACCESS", value_Renamed.ToString(), 0);
+                setAttr("document.all", "MG_SERVER_ACCESS", value_.ToString(), 0);
             }
         }
         /// <summary>
@@ -223,12 +223,12 @@ namespace browserClient
             System.Object[] args = { msg };
             callCSCommand(38, args, getCurrWnd());
         }
-        protected internal virtual void setCtrlVal(Control ctrl, System.String value_Renamed)
+        protected internal virtual void setCtrlVal(Control ctrl, System.String value_)
         {
             int currWin = beforeGUICommands(ctrl.getTask());
             try
             {
-                callCSCommand(39, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), value_Renamed }, getCurrWnd());
+                callCSCommand(39, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), value_ }, getCurrWnd());
 
             }
 
@@ -690,9 +690,9 @@ namespace browserClient
         {
             helpServed = false;
         }
-        protected internal virtual void setDisplayMagicHelp(System.String value_Renamed)
+        protected internal virtual void setDisplayMagicHelp(System.String value_)
         {
-            setAttr("window", "displayMagicHelp", value_Renamed, getCurrWnd());
+            setAttr("window", "displayMagicHelp", value_, getCurrWnd());
         }
         protected internal virtual void saveControlToClick(System.String ctrlName, System.String ctrlNumber, System.String tskId, int winNum)
         {
@@ -1320,7 +1320,7 @@ namespace browserClient
             changeJSTimestamp = (DateTime.Now.Ticks - 621355968000000000) / 10000;
         }
 
-        internal System.Object callCmd(System.String cmd, System.Object[] params_Renamed, int wndNum)
+        internal System.Object callCmd(System.String cmd, System.Object[] params_, int wndNum)
         {
             System.Object resultObj = null;
             // Thread name, needed below to find which window's queue a non-GUI thread must post
@@ -1328,10 +1328,10 @@ namespace browserClient
             System.String thisThreadName = System.Threading.Thread.CurrentThread.Name;
             // While aborting, only commands 80 to 83 still run. Everything else returns null
             // without touching the page, so callers must accept a null result.
-            if (aborting && (int)((GUICommands)params_Renamed[0]).getCSCommands()[0] != 80 &&
-                (int)((GUICommands)params_Renamed[0]).getCSCommands()[0] != 82 &&
-                (int)((GUICommands)params_Renamed[0]).getCSCommands()[0] != 81 &&
-                (int)((GUICommands)params_Renamed[0]).getCSCommands()[0] != 83 )
+            if (aborting && (int)((GUICommands)params_[0]).getCSCommands()[0] != 80 &&
+                (int)((GUICommands)params_[0]).getCSCommands()[0] != 82 &&
+                (int)((GUICommands)params_[0]).getCSCommands()[0] != 81 &&
+                (int)((GUICommands)params_[0]).getCSCommands()[0] != 83 )
             {
                 return null;
             }
@@ -1353,7 +1353,7 @@ namespace browserClient
                 {
                     return null;
                 }
-                mgdata.putGuiCmd(new System.Object[] { cmd, params_Renamed });
+                mgdata.putGuiCmd(new System.Object[] { cmd, params_ });
                 clientManager.signalEOW();
                 bool signaled;
                 // Waits in 5 s slices for as long as the GUI thread is inside its script loop. If
@@ -1386,7 +1386,7 @@ namespace browserClient
 
                     if (cmd == "c#Command")
                     {
-                        resultObj = ((GUICommands)params_Renamed[0]).execCs((DOMWndData)params_Renamed[1]);
+                        resultObj = ((GUICommands)params_[0]).execCs((DOMWndData)params_[1]);
                     }
                     else
                     {
@@ -1457,13 +1457,13 @@ namespace browserClient
             }
 
         }
-        protected internal virtual void setOptionsToSelectCtrl(Control ctrl, System.String[] text, System.String[] value_Renamed, GUICmdsCollection cmdsBuf)
+        protected internal virtual void setOptionsToSelectCtrl(Control ctrl, System.String[] text, System.String[] value_, GUICmdsCollection cmdsBuf)
         {
             // Both arrays are counted together, so 60 texts plus 60 values already passes the 100
             // limit that sets the flag.
-            int optionsCount = (text == null ? 0 : text.Length) + (value_Renamed == null ? 0 : value_Renamed.Length);
+            int optionsCount = (text == null ? 0 : text.Length) + (value_ == null ? 0 : value_.Length);
             cmdsBuf.addCSCommand(27,
-                new System.Object[] { Int32.Parse(ctrl.getHtmlId()), text, value_Renamed, optionsCount > 100 });
+                new System.Object[] { Int32.Parse(ctrl.getHtmlId()), text, value_, optionsCount > 100 });
 
         }
         protected internal System.String makeValueOptions(System.String source)

@@ -10,7 +10,7 @@ namespace browserClient
 	{
 		protected internal string type;
 		protected internal string ctrlName;
-		protected internal string value_Renamed;
+		protected internal string value_;
 		protected internal string ctrlNumber;
 		protected internal string tskId;
 		protected internal int winNum;
@@ -19,12 +19,12 @@ namespace browserClient
 		// the control of the event, where one is known
 		protected internal Control ctrl;
 
-		protected internal JSeventDetails(string type, string ctrlName, string value_Renamed, string ctrlNumber,
+		protected internal JSeventDetails(string type, string ctrlName, string value_, string ctrlNumber,
 			string tskId, int winNum, string modifierKey, string keyCode)
 		{
 			this.type = type;
 			this.ctrlName = ctrlName;
-			this.value_Renamed = value_Renamed;
+			this.value_ = value_;
 			this.ctrlNumber = ctrlNumber;
 			this.tskId = tskId;
 			this.winNum = winNum;

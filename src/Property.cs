@@ -82,7 +82,7 @@ namespace browserClient
 		//holds the xml property attribute (mg_prop) "id" 
 		private int id = System.Int32.MinValue;
 		private char dataType;
-		private string value_Renamed = null;
+		private string value_ = null;
 		private string externalStyle = "";
 		private object extraInfo = null;
 		private PIC pic;
@@ -209,12 +209,12 @@ namespace browserClient
 				else if (token.Equals(ConstInterface.MG_ATTR_VALUE))
 				{
 					int tableSize = 0;
-					value_Renamed = xmlParser.ChangeSpecial(val);
+					value_ = xmlParser.ChangeSpecial(val);
 					// A non-zero table size is pushed to the task's form. Zero keeps the form's
 					// existing size.
 					if (id == PROP_TABLE_SIZE)
 					{
-						if ((tableSize = Int32.Parse(value_Renamed)) != 0)
+						if ((tableSize = Int32.Parse(value_)) != 0)
 						{
 							task.getForm().setTableSize(tableSize);
 						}
@@ -227,7 +227,7 @@ namespace browserClient
 						{
 							extraInfo = new StyleExtraInfo(this);
 						}
-						((StyleExtraInfo) extraInfo).setStyles(value_Renamed);
+						((StyleExtraInfo) extraInfo).setStyles(value_);
 					}
 				}
 				else if (token.Equals(ConstInterface.MG_ATTR_EXP))
@@ -421,14 +421,14 @@ namespace browserClient
 			{
 				case PROP_NAME: 
 				{
-					ctrl.setControlName(value_Renamed);
+					ctrl.setControlName(value_);
 					break;
 				}
 				
 				case PROP_DATATYPE: 
 				{
 					// Only the first character of the value is used as the control's data type.
-					ctrl.setDataType((System.Char) value_Renamed[0]);
+					ctrl.setDataType((System.Char) value_[0]);
 					break;
 				}
 				
@@ -436,7 +436,7 @@ namespace browserClient
 				{
 					if (exp != null)
 						ctrl.setValExp(exp);
-					else if (value_Renamed != null)
+					else if (value_ != null)
 						ctrl.setField(getValue());
 						// cannot set value for other controls since at this stage there is no pic property and in case
 						//of expOnOpen it isn't set yet. The value will be set for them in their first refreshDisplay.
@@ -445,13 +445,13 @@ namespace browserClient
 				
 				case PROP_VALUE: 
 				{
-					ctrl.setValue(value_Renamed);
+					ctrl.setValue(value_);
 					break;
 				}
 					
 				case PROP_PIC: 
 				{
-					ctrl.setPicStr(value_Renamed, exp);
+					ctrl.setPicStr(value_, exp);
 					break;
 				}
 				
@@ -465,7 +465,7 @@ namespace browserClient
 				{
 					// all controls defined as repeatable=0 in dbs are set here to repeatable=true
 					// these will be overridden in Form.fillData to repeatable=false 
-					ctrl.setRepeatable(value_Renamed[0] != '0');
+					ctrl.setRepeatable(value_[0] != '0');
 					break;
 				}
 			}
@@ -519,7 +519,7 @@ namespace browserClient
 				{
 					if (mgVal == null)
 						mgVal = NUM_NULL;
-					value_Renamed = clientManager.getDisplayConvertor().mg2disp(mgVal, "", pic, compId);
+					value_ = clientManager.getDisplayConvertor().mg2disp(mgVal, "", pic, compId);
 					break;
 				}
 				
@@ -527,7 +527,7 @@ namespace browserClient
 				case 'O': 
 				case 'V': 
 				{
-					value_Renamed = mgVal;
+					value_ = mgVal;
 					break;
 				}
 
@@ -535,7 +535,7 @@ namespace browserClient
 				{
 					if (mgVal == null)
 						mgVal = "0";
-					value_Renamed = mgVal;
+					value_ = mgVal;
 					break;
 				}
 				
@@ -580,7 +580,7 @@ namespace browserClient
 		protected internal virtual void  refreshDisplay(bool forceRefresh, int currLine)
 		{
 			GUICmdsCollection cmds = new GUICmdsCollection(guiManager);
-			if (value_Renamed == null && exp == null)
+			if (value_ == null && exp == null)
 			{
 				clientManager.writeErrorToLog("in Property.refreshDisplay() null value and expression");
 				return ;
@@ -658,7 +658,7 @@ namespace browserClient
 					task = parentCtrl.getTask();
 					
 					if (id == PROP_PIC && exp != null)
-						parentCtrl.computePIC(value_Renamed);
+						parentCtrl.computePIC(value_);
 					
 					// Int32.MinValue means "no row given". It is resolved to the form's current
 					// row for repeatable controls and to row 0 otherwise.
@@ -673,7 +673,7 @@ namespace browserClient
 					// scroll-touch, visibility and two style properties are still re-sent, because
 					// their commands depend on other control state.
 					if (!forceRefresh)
-						if (value_Renamed == prevValues[currLine] || (value_Renamed != null && value_Renamed == prevValues[currLine]))
+						if (value_ == prevValues[currLine] || (value_ != null && value_ == prevValues[currLine]))
 							// dont refresh same value
 						{
 							if (id != PROP_MODIFIABLE && id != PROP_TCHSCROLL && id != PROP_VISIBLE && id != PROP_STYLE_LEFT && id != PROP_CSS_CLASS)
@@ -688,7 +688,7 @@ namespace browserClient
 					
 					// The value is stored before the per-id handling. An early return below does
 					// not undo it, so the same value is not sent again later.
-					prevValues[currLine] = value_Renamed;
+					prevValues[currLine] = value_;
 					
 					switch (id)
 					{
@@ -707,10 +707,10 @@ namespace browserClient
 							    Property containerProp = parentTable.getProp(PROP_VISIBLE);
 							    if (containerProp != null  && 
 							        !containerProp.getValueBoolean() &&
-							        DisplayConvertor.toBoolean(value_Renamed))
+							        DisplayConvertor.toBoolean(value_))
 							    {
-							        value_Renamed = "0";
-							        prevValues[currLine] = value_Renamed;
+							        value_ = "0";
+							        prevValues[currLine] = value_;
 							    }
 							}
 							}
@@ -722,13 +722,13 @@ namespace browserClient
 								
 								object[] command = new object[2];
 								command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
-								command[1] = (DisplayConvertor.toBoolean(value_Renamed));
+								command[1] = (DisplayConvertor.toBoolean(value_));
 								cmds.addCSCommand(CMD_SHOW, command);
 								
 								if (parentCtrl.getType() == 'A')
 								{
 									guiManager.updateBordersVisibility(parentCtrl, getLogicalCTRLattribute("visible", "hidden"));
-									form.changeTableVisibility(DisplayConvertor.toBoolean(value_Renamed), parentCtrl);
+									form.changeTableVisibility(DisplayConvertor.toBoolean(value_), parentCtrl);
 								}
 							}
 							else 
@@ -757,7 +757,7 @@ namespace browserClient
 							
 							object[] command = new object[2];
 							command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
-							command[1] = (!DisplayConvertor.toBoolean(value_Renamed));
+							command[1] = (!DisplayConvertor.toBoolean(value_));
 							cmds.addCSCommand(CMD_DISABLED, command);
 							break;
 						}
@@ -781,7 +781,7 @@ namespace browserClient
 							else
 								p = parentCtrl.getProp(PROP_TCHSCROLL);
 							
-							bool newReadOnly = !DisplayConvertor.toBoolean(value_Renamed);
+							bool newReadOnly = !DisplayConvertor.toBoolean(value_);
 							if (!newReadOnly && p != null)
 								newReadOnly = !p.getValueBoolean();
 							
@@ -814,9 +814,9 @@ namespace browserClient
 						{
 							String helpValue;
 							if (exp == null)                                            
-								helpValue = parentCtrl.getTask().getHelpItem(System.Int32.Parse(value_Renamed));
+								helpValue = parentCtrl.getTask().getHelpItem(System.Int32.Parse(value_));
 							else
-								helpValue = value_Renamed;
+								helpValue = value_;
 							
 							if (parentCtrl.getType() == 'M')
 							{
@@ -842,7 +842,7 @@ namespace browserClient
 							// the current record is being recomputed.
 							if (parentCtrl.isOptListCtrl() && (!parentCtrl.isDataCtrl() || parentCtrl.hasDispVals(currLine) || (parentCtrl.getProp(PROP_ITEMS_SOURCE) != null && task.getDataView().getCurrRec() != null && task.getDataView().getCurrRec().inRecompute())))
 							{
-								parentCtrl.setRange(value_Renamed);
+								parentCtrl.setRange(value_);
 								if (!form.formRefreshed())
 									return ;
 								if (!parentCtrl.hasDispVals(currLine))
@@ -884,9 +884,9 @@ namespace browserClient
 								if (parentCtrl.checkProp(PROP_ENABLED, true))
 								{
 									if (extraInfo != null)
-										link = ((HyperExtraInfo) extraInfo).buildUrl(value_Renamed);
+										link = ((HyperExtraInfo) extraInfo).buildUrl(value_);
 									else
-										link = value_Renamed;
+										link = value_;
 									if (extraInfo != null && ((HyperExtraInfo)extraInfo).Args != null)
 									{
 										urlArgs = ((HyperExtraInfo) extraInfo).Args.toURL(((HyperExtraInfo) extraInfo).isMagicURL());
@@ -927,15 +927,15 @@ namespace browserClient
 							object[] command = new object[3];
 							command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
 							command[1] = "align";
-							if (value_Renamed.ToUpper().Equals("C".ToUpper()))
+							if (value_.ToUpper().Equals("C".ToUpper()))
 								command[2] = "center";
-							else if (value_Renamed.ToUpper().Equals("L".ToUpper()))
+							else if (value_.ToUpper().Equals("L".ToUpper()))
 								command[2] = "left";
-							else if (value_Renamed.ToUpper().Equals("R".ToUpper()))
+							else if (value_.ToUpper().Equals("R".ToUpper()))
 								command[2] = "right";
 							else
 							{
-								clientManager.writeErrorToLog("Property.refreshDisplay() not possible aligment:" + value_Renamed);
+								clientManager.writeErrorToLog("Property.refreshDisplay() not possible aligment:" + value_);
 								return ;
 							}
 							cmds.addCSCommand(CMD_ATTR, command);
@@ -946,7 +946,7 @@ namespace browserClient
 						{
 							object[] command = new object[2];
 							command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
-							command[1] = (System.Int32) System.Int32.Parse(value_Renamed);
+							command[1] = (System.Int32) System.Int32.Parse(value_);
 							cmds.addCSCommand(CMD_SCROLL, command);
 							break;
 						}
@@ -999,7 +999,7 @@ namespace browserClient
 						case PROP_STYLE_LEFT: 
 						{
 							parentCtrl.resetJSParkTimestamp();
-							parentCtrl.setCurrCssStyle(value_Renamed, currLine);
+							parentCtrl.setCurrCssStyle(value_, currLine);
 							// For the CSS class on a non-'O' control, the current style is still
 							// recorded before the form has refreshed, but nothing is sent yet.
 							if (id == PROP_CSS_CLASS && parentCtrl.getType() != 'O' && !form.formRefreshed())
@@ -1027,10 +1027,10 @@ namespace browserClient
 				case PARENT_TYPE_FORM: 
 				{
 					if (!forceRefresh)
-						if (value_Renamed == prevValues[0] || (value_Renamed != null && value_Renamed == prevValues[0]))
+						if (value_ == prevValues[0] || (value_ != null && value_ == prevValues[0]))
 							// dont refresh same value
 							return ;
-					prevValues[0] = value_Renamed;
+					prevValues[0] = value_;
 					
 					Form form = (Form) parentObj;
 					task = form.getTask();
@@ -1050,7 +1050,7 @@ namespace browserClient
 							// which one applies depends on the parent type.
 							noRange = !task.inheritPropertyFromParent(PROP_FORM_RANGE);
 							if (noRange)
-								cmds.addCSCommand(CMD_SET_GLOBAL_RANGE, new object[]{value_Renamed});
+								cmds.addCSCommand(CMD_SET_GLOBAL_RANGE, new object[]{value_});
 							break;
 						}
 
@@ -1061,7 +1061,7 @@ namespace browserClient
 							System.String currTop = getFormPropVal(form, PROP_TOP, "0");
 							object[] command = new object[3];
 							command[0] = FORM_POSITION;
-							command[1] = int.Parse(value_Renamed);
+							command[1] = int.Parse(value_);
 							command[2] = int.Parse(currTop);
 							cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
 							break;
@@ -1073,7 +1073,7 @@ namespace browserClient
 							object[] command = new object[3];
 							command[0] = FORM_POSITION;
 							command[1] = int.Parse(currLeft);
-							command[2] = int.Parse(value_Renamed);
+							command[2] = int.Parse(value_);
 							cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
 							break;
 						}
@@ -1087,7 +1087,7 @@ namespace browserClient
 								currHeight = this.guiManager.getFormSize(PROP_HEIGHT);
 							object[] command = new object[3];
 							command[0] = FORM_SIZE;
-							command[1] = int.Parse(value_Renamed);
+							command[1] = int.Parse(value_);
 							command[2] = int.Parse(currHeight);
 							// Before the form's first load, the size command is queued as a late
 							// command for this task's data and run after loading.
@@ -1113,7 +1113,7 @@ namespace browserClient
 							object[] command = new object[3];
 							command[0] = FORM_SIZE;
 							command[1] = int.Parse(currWidth);
-							command[2] = int.Parse(value_Renamed);
+							command[2] = int.Parse(value_);
 							if (form.formRefreshed())
 								cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
 							else
@@ -1128,7 +1128,7 @@ namespace browserClient
 
 						case PROP_FORM_HYPER: 
 						{
-							cmds.addCSCommand(CMD_SET_FORM_URL, new object[]{value_Renamed});
+							cmds.addCSCommand(CMD_SET_FORM_URL, new object[]{value_});
 							break;
 						}
 						
@@ -1140,7 +1140,7 @@ namespace browserClient
 						
 						case PROP_CSS_CLASS: 
 						{
-							cmds.addCSCommand(CMD_SET_FORM_CLASS, new object[]{value_Renamed});
+							cmds.addCSCommand(CMD_SET_FORM_CLASS, new object[]{value_});
 							break;
 						}
 				
@@ -1189,7 +1189,7 @@ namespace browserClient
 			{
 				//uptodate actual value for current row (only).
 				computeValue();
-				prevValues[line] = value_Renamed;
+				prevValues[line] = value_;
 			}
 
 			switch (id)
@@ -1214,7 +1214,7 @@ namespace browserClient
                     
 					if (line == form.getCurrRow() || form.getCurrRow() == System.Int32.MinValue)
 					{
-						command[1] = value_Renamed;
+						command[1] = value_;
 					}
 					else
 					{
@@ -1231,7 +1231,7 @@ namespace browserClient
 					command[0] = (System.Int32) System.Int32.Parse(control.getHtmlId(line));
 					// The stored row value wins over the current value, so each row keeps the
 					// class it was last given.
-					command[1] = prevValues[line] != null ? prevValues[line] : value_Renamed;
+					command[1] = prevValues[line] != null ? prevValues[line] : value_;
 					guiCmds.addCSCommand(CMD_SEMI_CLASS, command);
 					break;
 			}
@@ -1357,7 +1357,7 @@ namespace browserClient
 		{
 			// The value is an index into the task's colour table; controls get both foreground and
 			// background colours, while forms get only the background.
-			int indx = Int32.Parse(value_Renamed);
+			int indx = Int32.Parse(value_);
 			ColorTable color = ctrl.getTask().getMGData().getColorTable();
 			object[] command = new object[3];
 			command[0] = (System.Int32) System.Int32.Parse(ctrl.getHtmlId());
@@ -1368,7 +1368,7 @@ namespace browserClient
 		
 		private void  changeFormColor(GUICmdsCollection cmdsBuf, Form form)
 		{
-			int indx = Int32.Parse(value_Renamed);
+			int indx = Int32.Parse(value_);
 			ColorTable color = form.getTask().getMGData().getColorTable();
 			System.String colorStr = color.getBG(indx);
 			cmdsBuf.addCSCommand(CMD_SET_FORM_BG_COLOR, new object[]{colorStr});
@@ -1377,7 +1377,7 @@ namespace browserClient
 		private System.String getLogicalCTRLattribute(System.String trueAtt, System.String falseAtt)
 		{
             System.String ans1;
-            ans1 = ((DisplayConvertor.toBoolean(value_Renamed)) ?
+            ans1 = ((DisplayConvertor.toBoolean(value_)) ?
 						 trueAtt :
 						 falseAtt);
 			return ans1;
@@ -1429,7 +1429,7 @@ namespace browserClient
 				}
 			}
 			command[2] = (System.String) propName;
-			command[3] = (System.Int32) System.Int32.Parse(value_Renamed);
+			command[3] = (System.Int32) System.Int32.Parse(value_);
 			cmdsBuf.addCSCommand(CMD_SEMI_ATTR, command);
 		}
 
@@ -1471,7 +1471,7 @@ namespace browserClient
 		protected internal virtual System.String getValue()
 		{
 			computeValue();
-			return value_Renamed;
+			return value_;
 		}
 		
 		/// <summary>
@@ -1482,7 +1482,7 @@ namespace browserClient
 			if (dataType == 'B')
 			{
 				getValue();
-				return DisplayConvertor.toBoolean(value_Renamed);
+				return DisplayConvertor.toBoolean(value_);
 			}
 			else
 			{
