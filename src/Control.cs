@@ -8,6 +8,8 @@ namespace browserClient
 	/// </summary>
 	internal class Control
 	{
+		private const int CONTROL_PREFIX = 1005;
+
 		private int ditidx;
 		private Control prevCtrl = null;
 		private Control nextCtrl = null;
@@ -569,7 +571,7 @@ namespace browserClient
                                 cmds[0] = int.Parse(getHtmlId());
                                 cmds[1] = value_;
                                 
-                                cmdsBuf.addCSCommand(29,cmds);
+                                cmdsBuf.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_INNER_HTML,cmds);
                             }
                             else
                                 return;
@@ -588,7 +590,7 @@ namespace browserClient
 						cmds[0] = int.Parse(getHtmlId());
 						cmds[1] = "checked";
 						cmds[2] = DisplayConvertor.toBoolean(mgVal);
-						cmdsBuf.addCSCommand(11,cmds);
+						cmdsBuf.addCSCommand(ConstInterface.CS_CMD_SET_BOOL_ATTR,cmds);
 					}
 					else if (type == 'R')
 					{
@@ -1473,7 +1475,7 @@ namespace browserClient
 			bool retVal = false;
 			if (isParkable())
 			{
-                eventsManager.handleInternalEvent(this, 1005);
+                eventsManager.handleInternalEvent(this, CONTROL_PREFIX);
                 if (!eventsManager.stopExecution() && doFocus)
                 {
                     guiManager.setFocus(this);

@@ -2360,7 +2360,7 @@ namespace browserClient
 				if (!standAlone && openerWnd.getNewWinInterval() == -1)
 				{
 					Object jscript = "JScript";
-					openerWnd.setNewWinInterval(openerWin.setInterval("mainWnd.runTimer(9876, false, " + 
+					openerWnd.setNewWinInterval(openerWin.setInterval("mainWnd.runTimer(" + ConstInterface.OPENWIN_TIMER_STR + ", false, " + 
 						openerWnd.getWinNum() + ")", 100, ref jscript));
 				}
 
@@ -2766,7 +2766,7 @@ namespace browserClient
 
 						clearOpenWinTimer();
 						Object jscript = "JScript";
-						currWin.setTimeout("mainWnd.runTimer(9876, false, " + getWinNum() + ")", 
+						currWin.setTimeout("mainWnd.runTimer(" + ConstInterface.OPENWIN_TIMER_STR + ", false, " + getWinNum() + ")", 
 							500, ref jscript);
 
 						return "1";
@@ -2862,7 +2862,7 @@ namespace browserClient
 			{
 				openerWnd.clearOpenWinTimer();
 				Object jscript = "JScript";
-				openerWin.setTimeout("mainWnd.runTimer(9876, false, " + openerWnd.getWinNum() + ")", 500, ref jscript);
+				openerWin.setTimeout("mainWnd.runTimer(" + ConstInterface.OPENWIN_TIMER_STR + ", false, " + openerWnd.getWinNum() + ")", 500, ref jscript);
 			}
 
 			bool isFrame = winIsFrame(newWin);

@@ -92,7 +92,7 @@ namespace browserClient
 			// we should not run timers first
 			if ((!type.Equals(ConstInterface.TIMER))
 					             || (val == null)
-					             || (!val.Equals("9876"))
+					             || (!val.Equals(ConstInterface.OPENWIN_TIMER_STR))
 					             || (guiManager.getOpenWinState() != 'N'))
 			{
 				if (type.Equals(ConstInterface.TIMER)
@@ -240,7 +240,7 @@ namespace browserClient
 				type = type.ToUpper();
 				// Esc (27) in text-like fields and anchors is changed to End (35), so the browser
 				// does not act on Esc, such as clearing the field.
-				if (evt.keyCode == 27)
+				if (evt.keyCode == ConstInterface.KEY_ESC)
 				{
 					// An empty type comes from anchors, whose "type" attribute is an empty string.
 					if (type.Equals("") ||
@@ -250,7 +250,7 @@ namespace browserClient
 						type.Equals(ConstInterface.CTRL_HTMLTYPE_DIV)  ||
 						type.Equals(ConstInterface.CTRL_HTMLTYPE_ANCHOR))
 					{
-						evt.keyCode = 35;
+						evt.keyCode = ConstInterface.KEY_END;
 					}
 				}
 			}
@@ -687,7 +687,7 @@ namespace browserClient
 					{
 						// A right-click on an anchor keeps the browser context menu and is not
 						// sent.
-						if (evt.button == 2)
+						if (evt.button == ConstInterface.RIGHT_BUTTON_PRESSED)
 						{
 							// in WindowsNT, etype is null;
 							string etype = elemType;
@@ -765,13 +765,13 @@ namespace browserClient
 				// Tab in a select is cancelled so that the engine, not the browser, moves focus.
 				if (type.Equals(ConstInterface.KEYDOWN) && elemType != null 
 				    && (elemType.Equals(ConstInterface.CTRL_HTMLTYPE_SELECT)
-				        || elemType.Equals(ConstInterface.CTRL_HTMLTYPE_SELECT_ONE)) && evt.keyCode == 9)
+				        || elemType.Equals(ConstInterface.CTRL_HTMLTYPE_SELECT_ONE)) && evt.keyCode == ConstInterface.KEY_TAB)
 				{
 				    return false;
 				}
 				if (type.Equals(ConstInterface.KEYDOWN) && elemType != null 
 				    && (elemType.Equals(ConstInterface.CTRL_HTMLTYPE_SELECT)
-				        || elemType.Equals(ConstInterface.CTRL_HTMLTYPE_SELECT_ONE)) && evt.keyCode == 9)
+				        || elemType.Equals(ConstInterface.CTRL_HTMLTYPE_SELECT_ONE)) && evt.keyCode == ConstInterface.KEY_TAB)
 				{
 				    return false;
 				}
@@ -883,9 +883,9 @@ namespace browserClient
 
 			mainWnd = guiManager.getWindowsArrayElement(numberWnd);
 
-			// 9876 marks the open-window timer; it is guarded by the window's in-open-window flag,
+			// OPENWIN_TIMER marks the open-window timer; it is guarded by the window's in-open-window flag,
 			// so it never runs twice at once.
-			if (seconds != 9876)
+			if (seconds != ConstInterface.OPENWIN_TIMER)
 			{
 				//ignore timer if it is in Open Window
 				if (guiManager.getInOpenWim())

@@ -1600,16 +1600,16 @@ namespace browserClient {
 								// so in order to distinguish between real keystroke and other sources
 								// we will check if the keycode is 112-123
 
-								if (tmpKeyCode < 112 || tmpKeyCode > 123) {
+								if (tmpKeyCode < ConstInterface.KEY_F1 || tmpKeyCode > ConstInterface.KEY_F12) {
 									// Delete, insert, backspace, escape, caps lock and keys
 									// pressed with a modifier do not count as keystrokes.
-									if (tmpKeyCode != 46 && tmpKeyCode != 45 && tmpKeyCode != 8 && tmpKeyCode != 27 && tmpKeyCode != 20 && tmpMod == MOD_NONE) {
+									if (tmpKeyCode != ConstInterface.KEY_DELETE && tmpKeyCode != ConstInterface.KEY_INSERT && tmpKeyCode != ConstInterface.KEY_BACK && tmpKeyCode != ConstInterface.KEY_ESC && tmpKeyCode != ConstInterface.KEY_CAPS_LOCK && tmpMod == MOD_NONE) {
 										// put the decimal point again at the input field
 										if (ctrl.getField() != null) {
 											if (ctrl.getField().getType() == 'N') {
 												// Both period keys are changed into the
 												// environment's decimal sign in numeric fields.
-												if (tmpKeyCode == 190 || tmpKeyCode == 110) {
+												if (tmpKeyCode == ConstInterface.KEY_POINT1 || tmpKeyCode == ConstInterface.KEY_POINT2) {
 													if (clientManager.getEnvironment().getChangePoint() && clientManager.getEnvironment().getDecimal() != '.') {
 														guiManager.changeKeyPressed(ctrl.getTask().getMGData().getId(), ctrl.getHtmlId(), "" + clientManager.getEnvironment().getDecimal());
 													}

@@ -8,6 +8,12 @@ namespace browserClient
 	
 	class Form
 	{
+		private const int EXIT = 14;
+		private const int ADD_RECORD = 37;
+		private const int RECORD_PREFIX = 1003;
+		private const int RECORD_SUFFIX = 1004;
+		private const int CONTROL_SUFFIX = 1006;
+
 		private System.String name = null;
         private PropTable propTab = null;
 		private ControlTable ctrlTab = null;
@@ -737,7 +743,7 @@ namespace browserClient
                                 // exist are shown.
                                 if ((currRecId == oldCurrRecId) && !suffixDone)
                                 {
-                                    eventsManager.handleInternalEvent(task, 1004);
+                                    eventsManager.handleInternalEvent(task, RECORD_SUFFIX);
                                     if (eventsManager.stopExecution())
                                     {
                                         dv.restoreTopRecIdx();
@@ -763,7 +769,7 @@ namespace browserClient
                                 restoreOldCurrRow(origCurrRow);
                                 if (unit == 'R' && direction == 'N')
                                 {
-                                    eventsManager.handleInternalEvent(task, 37);
+                                    eventsManager.handleInternalEvent(task, ADD_RECORD);
                                 }
                                 return;
                             }
@@ -842,7 +848,7 @@ namespace browserClient
                             }
                             else
                             {
-                                eventsManager.handleInternalEvent(task, 37);
+                                eventsManager.handleInternalEvent(task, ADD_RECORD);
                             }
                             guiManager.setSelect(task.getLastParkedCtrl());
                             return;
@@ -860,7 +866,7 @@ namespace browserClient
                     {
                         if (addOnValue > 0)
                         {
-                            eventsManager.handleInternalEvent(task, 37);
+                            eventsManager.handleInternalEvent(task, ADD_RECORD);
                         }
                         else
                         {
@@ -876,9 +882,9 @@ namespace browserClient
                 }
             }
 
-            // Event 1003 is raised after every successful move; then focus goes back to the last
+            // RECORD_PREFIX is raised after every successful move; then focus goes back to the last
             // parked control, or to the next control that takes it.
-            eventsManager.handleInternalEvent(task, 1003);
+            eventsManager.handleInternalEvent(task, RECORD_PREFIX);
             if (returnToCtrl)
             {
                 lastParkedCtrl = task.getLastParkedCtrl();
@@ -938,9 +944,9 @@ namespace browserClient
 			tempCtrl = task.getLastParkedCtrl();
 			if (tempCtrl != null)
 			{
-				// Event 1006 is raised on the control being left; if it stops execution the cursor
+				// CONTROL_SUFFIX is raised on the control being left; if it stops execution the cursor
 				// does not move.
-				eventsManager.handleInternalEvent(tempCtrl, 1006);
+				eventsManager.handleInternalEvent(tempCtrl, CONTROL_SUFFIX);
 				if (eventsManager.stopExecution())
 				{
 					return res;
@@ -1015,7 +1021,7 @@ namespace browserClient
 								}
 								else
 								{
-									eventsManager.handleInternalEvent(task, 1006);
+									eventsManager.handleInternalEvent(task, CONTROL_SUFFIX);
 									if (eventsManager.stopExecution())
 									{
 										break;
@@ -1190,11 +1196,11 @@ namespace browserClient
                     }
 
                     // fire prefixs 
-                    eventsManager.handleInternalEvent(task, 37);
+                    eventsManager.handleInternalEvent(task, ADD_RECORD);
                 }
                 else
                 {
-                    eventsManager.handleInternalEvent(task, 14);
+                    eventsManager.handleInternalEvent(task, EXIT);
                 }
             }
 
@@ -1240,7 +1246,7 @@ namespace browserClient
             dv.cancelEdit();
             if (dv.isEmpty() && !task.isTryingToStop())
 		    {
-                    eventsManager.handleInternalEvent(task, 37);
+                    eventsManager.handleInternalEvent(task, ADD_RECORD);
 		    }
 			
 			if (!dv.isEmpty())

@@ -80,7 +80,7 @@ namespace browserClient
         {
             System.String jsCommand =
                 objectName + '.' + attr + '=' + value_;
-            callCSCommand(37, new System.Object[] { jsCommand, (bool)false }, winNum);
+            callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { jsCommand, (bool)false }, winNum);
         }       
         protected internal virtual void setFocus(Control ctrl)
         {
@@ -96,12 +96,12 @@ namespace browserClient
                 {
                     System.Object[] argsFocus
                         = new System.Object[] { Int32.Parse(ctrl.getHtmlId()) };
-                    addCSCommand(1, argsFocus, prevFocusWinNum);
+                    addCSCommand(ConstInterface.CS_CMD_FOCUS, argsFocus, prevFocusWinNum);
                 }
                 else {
                     System.Object[] args =
                           new System.Object[] { Int32.Parse(ctrl.getHtmlId()), ctrl.getValue() };
-                    addCSCommand(33, args, prevFocusWinNum);
+                    addCSCommand(ConstInterface.CS_CMD_SET_RADIO_FOCUS, args, prevFocusWinNum);
                 }
 
                 clientManager.setLastFocusedCtrl(ctrl);
@@ -214,21 +214,21 @@ namespace browserClient
             {
                 statusMsg = msg;
             }
-            addCSCommand(34, new System.Object[] { msg }, currWinNum);
+            addCSCommand(ConstInterface.CS_CMD_WRITE_TO_STATUS, new System.Object[] { msg }, currWinNum);
             displayJSQueue = true;
         }
         protected internal virtual void writeToMessageBox(System.String msg)
         {
             dipslayImmidiate();
             System.Object[] args = { msg };
-            callCSCommand(38, args, getCurrWnd());
+            callCSCommand(ConstInterface.CS_CMD_WRITE_TO_MESSAGEBOX, args, getCurrWnd());
         }
         protected internal virtual void setCtrlVal(Control ctrl, System.String value_)
         {
             int currWin = beforeGUICommands(ctrl.getTask());
             try
             {
-                callCSCommand(39, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), value_ }, getCurrWnd());
+                callCSCommand(ConstInterface.CS_CMD_WRITE_TO_CTRL, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), value_ }, getCurrWnd());
 
             }
 
@@ -263,7 +263,7 @@ namespace browserClient
                 }
 
                 args[0] = iArr;
-                addCSCommand(61, args, getCurrWnd());
+                addCSCommand(ConstInterface.CS_CMD_SET_NUMBER_TO_CTRL, args, getCurrWnd());
 
             }
         }
@@ -274,12 +274,12 @@ namespace browserClient
         protected internal virtual void setRadioChecked(Control ctrl, System.String val)
         {
             System.Object[] args = new System.Object[2] { Int32.Parse(ctrl.getHtmlId()), val };
-            addCSCommand(31, args, getCurrWnd());
+            addCSCommand(ConstInterface.CS_CMD_SET_RADIO_CHECKED, args, getCurrWnd());
         }
         protected internal virtual void selectRow(Control ctrl)
         {
             int currWindow = getCurrWnd();
-            addCSCommand(0, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), (bool)false }, currWindow);
+            addCSCommand(ConstInterface.CS_CMD_SELECT_ROW, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), (bool)false }, currWindow);
 
         }
         protected internal virtual System.String getTableIDs(System.Collections.ArrayList ctrlNameList, System.String tableNameList)
@@ -305,14 +305,14 @@ namespace browserClient
 							  tableNameList,
 							  getCurrWnd()
 						  };
-            System.Object retval = callCSCommand(40, args, getCurrWnd());
+            System.Object retval = callCSCommand(ConstInterface.CS_CMD_MAGIC_TABLE_IDS, args, getCurrWnd());
             retId = retval == null ? null : (System.String)retval;
 
             return retId;
         }
         protected internal virtual void displayRow(Control ctrl, bool val)
         {
-            addCSCommand(30,
+            addCSCommand(ConstInterface.CS_CMD_DISPLY_ROW,
                         new System.Object[] { Int32.Parse(ctrl.getHtmlId()), val },
                         getCurrWnd());
 
@@ -397,7 +397,7 @@ namespace browserClient
 			try
 			{
 
-                callCSCommand(56, args, openerNum);
+                callCSCommand(ConstInterface.CS_CMD_OPEN_WIN, args, openerNum);
                 // the request is posted: the next one posts the next count ("-4" takes it back)
                 em.setSessionCount(em.getSessionCount() + 1);
 
@@ -413,7 +413,7 @@ namespace browserClient
 				if (!standAlone)
 				{
 					em.setEndOfWork(true);
-                    retVal = (System.String)callCSCommand(57, csCommandArg, openerNum);
+                    retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_IS_LOAD_COMPLETE, csCommandArg, openerNum);
 				}
 				else
 				{
@@ -462,7 +462,7 @@ namespace browserClient
                                 // restarts the timeout window to wait for that reload.
                                 System.Object[] csCommandArgRes = { mgdNum, server.getServerURL() + "?REQID=" + requestId + "&REQSTATUS=1" };
 								
-                                callCSCommand(79, csCommandArgRes, openerNum);
+                                callCSCommand(ConstInterface.CS_CMD_REPLACE_WIN_URL, csCommandArgRes, openerNum);
 								beforeSleepTime =  (DateTime.Now.Ticks - 621355968000000000) / 10000;
 								recoveryFinished = true;
 								continue;
@@ -487,7 +487,7 @@ namespace browserClient
 						}
 					}
 
-                    retVal = (System.String)callCSCommand(57, csCommandArg, openerNum);
+                    retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_IS_LOAD_COMPLETE, csCommandArg, openerNum);
 					// The flag set after a timeout is sent only once, then cleared, and the
 					// timeout window restarts. For example, with the 20 s default the flag goes
 					// out at about 20 s, 40 s and so on while the page keeps answering "0".
@@ -600,7 +600,7 @@ namespace browserClient
 					// arguments are no longer needed.
 					csCommandArg = new System.Object[] { isParentModal, mgdNum, openerNum };
 
-                    retVal = (System.String)callCSCommand(58, csCommandArg, openerNum);
+                    retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_INIT_NEW_WINDOW, csCommandArg, openerNum);
 					if (retVal != null)
 					{
 						clientManager.writeQcToLog("\nREPLY FROM SERVER:\t(size\t= " + retVal.Length + ")\n" + retVal);
@@ -626,7 +626,7 @@ namespace browserClient
             long loadDataIslandsTimer = (DateTime.Now.Ticks - 621355968000000000) / 10000;
             long afterSleepTime;
 
-            String retVal = (System.String)callCSCommand(60, argsReady, getCurrWnd());
+            String retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_ALL_ISLANDS_LOAD_COMPLET, argsReady, getCurrWnd());
             while (retVal.Equals("0"))
             {
                 try
@@ -641,7 +641,7 @@ namespace browserClient
                 {
                     argsReady[1] = true;
                 }
-                retVal = (System.String)callCSCommand(60, argsReady, getCurrWnd());
+                retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_ALL_ISLANDS_LOAD_COMPLET, argsReady, getCurrWnd());
                 if ((bool)argsReady[1])
                 {
                     argsReady[1] = false;
@@ -658,7 +658,7 @@ namespace browserClient
         protected internal virtual void openNewBrowserWindowURLctrl(Control ctrl)
         {
             System.Object[] args = new System.Object[] { Int32.Parse(ctrl.getHtmlId()), getCurrWnd() };
-            addCSCommand(65, args, getCurrWnd());
+            addCSCommand(ConstInterface.CS_CMD_OPEN_NEW_BROWSER_WINDOW_URL_CTRL, args, getCurrWnd());
         }
         protected internal virtual void openNewBrowserWindowURL(System.String url, System.String t_frame, int winNum)
         {
@@ -668,14 +668,14 @@ namespace browserClient
             args[1] = t_frame;
             args[2] = winNum;
 
-            addCSCommand(64, args, getCurrWnd());
+            addCSCommand(ConstInterface.CS_CMD_OPEN_NEW_BROWSER_WINDOW_URL, args, getCurrWnd());
         }
         protected internal virtual void showHelp(System.String url)
         {
             System.Object[] args = new System.Object[1];
             args[0] = url;
             if (url == null || url.Length == 0) return;
-            callCSCommand(41, args, currWinNum);
+            callCSCommand(ConstInterface.CS_CMD_DISPLY_HELP_URL, args, currWinNum);
             setHelpServed();
         }
         protected internal virtual void setHelpServed()
@@ -697,7 +697,7 @@ namespace browserClient
         protected internal virtual void saveControlToClick(System.String ctrlName, System.String ctrlNumber, System.String tskId, int winNum)
         {
             System.Object[] args = new System.Object[] { ctrlName, ctrlNumber, tskId, winNum };
-            callCSCommand(70, args, getCurrWnd());
+            callCSCommand(ConstInterface.CS_CMD_PUSH_CONTROL_TO_CLICK, args, getCurrWnd());
         }  
         /// <summary>
         /// The prefix is rebuilt only when the number changes. Script built with getPrefix targets
@@ -763,7 +763,7 @@ namespace browserClient
             if (isIdleTimer)
             {
                 int currWin = getCurrWnd();
-                addCSCommand(72, new System.Object[] { seconds, isIdleTimer, currWin }, currWin);
+                addCSCommand(ConstInterface.CS_CMD_RUN_MAGIC_TIMER, new System.Object[] { seconds, isIdleTimer, currWin }, currWin);
             }
             else timers.add(seconds, task.getTaskId());
         }
@@ -795,12 +795,12 @@ namespace browserClient
             if (isURL)
             {
                 System.Object[] args = new System.Object[] { str, getCurrWnd(), isReversibleExit, frame, isHelp };
-                callCSCommand(73, args, getCurrWnd());
+                callCSCommand(ConstInterface.CS_CMD_ABORT_URL, args, getCurrWnd());
             }
             else
             {
                 System.Object[] args = new System.Object[] { str, getCurrWnd(), frame };
-                callCSCommand(74, args, getCurrWnd());
+                callCSCommand(ConstInterface.CS_CMD_ABORT_HTML, args, getCurrWnd());
             }
 
         }
@@ -808,7 +808,7 @@ namespace browserClient
         protected internal virtual bool abort()
         {
             System.Object[] args = new System.Object[] { getCurrWnd() };
-            System.Object retValue = callCSCommand(75, args, getCurrWnd());
+            System.Object retValue = callCSCommand(ConstInterface.CS_CMD_ABORT_CLOSE, args, getCurrWnd());
 
             return ((retValue is System.Boolean) && ((System.Boolean)retValue));
         }
@@ -821,7 +821,7 @@ namespace browserClient
                 return true;
             }
 
-            bool retValue = (System.Boolean)callCSCommand(66, args, getCurrWnd());
+            bool retValue = (System.Boolean)callCSCommand(ConstInterface.CS_CMD_FRAME_EXISTS, args, getCurrWnd());
             return retValue;
         }
         protected internal virtual System.String getPathToFrame(System.String frameName)
@@ -834,14 +834,14 @@ namespace browserClient
                 return "";
             }
 
-            System.String retValue = (System.String)callCSCommand(63, args, getCurrWnd());
+            System.String retValue = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_PATH_TO_FRAME, args, getCurrWnd());
             return retValue;
         }
         protected internal virtual bool confirm(int msgId)
         {
             System.String cntMsg = clientManager.getMessageString(msgId);
 
-            bool retValue = (System.Boolean)callCSCommand(42, new System.Object[] { cntMsg }, getCurrWnd());
+            bool retValue = (System.Boolean)callCSCommand(ConstInterface.CS_CMD_DISPLY_CONFIRM_BOX, new System.Object[] { cntMsg }, getCurrWnd());
 
             return retValue;
         }
@@ -851,7 +851,7 @@ namespace browserClient
         /// </summary>
         protected internal virtual System.String getXML()
         {
-            System.String buff = (System.String)callCSCommand(43, null, getCurrWnd());
+            System.String buff = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_XML, null, getCurrWnd());
             if (!clientManager.isScrambled()
                 && !buff.Trim().StartsWith(ConstInterface.TAG_OPEN))
             {
@@ -884,7 +884,7 @@ namespace browserClient
         {
             if (ctrl.getType() == 'T')
             {
-                addCSCommand(11,
+                addCSCommand(ConstInterface.CS_CMD_SET_BOOL_ATTR,
                     new System.Object[] { Int32.Parse(ctrl.getHtmlId()), "readonly", (bool)isReadOnly },
                     getCurrWnd());
 
@@ -898,7 +898,7 @@ namespace browserClient
                 url = "";
             }
             System.Object[] args = new System.Object[2] { Int32.Parse(ctrl.getHtmlId()), url };
-            addCSCommand(35, args, getCurrWnd());
+            addCSCommand(ConstInterface.CS_CMD_SET_IMG, args, getCurrWnd());
         }
         protected internal virtual bool isRadioGroupChecked(Control ctrl)
         {
@@ -907,24 +907,24 @@ namespace browserClient
             {
                 return false;
             }
-            bool displyVal = (System.Boolean)callCSCommand(44, args, getCurrWnd());
+            bool displyVal = (System.Boolean)callCSCommand(ConstInterface.CS_CMD_IS_RADIO_CHECKED, args, getCurrWnd());
             return displyVal;
         }
         protected internal virtual bool main_set_mdi_size(int Opt)
         {
             System.Object[] args = new System.Object[] { Opt };
-            callCSCommand(45, args, getCurrWnd());
+            callCSCommand(ConstInterface.CS_CMD_SET_MINMAX_WIN, args, getCurrWnd());
             return true;
         }
         protected internal virtual void gui_win_mouse_set(System.String Shape)
         {
             System.Object[] args = new System.Object[] { Shape };
-            addCSCommand(36, args, getCurrWnd());
+            addCSCommand(ConstInterface.CS_CMD_SET_CURSOR, args, getCurrWnd());
         }
         protected internal virtual int win_prop_get(int numWnd, char prop)
         {
             System.Object[] args = new System.Object[] { "" + prop };
-            int retVal = (int)callCSCommand(46, args, numWnd);
+            int retVal = (int)callCSCommand(ConstInterface.CS_CMD_GET_WIN_PROP, args, numWnd);
             return retVal;
         }
         protected internal virtual int win_ctrl_get_focused_data(Task task, int OpCode, System.String CtrlName)
@@ -961,7 +961,7 @@ namespace browserClient
                 return 0;
             }
             args[1] = OpCode;
-            retVal = (int)callCSCommand(47, args, Nwindow);
+            retVal = (int)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_PROP, args, Nwindow);
             return retVal;
         }
         /// <summary>
@@ -1040,12 +1040,12 @@ namespace browserClient
         {
             System.Object[] args = new System.Object[2] { Int32.Parse(ctrlId), keyCode };
             if (clientManager.getMgDataTab().getMGData(getCurrWnd()).unloadState() == 'N')
-                callCSCommand(78, args, winNum);
+                callCSCommand(ConstInterface.CS_CMD_CHANGE_KEY_PRESSED, args, winNum);
         }
         protected internal virtual void obtainFocus(int newWnd, bool preventFocus)
         {
             System.Object[] args = new System.Object[] { newWnd, preventFocus };
-            System.Object newWinNum = callCSCommand(67, args, getCurrWnd());
+            System.Object newWinNum = callCSCommand(ConstInterface.CS_CMD_OBTAIN_FOCUS, args, getCurrWnd());
             if (newWinNum != null)
                 setCurrWnd((int)newWinNum);
         }
@@ -1070,12 +1070,12 @@ namespace browserClient
                     if (type != 'R')
                     {
                         args = new System.Object[] { Int32.Parse(ctrl.getHtmlId()), ("" + direction) };
-                        res = callCSCommand(48, args, getCurrWnd());
+                        res = callCSCommand(ConstInterface.CS_CMD_SET_CURSOR_IN_FIELD, args, getCurrWnd());
                     }
                     else
                     {
                         args = new System.Object[] { Int32.Parse(ctrl.getHtmlId()) };
-                        res = callCSCommand(49, args, getCurrWnd());
+                        res = callCSCommand(ConstInterface.CS_CMD_SET_CURSOR_IN_RADIO_FIELD, args, getCurrWnd());
                     }
                     if (res is System.Boolean)
                     {
@@ -1102,7 +1102,7 @@ namespace browserClient
                 mess = "default";
             }
             System.Object[] args = new System.Object[2] { winNum, mess };
-            callCSCommand(71, args, getCurrWnd());
+            callCSCommand(ConstInterface.CS_CMD_SET_CURSOR_NOW, args, getCurrWnd());
         }
         protected internal virtual System.String evalUserFunc(System.String funcName, System.String attrs, Task calledTask)
         {
@@ -1119,7 +1119,7 @@ namespace browserClient
 
                     System.String evalStr = funcName + "(" + attrs + ");";
                     System.Object result;
-                    result = callCSCommand(37, new System.Object[] { evalStr, (bool)true }, getCurrWnd());
+                    result = callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, (bool)true }, getCurrWnd());
                     if (result is System.Boolean)
                     {
                         evalResult = result.ToString().ToLower();
@@ -1151,7 +1151,7 @@ namespace browserClient
             int currWin = beforeGUICommands(calledTask);
             try
             {
-                evalResult = callCSCommand(37, new System.Object[] { evalStr, (bool)true }, getCurrWnd()).ToString();
+                evalResult = callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, (bool)true }, getCurrWnd()).ToString();
 
                 if (evalResult.ToUpper().Equals(UNDEFINED.ToUpper()))
                 {
@@ -1176,7 +1176,7 @@ namespace browserClient
                         + ".setAttribute("
                         + attr + ");";
 
-                addCSCommand(37, new System.Object[] { evalStr, (bool)false }, getCurrWnd());
+                addCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, (bool)false }, getCurrWnd());
             }
             finally
             {
@@ -1203,7 +1203,7 @@ namespace browserClient
                 int currWin = beforeGUICommands(ctrl.getTask());
                 try
                 {
-                    addCSCommand(2, new System.Object[] { Int32.Parse(ctrl.getHtmlId()) }, getCurrWnd());
+                    addCSCommand(ConstInterface.CS_CMD_SELECT, new System.Object[] { Int32.Parse(ctrl.getHtmlId()) }, getCurrWnd());
                 }
                 finally
                 {
@@ -1218,7 +1218,7 @@ namespace browserClient
                 int currWin = beforeGUICommands(ctrl.getTask());
                 try
                 {
-                    addCSCommand(3, new System.Object[] { Int32.Parse((ctrl.getHtmlId())) }, getCurrWnd());
+                    addCSCommand(ConstInterface.CS_CMD_UN_SELECT, new System.Object[] { Int32.Parse((ctrl.getHtmlId())) }, getCurrWnd());
                 }
                 finally
                 {
@@ -1233,7 +1233,7 @@ namespace browserClient
             int currWin = beforeGUICommands(ctrl.getTask());
             try
             {
-                retVal = (System.String)callCSCommand(50, new System.Object[] { Int32.Parse(ctrl.getHtmlId()) }, getCurrWnd());
+                retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_VALUE, new System.Object[] { Int32.Parse(ctrl.getHtmlId()) }, getCurrWnd());
             }
             finally
             {
@@ -1288,7 +1288,7 @@ namespace browserClient
         protected internal virtual System.String getRadioFocused(Control ctrl)
         {
             System.Object[] args = new System.Object[] { Int32.Parse(ctrl.getHtmlId()) };
-            System.String result = (System.String)callCSCommand(51, args, getCurrWnd());
+            System.String result = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_RADIO_FOCUSED_IDX, args, getCurrWnd());
             // Returns the text "null" when the page reports no focused radio button.
             if (result != null && (!result.Equals("null")))
                 return "" + str2Int(result);
@@ -1307,7 +1307,7 @@ namespace browserClient
             if (displayJSQueue)
             {
                 System.Object[] args = new System.Object[] { statusMsg };
-                callCSCommand(34, args, 0);
+                callCSCommand(ConstInterface.CS_CMD_WRITE_TO_STATUS, args, 0);
                 displayJSQueue = false;
             }
         }
@@ -1328,10 +1328,10 @@ namespace browserClient
             System.String thisThreadName = System.Threading.Thread.CurrentThread.Name;
             // While aborting, only commands 80 to 83 still run. Everything else returns null
             // without touching the page, so callers must accept a null result.
-            if (aborting && (int)((GUICommands)params_[0]).getCSCommands()[0] != 80 &&
-                (int)((GUICommands)params_[0]).getCSCommands()[0] != 82 &&
-                (int)((GUICommands)params_[0]).getCSCommands()[0] != 81 &&
-                (int)((GUICommands)params_[0]).getCSCommands()[0] != 83 )
+            if (aborting && (int)((GUICommands)params_[0]).getCSCommands()[0] != ConstInterface.CS_CMD_GET_COOKIES &&
+                (int)((GUICommands)params_[0]).getCSCommands()[0] != ConstInterface.CS_CMD_SET_COOKIES &&
+                (int)((GUICommands)params_[0]).getCSCommands()[0] != ConstInterface.CS_CMD_PROXY_SCREEN &&
+                (int)((GUICommands)params_[0]).getCSCommands()[0] != ConstInterface.CS_CMD_SERVER_SECURITY_SCREEN )
             {
                 return null;
             }
@@ -1462,7 +1462,7 @@ namespace browserClient
             // Both arrays are counted together, so 60 texts plus 60 values already passes the 100
             // limit that sets the flag.
             int optionsCount = (text == null ? 0 : text.Length) + (value_ == null ? 0 : value_.Length);
-            cmdsBuf.addCSCommand(27,
+            cmdsBuf.addCSCommand(ConstInterface.CS_CMD_SET_OPTIONS_TO_SELECT,
                 new System.Object[] { Int32.Parse(ctrl.getHtmlId()), text, value_, optionsCount > 100 });
 
         }
@@ -1629,7 +1629,7 @@ namespace browserClient
             {
                 System.Object[] args = new System.Object[2] { Int32.Parse(tableCtrl.getHtmlId()),visibleVal };
 
-                addCSCommand(8, args, getCurrWnd());
+                addCSCommand(ConstInterface.CS_CMD_SET_TABLE_VISIBILITY, args, getCurrWnd());
             }
         }
         protected internal virtual System.String getCurrClass(Control ctrl)
@@ -1647,11 +1647,11 @@ namespace browserClient
             System.Object[] args = new System.Object[] { Int32.Parse(htmlId) };
             if (isClass)
             {
-                result = (System.String)callCSCommand(52, args, getCurrWnd());
+                result = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_CSS_CLASS, args, getCurrWnd());
             }
             else
             {
-                result = (System.String)callCSCommand(53, args, getCurrWnd());
+                result = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_CSS_STYLE, args, getCurrWnd());
             }
 
             if (result == null || result.Equals(UNDEFINED))
@@ -1663,7 +1663,7 @@ namespace browserClient
         protected internal virtual System.String getFormSize(int formProp)
         {
             System.Object[] args = new System.Object[] { formProp };
-            System.String result = "" + (int)(callCSCommand(54, args, getCurrWnd()));
+            System.String result = "" + (int)(callCSCommand(ConstInterface.CS_CMD_GET_FORM_SIZE, args, getCurrWnd()));
             return result;
         }
         protected internal virtual bool isParkable(Control ctrl)
@@ -1684,7 +1684,7 @@ namespace browserClient
                         setInterruptGuiCmd(ctrl.getTask().getMGData().getId());
                     }
 
-                    System.Object res = callCSCommand(55, args, getCurrWnd());
+                    System.Object res = callCSCommand(ConstInterface.CS_CMD_IS_PARKABLE, args, getCurrWnd());
                     // A null result, for example while aborting, counts as parkable.
                     bool resAsBool = (res == null) ? true : ((System.Boolean)res);
                     setInterruptGuiCmd(-1);
@@ -1708,7 +1708,7 @@ namespace browserClient
         protected internal virtual System.String getFrameName(int winNum)
         {
             System.Object[] args = new System.Object[] { winNum };
-            return (System.String)callCSCommand(76, args, getCurrWnd());
+            return (System.String)callCSCommand(ConstInterface.CS_CMD_GET_FRAME_NAME, args, getCurrWnd());
         }
         /// <summary>
         /// Converts a list of control names into their corresponding HTML id - will be called from the JS
@@ -1723,7 +1723,7 @@ namespace browserClient
             {
                 addWnd(wndNum);
             }
-            retVal = (System.String)callCSCommand(5, new System.Object[] { ctrlNames }, wndNum);
+            retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_IDS, new System.Object[] { ctrlNames }, wndNum);
             return retVal;
         }
         protected internal virtual void openWin(Task callingTask, System.String frame,
@@ -1984,7 +1984,7 @@ namespace browserClient
         protected internal virtual System.String getWinDataXml(int winNum)
         {
             System.Object result;
-            result = callCSCommand(68, new System.Object[] { winNum }, winNum);
+            result = callCSCommand(ConstInterface.CS_CMD_GET_WIN_DATA_XML, new System.Object[] { winNum }, winNum);
             if (result is System.String)
             {
                 return ((System.String)result);
@@ -2022,7 +2022,7 @@ namespace browserClient
             System.String retVal = null;
             System.String[] res = new System.String[2];
 
-            retVal = (System.String)callCSCommand(59, argsReady, openerNum);
+            retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_IS_ISLAND_LOAD_COMPLET, argsReady, openerNum);
 
             long beforeSleepTime = (DateTime.Now.Ticks - 621355968000000000) / 10000;
             while (retVal.Equals("0"))
@@ -2040,7 +2040,7 @@ namespace browserClient
                 {
                     argsReady[2] = true;
                 }
-                retVal = (System.String)callCSCommand(59, argsReady, openerNum);
+                retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_IS_ISLAND_LOAD_COMPLET, argsReady, openerNum);
                 if ((bool)argsReady[2])
                 {
                     argsReady[2] = false;
@@ -2166,12 +2166,12 @@ namespace browserClient
         private void setBodyDerection(int winNum)
         {
             directions.Remove(winNum);
-            System.String res = (System.String)callCSCommand(77, null, winNum);
+            System.String res = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_BODY_DIRECTION, null, winNum);
             directions.     Add(winNum, res);
         }
         protected internal System.String getCookies(int winNum)
         {
-            System.String cookies = (System.String)callCSCommand(80, null, winNum);
+            System.String cookies = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_COOKIES, null, winNum);
             return cookies;
         }
         protected internal double getAfterCloseWin() { return afterCloseWin; }
@@ -2193,7 +2193,7 @@ namespace browserClient
         protected internal virtual void openNewStandaloneWindow(System.String html, System.String frame)
         {
             System.Object[] args = { html, frame == null ? "" : frame };
-            callCSCommand(62, args, getCurrWnd());
+            callCSCommand(ConstInterface.CS_CMD_OPEN_NEW_BROWSER_WINDOW, args, getCurrWnd());
         }
         protected internal void setMainTopSafe(int val) { IsMainTopSafe = val; }
         protected internal int getMainTopSafe() { return IsMainTopSafe; }
