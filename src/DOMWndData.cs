@@ -913,7 +913,7 @@ namespace browserClient
         {
             try
             {
-                IHTMLFramesCollection2 frames = (IHTMLFramesCollection2)currWin.document.frames;
+                IHTMLFramesCollection2 frames = currWin.document.frames;
 
                 for (int i = 0; i < frames.length; i++)
                 {
@@ -1136,7 +1136,7 @@ namespace browserClient
 								optionsText = guiManager.makePrintableOptions(positiveText[i - negativeSize]);
 							}
 
-							IHTMLElement opt = (IHTMLElement)((IHTMLOptionElementFactory)win.Option).create(optionsText, 
+							IHTMLElement opt = (IHTMLElement)win.Option.create(optionsText, 
 								optionVal, false, false);
 							ctrl.add(opt, null);
 						}
@@ -2469,7 +2469,7 @@ namespace browserClient
 					idxObj = i;
 					temp = frameSet.item(ref idxObj) as IHTMLWindow2;
 					
-					if (temp != null && temp.frames != null && ((IHTMLFramesCollection2)temp.frames).length > 0)
+					if (temp != null && temp.frames != null && temp.frames.length > 0)
 					{
 						retVal = findFrameWnd(temp, nameOfFrame, returnPath);
 
@@ -2503,7 +2503,7 @@ namespace browserClient
 		private String getSonFrameName(IHTMLWindow2 win, Object idx)
 		{
 			String pathPart = null;
-			IHTMLWindow2 tempFrame = ((IHTMLFramesCollection2)win.frames).item(ref idx) as IHTMLWindow2;
+			IHTMLWindow2 tempFrame = win.frames.item(ref idx) as IHTMLWindow2;
 						
 			if (tempFrame != null)
 			{
@@ -2993,7 +2993,7 @@ namespace browserClient
                 // check if this is a frame set
                 if(win.parent != null && win.parent.frames != null)
                 {
-                    if(((IHTMLFramesCollection2)win.parent.frames).length > 1)
+                    if(win.parent.frames.length > 1)
                     {
                         newWnd.setIsFrameSet(true);
                     }
@@ -3594,7 +3594,7 @@ namespace browserClient
 			
 				if (tempWin != null)
 				{
-					if (tempWin.frames != null && ((IHTMLFramesCollection2)tempWin.frames).length > 0)
+					if (tempWin.frames != null && tempWin.frames.length > 0)
 					{
 						retValue = findInFrameSet(tempWin.frames);
 					}
@@ -4388,10 +4388,10 @@ namespace browserClient
 
 			win = mainWndAbort;
 
-			if (win != null && win.parent != null && win.parent.frames != null && ((IHTMLFramesCollection2)win.parent.frames).length == 0)
+			if (win != null && win.parent != null && win.parent.frames != null && win.parent.frames.length == 0)
 			{
 				closeDOMReferences(win);
-				((IHTMLWindow2)win).location.replace("about:" + html);
+                win.location.replace("about:" + html);
 				currWnd.setIsAborting(true);
 			}
 			else
@@ -4780,7 +4780,7 @@ namespace browserClient
             if (useFrame)
             {
                 frameRef = getFrameWnd(frame);
-				if (frameRef == null || ((Object)frameRef).Equals(mainWnd) && (frame.Equals("self") || frame.Equals("top") || frame.Equals("_self") || frame.Equals("_top") || frame.Equals("parent") || frame.Equals("_parent")))
+				if (frameRef == null || frameRef.Equals(mainWnd) && (frame.Equals("self") || frame.Equals("top") || frame.Equals("_self") || frame.Equals("_top") || frame.Equals("parent") || frame.Equals("_parent")))
 				{
 					useFrame = false;
 				}
@@ -4804,7 +4804,7 @@ namespace browserClient
 				else
 				{
 					if (!useFrame)
-						frameRef = (IHTMLWindow2) currWin.open("", "", wndFeatures, false);
+						frameRef = currWin.open("", "", wndFeatures, false);
 
 					currWin.GetType().InvokeMember("tmpWinRef", BindingFlags.SetField, null, currWin, new Object[] {frameRef});
 
@@ -4889,7 +4889,7 @@ namespace browserClient
 
 			//if windows is embeded in the mainWindow
 			//no need to repeate the check
-			if (((Object)currWindow.top).Equals(mainWnd.top))
+			if (currWindow.top.Equals(mainWnd.top))
 			{
 				if (guiManager.getMainTopSafe() != SAFE_TOP_YES)
 				{

@@ -278,7 +278,7 @@ namespace browserClient
 					part = 3;
 				// Maps the click x to a 1-based segment. Example: offsetX 50 on a 120 px wide VCR
 				// gives 50/120*6+1 = 3.5, truncated to 3.
-				part = (int)((double)evt.offsetX / (double)((IHTMLElement2)source).clientWidth * part + 1);
+				part = (int)(evt.offsetX / (double)((IHTMLElement2)source).clientWidth * part + 1);
 				
 				if (type.Equals(ConstInterface.CLICK))
 				{
@@ -365,7 +365,7 @@ namespace browserClient
 					clientManager.logit("in ClientManager.MGEventProcessing event is null");
 					return true;
 				}
-				type = (string)evt.type;
+				type = evt.type;
 				source = evt.srcElement;
 				// A null srcElement means a window-level event; the window was stored on the event
 				// object as "mySrc".
@@ -432,7 +432,7 @@ namespace browserClient
 					doc.attachEvent("onmousewheel", clientManager);
 					IHTMLElementCollection formsColl = eventWindow.document.forms;
 					if (formsColl != null && formsColl.length > 0
-					    && (object)formsColl.item(0, 0) != null)
+					    && formsColl.item(0, 0) != null)
 					{
 					    // Form submission is cancelled so that Enter in a field never posts the
 					    // page; the engine handles the key instead.
@@ -498,7 +498,7 @@ namespace browserClient
 							type.Equals(ConstInterface.MOVE))
 						{
 							// IR-28066: Handling of MOUSE events when no window is in focus.
-							IHTMLWindow2 currWindow = (IHTMLWindow2)clientManager.getWindowsArrayElement(currFocussedWnd);
+							IHTMLWindow2 currWindow = clientManager.getWindowsArrayElement(currFocussedWnd);
 							try
 							{
 								if ((currWindow != null) && (eventWindow.top.Equals(currWindow.top)))

@@ -1179,13 +1179,13 @@ namespace browserClient {
 								// The record is deleted as current, then the earlier current
 								// record is restored; if only one record is left, the task goes to
 								// create mode.
-								if ((object)tmpRec != (object)recAfter) {
+								if (tmpRec != recAfter) {
 									tmpDataView.setCurrRec(tmpRec.getId(), false);
 								}
 								delCurrRec(task, bForceDel);
 							} finally {
 								// restore the current record after the delete of record that is not current.
-								if ((object)tmpRec != (object)recAfter) {
+								if (tmpRec != recAfter) {
 									tmpDataView.setCurrRec(recAfter.getId(), false);
 
 									if (tmpDataView.getSize() == 1) {
@@ -1498,12 +1498,12 @@ namespace browserClient {
 				else if (evt.getType() == ('S')) {
 					bool isArrow = ctrl.checkProp(PROP_ARROW, false);
 					bool isInRecordUI = !tmpForm.isScreenMode();
-					kbdItm = (KeyboardItem) evt.getKbdItm();
+					kbdItm = evt.getKbdItm();
 					int tmpKeyCode = kbdItm.getKeyCode();
 					char tmpMod = kbdItm.getModifier();
 					// The key is mapped to an internal event which is handled at once; a null
 					// altEvt means the browser keeps the key.
-					altEvt = new RunTimeEvent((Event) evt, evt);
+					altEvt = new RunTimeEvent(evt, evt);
 
 					switch (tmpKeyCode) {
 						case KEY_DOWN_ARROW :
@@ -1956,7 +1956,7 @@ namespace browserClient {
 				// In case of Immdiate we can have no control defined
 				return false;
 			} // if
-			attribVal = (String) ctrl.getValue(); // Actually this is the program value
+			attribVal = ctrl.getValue(); // Actually this is the program value
 			if ((!XMLparser.rtrim(value_).Equals(XMLparser.rtrim(attribVal))) || ctrl.keyStrokeOn()) {
 				try {
 					vd = ctrl.buildPicture(attribVal, value_);
@@ -2180,7 +2180,7 @@ namespace browserClient {
 							guiManager.beep();
 							ok = false;
 						} else {
-							if (tmpCurrCtrl != null && (object)tmpCurrCtrl != (object)tmpEndCtrl) {
+							if (tmpCurrCtrl != null && tmpCurrCtrl != tmpEndCtrl) {
 								// if verify handler is found execute it
 								// check if tmpVerify is false in order to skip consecutive calls on verify handlers
 								if (ok && tmpCurrCtrl.hasVerifyHandler()) {

@@ -386,7 +386,7 @@ namespace browserClient
 			int ctrlIdx = 0;
 			while (ctrlIdx < ctrlTab.getSize())
 			{
-				Control currCtrl = (Control) ctrlTab.getCtrl(ctrlIdx);
+				Control currCtrl = ctrlTab.getCtrl(ctrlIdx);
 				if (currCtrl.getType() == 'A')
 				{
 					currCtrl.refreshDisplay();
@@ -398,7 +398,7 @@ namespace browserClient
 			ctrlIdx = 0;
 			while (ctrlIdx < ctrlTab.getSize())
 			{
-				Control currCtrl = (Control) ctrlTab.getCtrl(ctrlIdx);
+				Control currCtrl = ctrlTab.getCtrl(ctrlIdx);
 				if (currCtrl.getType() != 'A')
 				{
 					if (currCtrl.isRepeatable() || !repeatableOnly)
@@ -490,7 +490,7 @@ namespace browserClient
                         if (!usedParentsVec.Contains(ctrlParentTable))
                         {
                             usedParentsVec.Add(ctrlParentTable);
-                            ctrlsOfDiffTabs.Add((Control) currCtrl);
+                            ctrlsOfDiffTabs.Add(currCtrl);
                         }
                     }
                 }

@@ -61,7 +61,7 @@ namespace browserClient
             try
             {
                 System.Object charSet = getVarValue("MG_LANG_VAR_");
-                if (charSet != null && (((object)charSet).GetType().ToString().Equals("System.String")))
+                if (charSet != null && (charSet.GetType().ToString().Equals("System.String")))
                 {
                     HTMLcharset = (System.String)charSet;
                 }
@@ -80,7 +80,7 @@ namespace browserClient
         {
             System.String jsCommand =
                 objectName + '.' + attr + '=' + value_;
-            callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { jsCommand, (bool)false }, winNum);
+            callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { jsCommand, false }, winNum);
         }       
         protected internal virtual void setFocus(Control ctrl)
         {
@@ -241,7 +241,7 @@ namespace browserClient
         {
             System.Object[] args = new System.Object[3];
             int[] iArr = null;
-            args[1] = (System.Char)ctrl.getType();
+            args[1] = ctrl.getType();
             args[2] = false;
             if (ctrl.getType() == 'M' ||
                 ctrl.getType() == 'O'  ||
@@ -279,7 +279,7 @@ namespace browserClient
         protected internal virtual void selectRow(Control ctrl)
         {
             int currWindow = getCurrWnd();
-            addCSCommand(ConstInterface.CS_CMD_SELECT_ROW, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), (bool)false }, currWindow);
+            addCSCommand(ConstInterface.CS_CMD_SELECT_ROW, new System.Object[] { Int32.Parse(ctrl.getHtmlId()), false }, currWindow);
 
         }
         protected internal virtual System.String getTableIDs(System.Collections.ArrayList ctrlNameList, System.String tableNameList)
@@ -346,7 +346,7 @@ namespace browserClient
                 // Recovery never waits less than 20 s. For example, a configured 5 becomes 20 and
                 // a configured 45 stays 45. The raised value is written back for the length of the
                 // request and restored below.
-                sleepCounter = (int)System.Math.Max(20, connectTimeout);
+                sleepCounter = System.Math.Max(20, connectTimeout);
                 clientManager.getEnvironment().setBCRecoveryTime(sleepCounter);
                 requestId = server.generateReqId();
 			}
@@ -358,7 +358,7 @@ namespace browserClient
             if (standAlone)
             {
                 StringBuilder dest = new StringBuilder();
-                openUrlCmd.buildXML(dest, (bool)true);
+                openUrlCmd.buildXML(dest, true);
                 reqContents = dest.ToString();
             }
             else
@@ -535,8 +535,7 @@ namespace browserClient
 			// server reply to apply in place, and anything else is read as the new window's reply.
 			if (retVal.StartsWith("-3"))
 			{
-                System.String retResult = retVal.Substring(2);
-				return retResult;
+				return retVal.Substring(2);
 			}
 
 			else if (retVal.StartsWith("-2"))
@@ -550,8 +549,7 @@ namespace browserClient
                 // Takes back one session count and returns an empty reply, so the caller treats
                 // the window as not opened.
                 em.setSessionCount(em.getSessionCount() - 1);
-                System.String retResult = "";
-                return retResult;
+                return "";
             }
 			if (!standAlone)
 			{
@@ -821,8 +819,7 @@ namespace browserClient
                 return true;
             }
 
-            bool retValue = (System.Boolean)callCSCommand(ConstInterface.CS_CMD_FRAME_EXISTS, args, getCurrWnd());
-            return retValue;
+            return (System.Boolean)callCSCommand(ConstInterface.CS_CMD_FRAME_EXISTS, args, getCurrWnd());
         }
         protected internal virtual System.String getPathToFrame(System.String frameName)
         {
@@ -834,8 +831,7 @@ namespace browserClient
                 return "";
             }
 
-            System.String retValue = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_PATH_TO_FRAME, args, getCurrWnd());
-            return retValue;
+            return (System.String)callCSCommand(ConstInterface.CS_CMD_GET_PATH_TO_FRAME, args, getCurrWnd());
         }
         protected internal virtual bool confirm(int msgId)
         {
@@ -885,7 +881,7 @@ namespace browserClient
             if (ctrl.getType() == 'T')
             {
                 addCSCommand(ConstInterface.CS_CMD_SET_BOOL_ATTR,
-                    new System.Object[] { Int32.Parse(ctrl.getHtmlId()), "readonly", (bool)isReadOnly },
+                    new System.Object[] { Int32.Parse(ctrl.getHtmlId()), "readonly", isReadOnly },
                     getCurrWnd());
 
             }
@@ -907,8 +903,7 @@ namespace browserClient
             {
                 return false;
             }
-            bool displyVal = (System.Boolean)callCSCommand(ConstInterface.CS_CMD_IS_RADIO_CHECKED, args, getCurrWnd());
-            return displyVal;
+            return (System.Boolean)callCSCommand(ConstInterface.CS_CMD_IS_RADIO_CHECKED, args, getCurrWnd());
         }
         protected internal virtual bool main_set_mdi_size(int Opt)
         {
@@ -924,8 +919,7 @@ namespace browserClient
         protected internal virtual int win_prop_get(int numWnd, char prop)
         {
             System.Object[] args = new System.Object[] { "" + prop };
-            int retVal = (int)callCSCommand(ConstInterface.CS_CMD_GET_WIN_PROP, args, numWnd);
-            return retVal;
+            return (int)callCSCommand(ConstInterface.CS_CMD_GET_WIN_PROP, args, numWnd);
         }
         protected internal virtual int win_ctrl_get_focused_data(Task task, int OpCode, System.String CtrlName)
         {
@@ -1119,7 +1113,7 @@ namespace browserClient
 
                     System.String evalStr = funcName + "(" + attrs + ");";
                     System.Object result;
-                    result = callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, (bool)true }, getCurrWnd());
+                    result = callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, true }, getCurrWnd());
                     if (result is System.Boolean)
                     {
                         evalResult = result.ToString().ToLower();
@@ -1151,7 +1145,7 @@ namespace browserClient
             int currWin = beforeGUICommands(calledTask);
             try
             {
-                evalResult = callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, (bool)true }, getCurrWnd()).ToString();
+                evalResult = callCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, true }, getCurrWnd()).ToString();
 
                 if (evalResult.ToUpper().Equals(UNDEFINED.ToUpper()))
                 {
@@ -1176,7 +1170,7 @@ namespace browserClient
                         + ".setAttribute("
                         + attr + ");";
 
-                addCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, (bool)false }, getCurrWnd());
+                addCSCommand(ConstInterface.CS_CMD_EXEC_GENERAL_JS_CMD, new System.Object[] { evalStr, false }, getCurrWnd());
             }
             finally
             {
@@ -1370,7 +1364,7 @@ namespace browserClient
                     // request is not run later, then throws to start recovery.
                     clientManager.clearEOW();
                     mgdata.getGuiCmd(); // clear the queue
-                    clientManager.writeErrorToLog("Gui thread terminated unexpectedly. Recovering...", (System.Exception)null);
+                    clientManager.writeErrorToLog("Gui thread terminated unexpectedly. Recovering...", null);
                     throw new JSException("Gui thread terminated unexpectedly. Recovering...");
                 }
                 // guiResultObj is shared by all worker threads. It holds the result the GUI thread
@@ -1477,8 +1471,7 @@ namespace browserClient
                                       "-",
                                       ","
 		                                };
-            System.String res = xmlParser.searchAndReplace(source, toBes, replacements);
-            return res;
+            return xmlParser.searchAndReplace(source, toBes, replacements);
         }
         /// <summary>
         ///  Build a printable string out of text of a data view
@@ -1495,8 +1488,7 @@ namespace browserClient
                                       "\\",
                                       "-"
 		                                };
-            System.String res = xmlParser.searchAndReplace(source, toBes, replacements);
-            return res;
+            return xmlParser.searchAndReplace(source, toBes, replacements);
         }
         /// <summary>
         ///  Build a printable string of text legal for JS "connections"
@@ -1663,8 +1655,7 @@ namespace browserClient
         protected internal virtual System.String getFormSize(int formProp)
         {
             System.Object[] args = new System.Object[] { formProp };
-            System.String result = "" + (int)(callCSCommand(ConstInterface.CS_CMD_GET_FORM_SIZE, args, getCurrWnd()));
-            return result;
+            return "" + (int)(callCSCommand(ConstInterface.CS_CMD_GET_FORM_SIZE, args, getCurrWnd()));
         }
         protected internal virtual bool isParkable(Control ctrl)
         {
@@ -1978,7 +1969,7 @@ namespace browserClient
                 else
                     openFailed = true;
                 if (openFailed)
-                    clientManager.writeErrorToLog("in guiManager.openWin(): newly opened window could not be accessed. Ignoring", (System.Exception)null);
+                    clientManager.writeErrorToLog("in guiManager.openWin(): newly opened window could not be accessed. Ignoring", null);
             }
         }
         protected internal virtual System.String getWinDataXml(int winNum)
@@ -2171,8 +2162,7 @@ namespace browserClient
         }
         protected internal System.String getCookies(int winNum)
         {
-            System.String cookies = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_COOKIES, null, winNum);
-            return cookies;
+            return (System.String)callCSCommand(ConstInterface.CS_CMD_GET_COOKIES, null, winNum);
         }
         protected internal double getAfterCloseWin() { return afterCloseWin; }
         protected internal void setAfterCloseWin(double newVal) { afterCloseWin = newVal; }

@@ -428,7 +428,7 @@ namespace browserClient
 				case PROP_DATATYPE: 
 				{
 					// Only the first character of the value is used as the control's data type.
-					ctrl.setDataType((System.Char) value_[0]);
+					ctrl.setDataType(value_[0]);
 					break;
 				}
 				
@@ -721,7 +721,7 @@ namespace browserClient
 							{ //satisfies = on all controls except radio
 								
 								object[] command = new object[2];
-								command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = (DisplayConvertor.toBoolean(value_));
 								cmds.addCSCommand(CMD_SHOW, command);
 								
@@ -736,7 +736,7 @@ namespace browserClient
 								//is radio
 								
 								object[] command = new object[2];
-								command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = (getLogicalCTRLattribute("visible", "hidden"));
 								cmds.addCSCommand(CMD_NAME_SHOW, command);
 							}
@@ -756,7 +756,7 @@ namespace browserClient
 								return ;
 							
 							object[] command = new object[2];
-							command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+							command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 							command[1] = (!DisplayConvertor.toBoolean(value_));
 							cmds.addCSCommand(CMD_DISABLED, command);
 							break;
@@ -792,9 +792,9 @@ namespace browserClient
 							{
 								parentCtrl.setCurrReadyOnly(newReadOnly);
 								object[] command = new object[3];
-								command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = "readonly";
-								command[2] = (System.Boolean) newReadOnly;
+								command[2] = newReadOnly;
 								cmds.addCSCommand(CMD_CHANGE_ATTR, command);
 							}
 							break;
@@ -821,15 +821,15 @@ namespace browserClient
 							if (parentCtrl.getType() == 'M')
 							{
 								object[] command = new object[2];
-								command[0] = (System.String) parentCtrl.getName(currLine);
-								command[1] = (System.String) helpValue;
+								command[0] = parentCtrl.getName(currLine);
+								command[1] = helpValue;
 								cmds.addCSCommand(CMD_NAME_TITLE, command);
 							}
 							else
 							{
 								object[] command = new object[2];
-								command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
-								command[1] = (System.String) helpValue;
+								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
+								command[1] = helpValue;
 								cmds.addCSCommand(CMD_TITLE_ATTR, command);
 							}
 							break;
@@ -898,7 +898,7 @@ namespace browserClient
 									if (this.extraInfo != null)
 										target=((HyperExtraInfo) extraInfo).getFrame();
 									if ((target)!=null)
-										target2=(System.String) target;
+										target2=target;
 									else
 										target2="_blank";
 								}
@@ -912,9 +912,9 @@ namespace browserClient
 								
 								link = link + urlArgs;
 								object[] command = new object[3];
-								command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
-								command[1] = (System.String) link;
-								command[2] = (System.String) target2;
+								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
+								command[1] = link;
+								command[2] = target2;
 								cmds.addCSCommand(CMD_TARGET, command);
 							}
 							else
@@ -925,7 +925,7 @@ namespace browserClient
 						case PROP_ALIGN: 
 						{
 							object[] command = new object[3];
-							command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+							command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 							command[1] = "align";
 							if (value_.ToUpper().Equals("C".ToUpper()))
 								command[2] = "center";
@@ -945,8 +945,8 @@ namespace browserClient
 						case PROP_SCROLL: // scroll controls
 						{
 							object[] command = new object[2];
-							command[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
-							command[1] = (System.Int32) System.Int32.Parse(value_);
+							command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
+							command[1] = System.Int32.Parse(value_);
 							cmds.addCSCommand(CMD_SCROLL, command);
 							break;
 						}
@@ -965,14 +965,14 @@ namespace browserClient
 									if (ctrlPic.getAttr() != 'O' && ctrlPic.getAttr() != 'V')
 									{
 										object[] lengthCommand = new object[2];
-										lengthCommand[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+										lengthCommand[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 										lengthCommand[1] = ctrlPic.getMaskLength();
 										cmds.addCSCommand(CMD_MAX_LENGTH, lengthCommand);
 									}
 									if (ctrlPic.getAttr() == 'N')
 										break;
 									object[] dirCommand = new object[3];
-									dirCommand[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+									dirCommand[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 									dirCommand[1] = "dir";
 									dirCommand[2] = ctrlPic.isHebrew() ? "rtl" : "ltr";
 									cmds.addCSCommand(CMD_ATTR, dirCommand);
@@ -980,7 +980,7 @@ namespace browserClient
 
 								case 'S':
 									object[] styleCommand = new object[3];
-									styleCommand[0] = (System.Int32) System.Int32.Parse(parentCtrl.getHtmlId());
+									styleCommand[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 									styleCommand[1] = "style.direction";
 									System.String bodyDirection = guiManager.getBodyDirection(guiManager.getCurrWnd());
 									// A static control gets a direction style only when the page
@@ -1199,7 +1199,7 @@ namespace browserClient
 				case PROP_STYLE_OTHER:
 
 					command = new object[3];
-					command[0] = (System.Int32) System.Int32.Parse(control.getHtmlId(line));
+					command[0] = System.Int32.Parse(control.getHtmlId(line));
 					command[2] = false;
 					
 					if(CmpType == 'M')
@@ -1228,7 +1228,7 @@ namespace browserClient
 				case PROP_CSS_CLASS_ID:
 				case PROP_CSS_CLASS_FUNCTION:
 					command = new object[2];
-					command[0] = (System.Int32) System.Int32.Parse(control.getHtmlId(line));
+					command[0] = System.Int32.Parse(control.getHtmlId(line));
 					// The stored row value wins over the current value, so each row keeps the
 					// class it was last given.
 					command[1] = prevValues[line] != null ? prevValues[line] : value_;
@@ -1360,7 +1360,7 @@ namespace browserClient
 			int indx = Int32.Parse(value_);
 			ColorTable color = ctrl.getTask().getMGData().getColorTable();
 			object[] command = new object[3];
-			command[0] = (System.Int32) System.Int32.Parse(ctrl.getHtmlId());
+			command[0] = System.Int32.Parse(ctrl.getHtmlId());
 			command[1] = color.getFG(indx);
 			command[2] = color.getBG(indx);
 			buf.addCSCommand(CMD_COLOR, command);
@@ -1389,7 +1389,7 @@ namespace browserClient
 			guiManager.getFullName(ctrl.getName(line));
 			
 			object[] command = new object[4];
-			command[0] = (System.Int32) System.Int32.Parse(ctrl.getHtmlId(line));
+			command[0] = System.Int32.Parse(ctrl.getHtmlId(line));
 			command[1] = "";
 			
 			// Only left and top set absolute positioning; width and height send an empty position
@@ -1428,8 +1428,8 @@ namespace browserClient
 					throw new System.ApplicationException("in Property.setPositionAttribute(): Invalid prop id: " + id);
 				}
 			}
-			command[2] = (System.String) propName;
-			command[3] = (System.Int32) System.Int32.Parse(value_);
+			command[2] = propName;
+			command[3] = System.Int32.Parse(value_);
 			cmdsBuf.addCSCommand(CMD_SEMI_ATTR, command);
 		}
 
@@ -1595,7 +1595,7 @@ namespace browserClient
 			    //so we cannot write:
 			    //addr="<FIELD(addr)>'&param=<FIELD(param)>'first=<FIELD(firstName)>"
 
-			    int commInd = str.IndexOf((System.Char) ',');
+			    int commInd = str.IndexOf(',');
 			    int lastInd = 0;
 			    // An empty frame field (comma at index 0) leaves both frame and frame expression
 			    // unset.
@@ -1612,7 +1612,7 @@ namespace browserClient
 			    }
 
 			    lastInd = commInd;
-			    commInd = str.IndexOf((System.Char) ',', lastInd + 1);
+			    commInd = str.IndexOf(',', lastInd + 1);
 			    // A missing second or third comma stops parsing. The later fields and arguments
 			    // stay unset.
 			    if (commInd < 0)
@@ -1634,7 +1634,7 @@ namespace browserClient
 			    }
 
 			    lastInd = commInd;
-			    commInd = str.IndexOf((System.Char) ',', lastInd + 1);
+			    commInd = str.IndexOf(',', lastInd + 1);
 			    if (commInd < 0)
 			    {
 			        return ;
@@ -1765,7 +1765,7 @@ namespace browserClient
 				// Add direction style
 
 				object[] command = new object[3];
-				command[0] = (System.Int32) System.Int32.Parse(ctrl.getHtmlId());
+				command[0] = System.Int32.Parse(ctrl.getHtmlId());
 				command[1] = "dir";
 
 				int i;
