@@ -356,23 +356,23 @@ namespace browserClient
 			if (hasPropStyle)
 			{
 				ArrayList navStyleProps;
-				Property propLocation = getProp(21);
-				Property propWidth = getProp(22);
-				Property propHeight = getProp(23);
-				Property propBgcolor = getProp(24);
+				Property propLeft = getProp(21);
+				Property propTop = getProp(22);
+				Property propWidth = getProp(23);
+				Property propHeight = getProp(24);
 				Property propIsvisible = getProp(61);
 				Property propFgcolor = getProp(51);
-				if (propLocation != null || propWidth != null || propHeight != null || propBgcolor != null || propIsvisible != null || propFgcolor != null)
+				if (propLeft != null || propTop != null || propWidth != null || propHeight != null || propIsvisible != null || propFgcolor != null)
 				{
 					navStyleProps = new ArrayList(6);
-					if (propLocation != null)
-						navStyleProps.Add(propLocation);
+					if (propLeft != null)
+						navStyleProps.Add(propLeft);
+					if (propTop != null)
+						navStyleProps.Add(propTop);
 					if (propWidth != null)
 						navStyleProps.Add(propWidth);
 					if (propHeight != null)
 						navStyleProps.Add(propHeight);
-					if (propBgcolor != null)
-						navStyleProps.Add(propBgcolor);
 					if (propIsvisible != null)
 						navStyleProps.Add(propIsvisible);
 					if (propFgcolor != null)

@@ -245,9 +245,9 @@ namespace browserClient
 
 						case (int) CmdTypes.DEFUALT_STYLE:
 							a = (int) args[0];
-							string Attribut = (string) args[1];
-							bool toChange = (bool) args[2];
-							executer.setDeafultStyle(a, Attribut, toChange);
+							string style = (string) args[1];
+							bool isIFRAME = (bool) args[2];
+							executer.setDeafultStyle(a, style, isIFRAME);
 							break;
 
 						case (int) CmdTypes.CTRL_CLASS:

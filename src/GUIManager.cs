@@ -926,7 +926,7 @@ namespace browserClient
             int retVal;
             Control lastCtrl;
             System.Object[] args = new System.Object[2];
-            int Nwindow = task.getWinNum();
+            int winNum = task.getWinNum();
             if (CtrlName == null || CtrlName.Length == 0) // no parameters
             {
                 lastCtrl = task.getLastParkedCtrl();
@@ -955,7 +955,7 @@ namespace browserClient
                 return 0;
             }
             args[1] = OpCode;
-            retVal = (int)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_PROP, args, Nwindow);
+            retVal = (int)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_PROP, args, winNum);
             return retVal;
         }
         /// <summary>

@@ -10,8 +10,8 @@ namespace browserClient
 	class PropTable
 	{
 		private const int PROP_CSS_CLASS = 261;
-		private const int PROP_STYLE_LEFT = 264;
-		private const int PROP_STYLE_OTHER = 266;
+		private const int PROP_STYLE = 264;
+		private const int PROP_STYLE_MOUSE_DOWN = 266;
 
 		private readonly ClientManager clientManager;
 		private readonly ArrayList props = new ArrayList();
@@ -99,10 +99,10 @@ namespace browserClient
 		/// </summary>
 		protected internal virtual void fillCSSStyle(Control ctrl)
 		{
-			if (getPropById(PROP_STYLE_LEFT) == null)
-				setProp(new Property(PROP_STYLE_LEFT, ctrl, Property.PARENT_TYPE_CONTROL, clientManager));
+			if (getPropById(PROP_STYLE) == null)
+				setProp(new Property(PROP_STYLE, ctrl, Property.PARENT_TYPE_CONTROL, clientManager));
 			string style = clientManager.getGUIManager().getCurrStyle(ctrl);
-			for (int id = PROP_STYLE_LEFT; id <= PROP_STYLE_OTHER; id++)
+			for (int id = PROP_STYLE; id <= PROP_STYLE_MOUSE_DOWN; id++)
 			{
 				Property prop = getPropById(id);
 				if (prop != null)

@@ -42,11 +42,11 @@ namespace browserClient
 		private const int PROP_CONTAINER_TABLE = 208;
 		private const int PROP_SCROLL = 217;
 		private const int PROP_CSS_CLASS = 261;
-		private const int PROP_CSS_CLASS_ID = 262;
-		private const int PROP_CSS_CLASS_FUNCTION = 263;
-		private const int PROP_STYLE_LEFT = 264;
-		private const int PROP_STYLE_TOP = 265;
-		private const int PROP_STYLE_OTHER = 266;
+		private const int PROP_CSS_CLASS_MOUSE_OVER = 262;
+		private const int PROP_CSS_CLASS_MOUSE_DOWN = 263;
+		private const int PROP_STYLE = 264;
+		private const int PROP_STYLE_MOUSE_OVER = 265;
+		private const int PROP_STYLE_MOUSE_DOWN = 266;
 		private const int PROP_ITEMS_SOURCE = 297;
 
 		// GUI command types
@@ -323,11 +323,11 @@ namespace browserClient
 				case 207: 
 				case 234: 
 				case PROP_CSS_CLASS: 
-				case PROP_CSS_CLASS_ID: 
-				case PROP_CSS_CLASS_FUNCTION: 
-				case PROP_STYLE_LEFT: 
-				case PROP_STYLE_TOP: 
-				case PROP_STYLE_OTHER: 
+				case PROP_CSS_CLASS_MOUSE_OVER: 
+				case PROP_CSS_CLASS_MOUSE_DOWN: 
+				case PROP_STYLE: 
+				case PROP_STYLE_MOUSE_OVER: 
+				case PROP_STYLE_MOUSE_DOWN: 
 				case PROP_ITEMS_SOURCE: 
 				{
 					dataType = 'A';
@@ -616,7 +616,7 @@ namespace browserClient
 					{
 						case PROP_TABLE_SIZE: 
 						case 54: 
-						case PROP_STYLE_LEFT: 
+						case PROP_STYLE: 
 							return ;
 					}
 					break;
@@ -676,7 +676,7 @@ namespace browserClient
 						if (value_ == prevValues[currLine] || (value_ != null && value_ == prevValues[currLine]))
 							// dont refresh same value
 						{
-							if (id != PROP_MODIFIABLE && id != PROP_TCHSCROLL && id != PROP_VISIBLE && id != PROP_STYLE_LEFT && id != PROP_CSS_CLASS)
+							if (id != PROP_MODIFIABLE && id != PROP_TCHSCROLL && id != PROP_VISIBLE && id != PROP_STYLE && id != PROP_CSS_CLASS)
 								return ;
 						}
 					
@@ -996,7 +996,7 @@ namespace browserClient
 						}
 
 						case PROP_CSS_CLASS: 
-						case PROP_STYLE_LEFT: 
+						case PROP_STYLE: 
 						{
 							parentCtrl.resetJSParkTimestamp();
 							parentCtrl.setCurrCssStyle(value_, currLine);
@@ -1008,10 +1008,10 @@ namespace browserClient
 							break;
 						}
 						
-						case PROP_CSS_CLASS_ID: 
-						case PROP_CSS_CLASS_FUNCTION: 
-						case PROP_STYLE_TOP: 
-						case PROP_STYLE_OTHER:
+						case PROP_CSS_CLASS_MOUSE_OVER: 
+						case PROP_CSS_CLASS_MOUSE_DOWN: 
+						case PROP_STYLE_MOUSE_OVER: 
+						case PROP_STYLE_MOUSE_DOWN:
 							parentCtrl.resetJSParkTimestamp();
 							break;
 				
@@ -1194,9 +1194,9 @@ namespace browserClient
 
 			switch (id)
 			{
-				case PROP_STYLE_LEFT:
-				case PROP_STYLE_TOP:
-				case PROP_STYLE_OTHER:
+				case PROP_STYLE:
+				case PROP_STYLE_MOUSE_OVER:
+				case PROP_STYLE_MOUSE_DOWN:
 
 					command = new object[3];
 					command[0] = System.Int32.Parse(control.getHtmlId(line));
@@ -1225,8 +1225,8 @@ namespace browserClient
 				break;
 
 				case PROP_CSS_CLASS:
-				case PROP_CSS_CLASS_ID:
-				case PROP_CSS_CLASS_FUNCTION:
+				case PROP_CSS_CLASS_MOUSE_OVER:
+				case PROP_CSS_CLASS_MOUSE_DOWN:
 					command = new object[2];
 					command[0] = System.Int32.Parse(control.getHtmlId(line));
 					// The stored row value wins over the current value, so each row keeps the
@@ -1458,9 +1458,9 @@ namespace browserClient
 			}
 			switch  (id)
 			{
-				case PROP_STYLE_LEFT:
-				case PROP_STYLE_TOP:
-				case PROP_STYLE_OTHER:
+				case PROP_STYLE:
+				case PROP_STYLE_MOUSE_OVER:
+				case PROP_STYLE_MOUSE_DOWN:
 					tmpVal = buildStylesString();
 					setValue(tmpVal);
 					break;
@@ -1527,17 +1527,17 @@ namespace browserClient
 		private bool isStyleCssProp()
 		{
 			return 
-				this.id == PROP_STYLE_LEFT
-				|| this.id == PROP_STYLE_TOP
-				|| this.id == PROP_STYLE_OTHER
+				this.id == PROP_STYLE
+				|| this.id == PROP_STYLE_MOUSE_OVER
+				|| this.id == PROP_STYLE_MOUSE_DOWN
 				;		
 		}
 
 		private bool isClassCssProp()
 		{
 			return this.id == PROP_CSS_CLASS
-				|| this.id == PROP_CSS_CLASS_ID
-				|| this.id == PROP_CSS_CLASS_FUNCTION
+				|| this.id == PROP_CSS_CLASS_MOUSE_OVER
+				|| this.id == PROP_CSS_CLASS_MOUSE_DOWN
 				;
 		}
 
