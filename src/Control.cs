@@ -8,6 +8,28 @@ namespace browserClient
 	/// </summary>
 	internal class Control
 	{
+		private const int PROP_HYPER = 14;
+		private const int PROP_LEFT = 21;
+		private const int PROP_TOP = 22;
+		private const int PROP_WIDTH = 23;
+		private const int PROP_HEIGHT = 24;
+		private const int PROP_DATA = 43;
+		private const int PROP_DISPLAY_LIST = 45;
+		private const int PROP_NAME = 46;
+		private const int PROP_COLOR = 51;
+		private const int PROP_MODIFIABLE = 53;
+		private const int PROP_VISIBLE = 61;
+		private const int PROP_ENABLED = 62;
+		private const int PROP_PIC = 82;
+		private const int PROP_RANGE = 98;
+		private const int PROP_CSS_CLASS = 261;
+		private const int PROP_CSS_CLASS_MOUSE_OVER = 262;
+		private const int PROP_CSS_CLASS_MOUSE_DOWN = 263;
+		private const int PROP_STYLE = 264;
+		private const int PROP_STYLE_MOUSE_OVER = 265;
+		private const int PROP_STYLE_MOUSE_DOWN = 266;
+		private const int PROP_ITEMS_SOURCE = 297;
+
 		private const int CONTROL_PREFIX = 1005;
 
 		private int ditidx;
@@ -119,7 +141,7 @@ namespace browserClient
 				{
 					// int.MinValue from getTableSize means the page's table detail-line
 					// definitions could not be resolved.
-					throw new ApplicationException("in Control.FillData(): Illegal HTML file format for task '" + task.getProp(46).getValue() + "'. Pleas re-check table's 'Detail line #' definitions");
+					throw new ApplicationException("in Control.FillData(): Illegal HTML file format for task '" + task.getProp(PROP_NAME).getValue() + "'. Pleas re-check table's 'Detail line #' definitions");
 				}
 				prevValues = new string[tableSize];
 				prevSelectString = new string[tableSize];
@@ -314,12 +336,12 @@ namespace browserClient
 		{
 			if (!this.CSSpropsChecked)
 			{
-				Property propClass = getProp(261);
-				Property propClassMouseOver = getProp(262);
-				Property propClassMouseDown = getProp(263);
-				Property propStyle = getProp(264);
-				Property propStyleMouseOver = getProp(265);
-				Property propStyleMouseDown = getProp(266);
+				Property propClass = getProp(PROP_CSS_CLASS);
+				Property propClassMouseOver = getProp(PROP_CSS_CLASS_MOUSE_OVER);
+				Property propClassMouseDown = getProp(PROP_CSS_CLASS_MOUSE_DOWN);
+				Property propStyle = getProp(PROP_STYLE);
+				Property propStyleMouseOver = getProp(PROP_STYLE_MOUSE_OVER);
+				Property propStyleMouseDown = getProp(PROP_STYLE_MOUSE_DOWN);
 				// The result is worked out once per control and CSSpropsChecked stops later
 				// repeats. A later property change will not be picked up.
 				if (propClass != null || propClassMouseOver != null || propClassMouseDown != null)
@@ -334,11 +356,11 @@ namespace browserClient
 				if (propStyle != null || propStyleMouseOver != null || propStyleMouseDown != null)
 				{
 					propTab.fillCSSStyle(this);
-					// Style property 264 may only exist after fillCSSStyle, so it is looked up
+					// PROP_STYLE may only exist after fillCSSStyle, so it is looked up
 					// again.
 					if (propStyle == null)
 					{
-						propStyle = getProp(264);
+						propStyle = getProp(PROP_STYLE);
 					}
 					hasPropStyle = true;
 				}
@@ -356,12 +378,12 @@ namespace browserClient
 			if (hasPropStyle)
 			{
 				ArrayList navStyleProps;
-				Property propLeft = getProp(21);
-				Property propTop = getProp(22);
-				Property propWidth = getProp(23);
-				Property propHeight = getProp(24);
-				Property propIsvisible = getProp(61);
-				Property propFgcolor = getProp(51);
+				Property propLeft = getProp(PROP_LEFT);
+				Property propTop = getProp(PROP_TOP);
+				Property propWidth = getProp(PROP_WIDTH);
+				Property propHeight = getProp(PROP_HEIGHT);
+				Property propIsvisible = getProp(PROP_VISIBLE);
+				Property propFgcolor = getProp(PROP_COLOR);
 				if (propLeft != null || propTop != null || propWidth != null || propHeight != null || propIsvisible != null || propFgcolor != null)
 				{
 					navStyleProps = new ArrayList(6);
@@ -725,7 +747,7 @@ namespace browserClient
 
 		public bool hasDispVals(int line)
         {
-			if (getProp(297) == null)
+			if (getProp(PROP_ITEMS_SOURCE) == null)
             {
 				return false;
             }
@@ -767,8 +789,8 @@ namespace browserClient
 				if (choiceLinks[line] == null || (isDataCtrl() && dcRef != dcId))
 				{
 					string[] varOptions = dcVals.getDispVals();
-					Property valSetProp = this.getProp(297);
-					Property valDispProp = this.getProp(45);
+					Property valSetProp = this.getProp(PROP_ITEMS_SOURCE);
+					Property valDispProp = this.getProp(PROP_DISPLAY_LIST);
 					
 					if ( valSetProp != null )
 					{
@@ -1247,7 +1269,7 @@ namespace browserClient
             bool parkable = type != 'A' && type != 'I' && type != 'F' && type != 'M' && type != 'O';
 			if (parkable)
             {
-				parkable = checkProp(62, true) && checkProp(147, true);
+				parkable = checkProp(PROP_ENABLED, true) && checkProp(147, true);
 				if (parkable)
 				{
 					// A control can take focus only when it is bound to a field of its own task.
@@ -1256,15 +1278,15 @@ namespace browserClient
 					if (parkable)
 					{
 						if (checkVisibility)
-							parkable = checkProp(61, true);
+							parkable = checkProp(PROP_VISIBLE, true);
 					}
 					if (parkable && parentTable != null)
 					{
-						parkable = parentTable.checkProp(62, true) && (!checkVisibility || parentTable.checkProp(61, true));
+						parkable = parentTable.checkProp(PROP_ENABLED, true) && (!checkVisibility || parentTable.checkProp(PROP_VISIBLE, true));
 					}
 					if (parkable && type == 'H')
 					{
-						parkable = getProp(14) != null;
+						parkable = getProp(PROP_HYPER) != null;
 					}
 					if (parkable)
 					{
@@ -1311,7 +1333,7 @@ namespace browserClient
 				prop = propTab.getProp(i);
 				switch (prop.getID())
 				{
-					case 43:
+					case PROP_DATA:
 						// A data property bound to a field of another task needs a refresh, as
 						// does any property given by an expression.
 						if (!prop.isExpression() && field != null && field.getTask() != task)
@@ -1323,15 +1345,15 @@ namespace browserClient
 							refresh = true;
 						}
 						break;
-					case 21:
-					case 22:
-					case 23:
-					case 24:
-                    case 51:
-                    case 61:
-                    case 62:
-                    case 82:
-					case 98:
+					case PROP_LEFT:
+					case PROP_TOP:
+					case PROP_WIDTH:
+					case PROP_HEIGHT:
+                    case PROP_COLOR:
+                    case PROP_VISIBLE:
+                    case PROP_ENABLED:
+                    case PROP_PIC:
+					case PROP_RANGE:
 						if (prop.isExpression())
 						{
 							refresh = true;
@@ -1518,7 +1540,7 @@ namespace browserClient
 
 			// The control property must allow editing and the task must not be in 'E' mode. A
 			// field that the database cannot modify is still editable in 'C' mode.
-			ctrlPropRetVal = !(!(checkProp(53, true)) || getTask().getMode() == 'E');
+			ctrlPropRetVal = !(!(checkProp(PROP_MODIFIABLE, true)) || getTask().getMode() == 'E');
 			if (field != null)
 			{
 				dbModifiable = field.getDbModifiable();				

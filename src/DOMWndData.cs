@@ -21,6 +21,8 @@ namespace browserClient
         private const int SAFE_TOP_UNKNOWN = 0;
         private const int SAFE_TOP_YES = 1;
         private const int SAFE_TOP_NO = 2;
+        private const int PROP_WIDTH = 23;
+        private const int PROP_HEIGHT = 24;
         
         protected internal const int DIR_LTR = 0;
         protected internal const int DIR_RTL = 1;
@@ -2163,10 +2165,10 @@ namespace browserClient
 
 			switch (propId)
 			{
-				case 23:
+				case PROP_WIDTH:
 					retVal = ((IHTMLElement2)currWin.document.body).clientWidth;
 					break;
-				case 24:
+				case PROP_HEIGHT:
 					retVal = ((IHTMLElement2)currWin.document.body).clientHeight;
 					break;
 				default:

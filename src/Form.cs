@@ -8,6 +8,10 @@ namespace browserClient
 	
 	class Form
 	{
+		private const int PROP_VISIBLE = 61;
+		private const int PROP_TASK_MODE = 197;
+		private const int PROP_ALLOW_CREATE = 202;
+
 		private const int EXIT = 14;
 		private const int ADD_RECORD = 37;
 		private const int RECORD_PREFIX = 1003;
@@ -260,7 +264,7 @@ namespace browserClient
                         {
                             // For each row whose saved value of property 61 reads false, the
                             // control is redrawn so it stays hidden once the table is shown.
-                            Property visualProp = ctrl.getProp(61);
+                            Property visualProp = ctrl.getProp(PROP_VISIBLE);
                             if (visualProp != null)
                             {
                                 System.String prevValue = visualProp.getPrevValue(i);
@@ -423,7 +427,7 @@ namespace browserClient
                     Control parentTable = currCtrl.getParentTable();
                     // The selected row is shown only where the parent table has both property 216
                     // and property 61 set.
-                    if (parentTable.checkProp(216, true) && parentTable.checkProp(61, true))
+                    if (parentTable.checkProp(216, true) && parentTable.checkProp(PROP_VISIBLE, true))
                     {
                         guiManager.selectRow(currCtrl);
                     }
@@ -764,7 +768,7 @@ namespace browserClient
                             else
                             {
                                 // No record at the new top: the scroll is undone, and a record
-                                // move forward raises event 37 instead.
+                                // move forward raises ADD_RECORD instead.
                                 dv.restoreTopRecIdx();
                                 restoreOldCurrRow(origCurrRow);
                                 if (unit == 'R' && direction == 'N')
@@ -822,7 +826,7 @@ namespace browserClient
                                 // in mode 'i'.
                                 if (oldMode == 'C')
                                 {
-                                    task.setProp(197, 'C');
+                                    task.setProp(PROP_TASK_MODE, 'C');
                                     currRec.clearMode();
                                     currRec.setMode('i');
                                     currRec.setNewRec();
@@ -840,7 +844,7 @@ namespace browserClient
                                 }
                                 refreshDisplay('F');
                             }
-                            // A forward move past the end raises event 37; a backward move, or a
+                            // A forward move past the end raises ADD_RECORD; a backward move, or a
                             // stopped event, only beeps.
                             if (addOnValue <= 0 || eventsManager.stopExecution())
                             {
@@ -917,9 +921,9 @@ namespace browserClient
 				bool ret = guiManager.moveInField(lastParkedCtrl, direction);
 				if (!ret)
 				{
-                    // When the field cannot scroll, event 14 goes to the first task of this task's
+                    // When the field cannot scroll, EXIT goes to the first task of this task's
                     // MGData.
-                    eventsManager.handleNonReversibleEvent(lastParkedCtrl.getTask().getMGData().getFirstTask(), 14);
+                    eventsManager.handleNonReversibleEvent(lastParkedCtrl.getTask().getMGData().getFirstTask(), EXIT);
 				}
 			}
 		}
@@ -1159,9 +1163,9 @@ namespace browserClient
 					
 					try
 					{
-                        // Property 197 is set to 'C' before moving, so the new row is entered in
+                        // PROP_TASK_MODE is set to 'C' before moving, so the new row is entered in
                         // that mode.
-                        task.setProp(197, 'C');
+                        task.setProp(PROP_TASK_MODE, 'C');
 						setCurrRow(newRecIdx, false, false);
 					}
 					catch (RecordOutOfDataViewException e)
@@ -1184,15 +1188,15 @@ namespace browserClient
             bool setTopRecIdx = vertLineTable && (dv.getTopRecIdx() == dv.getCurrRecIdx());
             dv.removeCurrRec();
 
-            // An empty view raises event 37 when property 202 is set, after switching to mode 'C';
-            // otherwise it raises event 14.
+            // An empty view raises ADD_RECORD when PROP_ALLOW_CREATE is set, after switching to mode 'C';
+            // otherwise it raises EXIT.
             if (dv.isEmpty() && !task.isTryingToStop())
             {
-                if (task.checkProp(202, true))
+                if (task.checkProp(PROP_ALLOW_CREATE, true))
                 {
                     if (task.getMode() != 'C')
                     {
-                        task.setProp(197, 'C');
+                        task.setProp(PROP_TASK_MODE, 'C');
                     }
 
                     // fire prefixs 
@@ -1297,7 +1301,7 @@ namespace browserClient
 							clientManager.writeErrorToLog("in Form.cancelEdit() error in Screen mode for Current Record");
 						}
 					}
-					task.setProp(197, newMode);
+					task.setProp(PROP_TASK_MODE, newMode);
 					refreshDisplay('F');
 				}
 				refreshDisplay('C');
