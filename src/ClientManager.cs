@@ -49,14 +49,20 @@ namespace browserClient
 		private const int HYPERLINK_CLICK = 302;
 		private const int TASK_ABORT = 393;
 		private const int RECORD_PREFIX = 1003;
+		private const int DELETE_RECORD = 36;
+		private const int ADD_RECORD = 37;
 		private const int PREV_ROW = 64;
 		private const int NEXT_ROW = 65;
+		private const int PREV_PAGE = 66;
+		private const int NEXT_PAGE = 67;
+		private const int TOP = 72;
+		private const int END = 73;
 		// the wheel delta of a notch, as the browser reports it
 		private const int WHEEL_NOTCH = 120;
 		// the six parts of the VCR image: begin table, previous screen, previous row, next row,
 		// next screen, end table; and the three of the EDIT image: create, delete, cancel
-		private static readonly int[] VCR_EVENTS = {72, 66, 64, 65, 67, 73};
-		private static readonly int[] EDIT_EVENTS = {37, 36, CANCEL_RECORD};
+		private static readonly int[] VCR_EVENTS = {TOP, PREV_PAGE, PREV_ROW, NEXT_ROW, NEXT_PAGE, END};
+		private static readonly int[] EDIT_EVENTS = {ADD_RECORD, DELETE_RECORD, CANCEL_RECORD};
 
 		private readonly XMLparser xmlParser;
 		private readonly DisplayConvertor displayConvertor;

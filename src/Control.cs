@@ -573,7 +573,7 @@ namespace browserClient
 							if (type == 'S' || form.formRefreshed () || forceRefresh_ ||
 								(valExp != null && valExp.computedByClientOnly ()))
 							{
-	                            cmdsBuf.addCSCommand  ( 28, cmds );
+	                            cmdsBuf.addCSCommand  ( ConstInterface.CS_CMD_SET_CTRL_VALUE, cmds );
 	                        }
 							else
 								return;

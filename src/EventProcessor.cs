@@ -919,7 +919,7 @@ namespace browserClient
 			{
 
 				callProcessEvent(ConstInterface.TIMER, "", ""+seconds, "", "", ""+numberWnd, "", "", numberWnd);
-				if (seconds == 9876)
+				if (seconds == ConstInterface.OPENWIN_TIMER)
 					mainWnd.setInOpenWinTimer(false);
 			}
 			else

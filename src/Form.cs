@@ -17,6 +17,7 @@ namespace browserClient
 		private const int RECORD_PREFIX = 1003;
 		private const int RECORD_SUFFIX = 1004;
 		private const int CONTROL_SUFFIX = 1006;
+		private const int MSG_CANT_PARK = 11;
 
 		private System.String name = null;
         private PropTable propTab = null;
@@ -901,7 +902,7 @@ namespace browserClient
                         if (!succeded)
                         {
                             // no focusable controls 
-                            throw new System.ApplicationException(clientManager.getMessageString(11).ToString());
+                            throw new System.ApplicationException(clientManager.getMessageString(MSG_CANT_PARK).ToString());
                         }
                     }
                 }
@@ -1588,7 +1589,7 @@ namespace browserClient
             if (!succeded)
             {
                 // no controls in form
-                throw new System.ApplicationException(clientManager.getMessageString(11).ToString());
+                throw new System.ApplicationException(clientManager.getMessageString(MSG_CANT_PARK).ToString());
             }
 		}
 

@@ -29,18 +29,34 @@ namespace browserClient
 		private const int PROP_NAME = 46;
 		private const int PROP_FORM_RANGE = 46;
 		private const int PROP_COLOR = 51;
+		private const int PROP_MUST_UPDATE = 52;
 		private const int PROP_MODIFIABLE = 53;
 		private const int PROP_HELP = 56;
+		private const int PROP_SELECT_PROGRAM = 58;
+		private const int PROP_SELECT_MODE = 59;
 		private const int PROP_VISIBLE = 61;
 		private const int PROP_ENABLED = 62;
 		private const int PROP_ALIGN = 65;
+		private const int PROP_ARROW = 71;
 		private const int PROP_PIC = 82;
 		private const int PROP_DATATYPE = 83;
 		private const int PROP_RANGE = 98;
 		private const int PROP_TCHSCROLL = 147;
+		private const int PROP_TASK_MODE = 197;
+		private const int PROP_END_COND = 198;
+		private const int PROP_END_COND_EVAL = 199;
+		private const int PROP_SELECTION = 200;
+		private const int PROP_ALLOW_MODIFY = 201;
+		private const int PROP_ALLOW_CREATE = 202;
+		private const int PROP_ALLOW_DELETE = 203;
+		private const int PROP_CONFIRM_UPDATE = 204;
+		private const int PROP_CONFIRM_CANCEL = 205;
+		private const int PROP_FORCE_SUFFIX = 206;
 		private const int PROP_REPEATABLE = 208;
 		private const int PROP_CONTAINER_TABLE = 208;
 		private const int PROP_SCROLL = 217;
+		private const int PROP_FORCE_DELETE = 233;
+		private const int PROP_BUTTON_EVENT = 234;
 		private const int PROP_CSS_CLASS = 261;
 		private const int PROP_CSS_CLASS_MOUSE_OVER = 262;
 		private const int PROP_CSS_CLASS_MOUSE_DOWN = 263;
@@ -313,15 +329,15 @@ namespace browserClient
 				case PROP_FORM_HYPER: 
 				case PROP_DISPLAY_LIST: 
 				case PROP_NAME: 
-				case 59: 
+				case PROP_SELECT_MODE: 
 				case PROP_ALIGN: 
 				case PROP_PIC: 
 				case PROP_DATATYPE: 
 				case PROP_RANGE: 
-				case 197: 
-				case 199: 
+				case PROP_TASK_MODE: 
+				case PROP_END_COND_EVAL: 
 				case 207: 
-				case 234: 
+				case PROP_BUTTON_EVENT: 
 				case PROP_CSS_CLASS: 
 				case PROP_CSS_CLASS_MOUSE_OVER: 
 				case PROP_CSS_CLASS_MOUSE_DOWN: 
@@ -343,7 +359,7 @@ namespace browserClient
 				case 54: 
 				case PROP_HELP: 
 				case 57: 
-				case 58: 
+				case PROP_SELECT_PROGRAM: 
 				{
 					// Help computed by an expression is alpha text; plain help is a numeric help
 					// index.
@@ -359,25 +375,25 @@ namespace browserClient
 					break;
 				}
 				
-				case 52: 
+				case PROP_MUST_UPDATE: 
 				case PROP_MODIFIABLE: 
 				case PROP_VISIBLE: 
 				case PROP_ENABLED: 
-				case 71: 
+				case PROP_ARROW: 
 				case 85: 
 				case PROP_TCHSCROLL: 
-				case 198: 
-				case 200: 
-				case 201: 
-				case 202: 
-				case 203: 
-				case 204: 
-				case 205: 
-				case 206: 
+				case PROP_END_COND: 
+				case PROP_SELECTION: 
+				case PROP_ALLOW_MODIFY: 
+				case PROP_ALLOW_CREATE: 
+				case PROP_ALLOW_DELETE: 
+				case PROP_CONFIRM_UPDATE: 
+				case PROP_CONFIRM_CANCEL: 
+				case PROP_FORCE_SUFFIX: 
 				case PROP_REPEATABLE: 
 				case 216: 
 				case 226: 
-				case 233: 
+				case PROP_FORCE_DELETE: 
 				case 269: 
 				case 286: 
 				{
@@ -594,19 +610,19 @@ namespace browserClient
 						case PROP_VALUE: 
 						case PROP_DATA: 
 						case PROP_NAME: 
-						case 52: 
+						case PROP_MUST_UPDATE: 
 						case 54: 
 						case 57: 
-						case 58: 
-						case 59: 
-						case 71: 
+						case PROP_SELECT_PROGRAM: 
+						case PROP_SELECT_MODE: 
+						case PROP_ARROW: 
 						case PROP_DATATYPE: 
 						case 85: 
 						case 97: 
 						case PROP_RANGE: 
 						case PROP_REPEATABLE: 
 						case 216: 
-						case 234: 
+						case PROP_BUTTON_EVENT: 
 							return ;
 					}
 					break;
@@ -624,19 +640,19 @@ namespace browserClient
 				case PARENT_TYPE_TASK: 
 					switch (id)
 					{
-						case 197: 
-						case 198: 
-						case 199: 
-						case 200: 
-						case 201: 
-						case 202: 
-						case 203: 
-						case 204: 
-						case 205: 
-						case 206: 
+						case PROP_TASK_MODE: 
+						case PROP_END_COND: 
+						case PROP_END_COND_EVAL: 
+						case PROP_SELECTION: 
+						case PROP_ALLOW_MODIFY: 
+						case PROP_ALLOW_CREATE: 
+						case PROP_ALLOW_DELETE: 
+						case PROP_CONFIRM_UPDATE: 
+						case PROP_CONFIRM_CANCEL: 
+						case PROP_FORCE_SUFFIX: 
 						case 207: 
 						case 226: 
-						case 233: 
+						case PROP_FORCE_DELETE: 
 							return ;
 					}
 					break;
