@@ -2301,7 +2301,7 @@ namespace browserClient
                 }
                 else
                 {
-					bool openFrame3CS = false;
+					bool inExistingFrame = false;
                     String nameOfFrame = "" + frame;
                     
                     if (nameOfFrame.Length == 0 && winName != null)
@@ -2335,7 +2335,7 @@ namespace browserClient
 								clientManager.writeErrorToLog("in DOMWndData.openWin - setting the new win ref for frame/Iframe failed");
 							}
 
-							openFrame3CS = true;
+							inExistingFrame = true;
 						}
                     }
                     
@@ -2343,7 +2343,7 @@ namespace browserClient
                     {
                         newWnd = new DOMWndData(this.mainWnd, this.guiManager, clientManager, mgdNum);
                         newWnd.setWinRef(mgNewWin);
-                        if (openFrame3CS)
+                        if (inExistingFrame)
                     {
                         newWnd.setDoNullify(false);
                     }
