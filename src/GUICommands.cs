@@ -53,11 +53,10 @@ namespace browserClient
 			if (CSCommands.Count > 0)
 			{
 					
-			GUIManager temp = guiManager;
 			// The batch is routed through the GUI manager by window number rather than run
 			// directly. The manager receives this queue and the window, and is expected to call
 			// back into execCs.
-			temp.callCmd("c#Command", new object[] {this, executer}, executer.getWinNum());
+			guiManager.callCmd("c#Command", new object[] {this, executer}, executer.getWinNum());
 			// The queue is cleared only after callCmd returns. If the call throws, the queued
 			// commands are kept.
 			CSCommands.RemoveRange(0, CSCommands.Count);
@@ -71,7 +70,7 @@ namespace browserClient
 		/// </summary>
 		protected internal Object execCs(DOMWndData executer)
 		{
-			Object temp = null;
+			Object result = null;
 			int i;
 			int a, b, c;
 			
@@ -106,8 +105,8 @@ namespace browserClient
 					{
 						case (int) CmdTypes.SELECTIONROW:
 							a = (int) args[0];
-							bool b1 = (bool) args[1];
-							executer.selectRow(a, b1);
+							bool forceSameRow = (bool) args[1];
+							executer.selectRow(a, forceSameRow);
 							break;
 
 						case (int) CmdTypes.FOCUS:
@@ -126,8 +125,8 @@ namespace browserClient
 							break;
 
 						case (int) CmdTypes.GET_CTRL_ID:
-							string s = (string) args[0];
-							temp = executer.getCtrlIds(s);
+							string ctrlNames = (string) args[0];
+							result = executer.getCtrlIds(ctrlNames);
 							break;
 
 						case (int) CmdTypes.CHANGE_CTRL_COLOR:
@@ -139,8 +138,8 @@ namespace browserClient
 
 						case (int) CmdTypes.CTRL_VISIBILITY:
 							a = (int) args[0];
-							bool c1 = (bool) args[1];
-							executer.setCtrlVisibility(a, c1);
+							bool visible = (bool) args[1];
+							executer.setCtrlVisibility(a, visible);
 							break;
 
 						case (int) CmdTypes.BORDERS_VISIBILITY:
@@ -157,8 +156,8 @@ namespace browserClient
 
 						case (int) CmdTypes.CTRL_DISABLE:
 							a = (int) args[0];
-							bool b2 = (bool)args[1];
-							executer.setCtrlDisable(a, b2);
+							bool disVal = (bool)args[1];
+							executer.setCtrlDisable(a, disVal);
 							break;
 
 
@@ -320,8 +319,8 @@ namespace browserClient
 
 						case (int) CmdTypes.SETJSCODE:
 							// The returned value becomes the candidate batch result, like every
-							// case that assigns temp.
-							temp = executer.execGenralJsCommand((string) args[0], (bool) args[1]);
+							// case that assigns result.
+							result = executer.execGenralJsCommand((string) args[0], (bool) args[1]);
 							break;
 						
 						case (int) CmdTypes.WRITE_TO_MSGBOX:
@@ -337,7 +336,7 @@ namespace browserClient
 						// connected to cmdId 40
 						case (int) CmdTypes.GET_MAGIC_TABLE:
 
-							temp = executer.getMagicTableIDs((string) args[0], (string) args[1], (int) args[2]);
+							result = executer.getMagicTableIDs((string) args[0], (string) args[1], (int) args[2]);
 							break;
 						case (int) CmdTypes.OPENTITLEHELP:
 							string URLstr = (string) args[0];
@@ -345,14 +344,14 @@ namespace browserClient
 							break;
 						case (int) CmdTypes.CONFIRM_BOX:
 							string msg = (string) args[0];
-							temp = executer.displyConfirmBox(msg);
+							result = executer.displyConfirmBox(msg);
 							break;
 						case (int) CmdTypes.GET_XML:
-							temp= executer.getXML();
+							result= executer.getXML();
 							break;
 						case (int) CmdTypes.IS_CHECKED: 
 							a = (int) args[0];
-							temp = executer.isRadioGroupChecked(a);
+							result = executer.isRadioGroupChecked(a);
 							break;
 						case (int) CmdTypes.SETMINMAX: 
 							int minOrMax = (int) args[0];
@@ -360,64 +359,64 @@ namespace browserClient
 							break;
 						case (int) CmdTypes.GETWINPROP: 
 							string isMinOrIsMax = (string) args[0];
-							temp = executer.getWinProp(isMinOrIsMax);
+							result = executer.getWinProp(isMinOrIsMax);
 							break;
 						case (int) CmdTypes.GETCTRLPROP: 
 							a = (int) args[0];
-							temp = executer.getControlProp(a, (int) args[1]);
+							result = executer.getControlProp(a, (int) args[1]);
 							break;
 						case (int) CmdTypes.SETCURINFIELD:
 							a = (int) args[0];
-							string htmlTagType =	(string) args[1];
-							temp = executer.setCursorInField(a, htmlTagType); 
+							string direction =	(string) args[1];
+							result = executer.setCursorInField(a, direction); 
 							break;
 						case (int) CmdTypes.INITCURINRADIO:
 							a = (int) args[0];
-							temp = executer.setCursorInRadioField(a); 
+							result = executer.setCursorInRadioField(a); 
 							break;
 						case (int) CmdTypes.GET_VALUE:
 							a = (int) args[0];
-							temp = executer.getControlValue(a);
+							result = executer.getControlValue(a);
 							break;
 						case (int) CmdTypes.GET_RADIO_FOCUSED_IDX:
 							a = (int) args[0];
-							temp = executer.getRadioFocusedIdx(a);
+							result = executer.getRadioFocusedIdx(a);
 							break;
 						case (int) CmdTypes.GET_CTRL_CLASS:
 							a = (int) args[0];
-							temp = executer.getCtrlCssClass(a);
+							result = executer.getCtrlCssClass(a);
 							break;
 						case (int) CmdTypes.GET_CTRL_STYLE:
 							a = (int) args[0];
-							temp = executer.getCtrlCssStyle(a);
+							result = executer.getCtrlCssStyle(a);
 							break;
 				
 						case (int) CmdTypes.GETFORMSIZE : 
 							a = (int) args[0];
-							temp = executer.getFormSize(a);
+							result = executer.getFormSize(a);
 							break;
 					
 						case (int) CmdTypes.ISPARKABLE:
 							a = (int) args[0];
-							temp = executer.isParkable(a);
+							result = executer.isParkable(a);
 							break;
 					
 						case (int) CmdTypes.OPENANDPARKNEWWIN: 
 							a = (int) args[0];
 							b = (int) args[1];
-							string name = (string) args[2];						
-							string URLname = (string) args[3];
-							string features = (string) args[4];
-							string dialogHeight = (string) args[5];
-							string dialogWidth = (string) args[6];
+							string winFrame = (string) args[2];						
+							string winName = (string) args[3];
+							string serverUrl = (string) args[4];
+							string appName = (string) args[5];
+							string contextId = (string) args[6];
 							c = (int) args[7];
-							string menuText = (string) args[8];
-							bool isMenuReplace = (bool)args[9];
-							bool isMagicChange = (bool)args[10];
-							long magicFromTimeOpenWindow = (long)args[11];
-							int cmdIdOpenMagicWindow = (int)args[12];
-							executer.openWin(a, b, name, URLname, features, dialogHeight, 
-								dialogWidth, c, menuText, isMenuReplace, isMagicChange, magicFromTimeOpenWindow,cmdIdOpenMagicWindow);
+							string xmlData = (string) args[8];
+							bool isStandAlone = (bool)args[9];
+							bool byBatch = (bool)args[10];
+							long reqId = (long)args[11];
+							int recoveryTime = (int)args[12];
+							executer.openWin(a, b, winFrame, winName, serverUrl, appName, 
+								contextId, c, xmlData, isStandAlone, byBatch, reqId,recoveryTime);
 
 							break;
 						
@@ -440,110 +439,110 @@ namespace browserClient
 							break;
 						case (int) CmdTypes.IS_LOAD_COMPLETE:
 							a = (int) args[0];
-							bool isMainScreen = (bool)args[1];
+							bool confirmWait = (bool)args[1];
 							b = (int) args[2];
-							string url = (string) args[3];
-							bool isAbandonClose = (bool)args[4];
-							temp = executer.isLoadComplete(a, isMainScreen, b, url, isAbandonClose);
+							string confirmMsg = (string) args[3];
+							bool standAlone = (bool)args[4];
+							result = executer.isLoadComplete(a, confirmWait, b, confirmMsg, standAlone);
 							break;
 						
-						// The debug flag comes first in args here, and the two ints follow at
+						// The modal flag comes first in args here, and the two ints follow at
 						// indexes 1 and 2.
 						case (int) CmdTypes.INIT_NEW_WIN:
 							a = (int) args[1];
 							b = (int) args[2];
-							bool isDebugMode = (bool) args[0];
-							temp = executer.initNewWindow(isDebugMode, a, b);
+							bool isModal = (bool) args[0];
+							result = executer.initNewWindow(isModal, a, b);
 							break;
 						
 						case (int) CmdTypes.IS_ISLAND_LOAD_COMPLETE:
 							string islandName = (string) args[0];
 							a = (int) args[1];
-							bool isAbandonCloseIsland = (bool)args[2];
-							int dlgNestLevelIs = (int) args[3];
-							string islandUrl = (string) args[4];
-							bool waitForLastIsland = (bool) args[5];
+							bool confirmWaitIsland = (bool)args[2];
+							int openerNumIsland = (int) args[3];
+							string confirmMsgIsland = (string) args[4];
+							bool getTagList = (bool) args[5];
 							
-							temp = executer.isIslandLoadComplete(islandName, a, isAbandonCloseIsland, dlgNestLevelIs, islandUrl, waitForLastIsland);
+							result = executer.isIslandLoadComplete(islandName, a, confirmWaitIsland, openerNumIsland, confirmMsgIsland, getTagList);
 					
 							break;
 
 						case (int) CmdTypes.ALL_ISLANDS_LOAD_COMPLETE:
 							a = (int) args[0];  //winNum
-							bool isAbandonCloseAll = (bool) args[1];
-							int dlgNestLevelAll = (int) args[2];
-							string istr = (string) args[3];
-							temp = executer.allIslandsLoadComplete(a, isAbandonCloseAll, dlgNestLevelAll, istr);
+							bool confirmWaitAll = (bool) args[1];
+							int openerNumAll = (int) args[2];
+							string confirmMsgAll = (string) args[3];
+							result = executer.allIslandsLoadComplete(a, confirmWaitAll, openerNumAll, confirmMsgAll);
 							break;
 				
-						// Expects an int[] of control indexes, a char separator and a bool, in
+						// Expects an int[] of control indexes, a char control type and a bool, in
 						// that order.
 						case (int) CmdTypes.SETNUMBERTOFIELD: 
 							// 1st arg: array of controls to format
-							// 2nd arg: decimal separator
+							// 2nd arg: control type
 							executer.setNumberToControl((int[]) args[0], (char) args[1], (bool) args[2]);
 							break;
 						
 						case (int) IntraCmdTypes.OPENTITLESECOND: 
-							string allPath = (string) args[0]; 
-							string titleName = (string) args[1];
+							string html = (string) args[0]; 
+							string targetFrame = (string) args[1];
 							
-							executer.openNewBrowserWindow(allPath, titleName);
+							executer.openNewBrowserWindow(html, targetFrame);
 							break;
 
 						case (int) CmdTypes.GET_PATH_TO_FRAME: 
 							String frame =  (string) args[0]; 
-							temp =  executer.getPathToFrame(frame);
+							result =  executer.getPathToFrame(frame);
 									
 							break;
 
 						case (int) IntraCmdTypes.OPENTITLESECONDABSOLUTE: 
 							string allPathAbs = (string) args[0]; 
-							string titleNameAbs = (string) args[1];
-							int loadMode = (int)args[2];
-							executer.openNewBrowserWindowURL(allPathAbs, titleNameAbs, loadMode);
+							string frameNameAbs = (string) args[1];
+							int wndNum = (int)args[2];
+							executer.openNewBrowserWindowURL(allPathAbs, frameNameAbs, wndNum);
 							break;
 
 						case (int) IntraCmdTypes.OPENTITLESECONDURLCTRL: 
-							int winNum = (int) args[0]; 
-							int ctrlIdx = (int) args[1]; 
-							executer.openNewBrowserWindowURLctrl(winNum, ctrlIdx);
+							int ctrlIdx = (int) args[0]; 
+							int winNum = (int) args[1]; 
+							executer.openNewBrowserWindowURLctrl(ctrlIdx, winNum);
 							break;
 
 						case (int) CmdTypes.FRAME_EXISTS: 
 							string frameName =  (string) args[0]; 
 							// Boxing the bool? gives either a boxed bool or null. A null result
 							// falls back to an empty string at the end.
-							temp =  new bool?(executer.frameExists(frameName));
+							result =  new bool?(executer.frameExists(frameName));
 							break;
 						case (int) CmdTypes.OBTAGFOCUS: 
 							a = (int) args[0];// idx to check 
-							bool isActionIDTask = (bool)args[1];
-							temp = executer.obtainFocus(a, isActionIDTask);
+							bool preventFocus = (bool)args[1];
+							result = executer.obtainFocus(a, preventFocus);
 							break;
 
 						case (int) CmdTypes.GET_WIN_INNER_HTML: 
 							a = (int) args[0];
-							temp =  executer.getWinDataXml(a);
+							result =  executer.getWinDataXml(a);
 							break;
 
 
 
 						case (int) CmdTypes.PUSH_CONTROL_TO_CLICK: 
-							// 1st arg: controlIdx
-							// 2nd arg: eventType 
-							// 3th arg: cursor
+							// 1st arg: control name
+							// 2nd arg: control number
+							// 3th arg: task id
 							executer.pushControlToClick((string) args[0],
 								(string) args[1], (string) args[2], (int) args[3]);
 							break;
 						case (int) CmdTypes.SET_CURSOR_NOW: {
-							// 1st arg: controlIdx, 2nd arg: cursorValue
+							// 1st arg: window number, 2nd arg: cursorValue
 							executer.setCursorNow((int) args[0], (string) args[1]);
 							break;
 						}
 						case (int) CmdTypes.RUN_MAGIC_TIMER: {
 							// 1st arg: frequency  
-							// 2nd arg: doImmidiate
+							// 2nd arg: isIdleTimer
 							executer.runMagicTimer((int) args[0], (bool) args[1], (int)args[2]);
 							break;
 						}
@@ -556,19 +555,19 @@ namespace browserClient
 							break;
 						}
 						case (int) CmdTypes.ABORT_CLOSE: {
-							temp = new bool?(executer.abortClose((int)args[0]));
+							result = new bool?(executer.abortClose((int)args[0]));
 							break;	
 						}
 						case (int) CmdTypes.GET_FRAME_NAME: {
-							temp = executer.getFrameName((int)args[0]);
+							result = executer.getFrameName((int)args[0]);
 							break;
 						}
 						case (int) CmdTypes.GET_DIRECTION: {
-							temp = executer.getBodyDirection();
+							result = executer.getBodyDirection();
 							break;
 						}
 						case (int) CmdTypes.CHANGE_KEY_PERSSED: {
-							temp = executer.changeKeyPressed((int) args[0], (string) args[1]);
+							result = executer.changeKeyPressed((int) args[0], (string) args[1]);
 							break;
 						}
 						case (int) CmdTypes.REPLACE_WIN_HREF: {
@@ -576,7 +575,7 @@ namespace browserClient
 							break;
 						}
 						case (int) CmdTypes.GET_COOKIES: {
-							temp = executer.getCookies();
+							result = executer.getCookies();
 							break;
 						}
 						// Reads indexes 1 to 6, so args needs at least seven entries, and args[0]
@@ -611,9 +610,9 @@ namespace browserClient
 			}
 
 			// A partial result gathered before a swallowed exception is still returned.
-			if (temp != null && !temp.Equals(System.DBNull.Value))
+			if (result != null && !result.Equals(System.DBNull.Value))
 			{
-				return temp;
+				return result;
 			}
 			else
 			{
