@@ -825,7 +825,7 @@ namespace browserClient
                         dispValues = XMLparser.searchAndReplace ( dispValues, "\\-", "-" );
 
 					// update range
-					string candidates = guiManager.makePrintableTokens(mgValues, '\u0002');
+					string candidates = guiManager.makePrintableTokens(mgValues, ConstInterface.SEQ_2_HTML);
 					string[] tokens = XMLparser.tokenize(candidates, ",");
 					int tokensLength = tokens.Length;
 

@@ -28,9 +28,8 @@ namespace browserClient
 		{
 			System.String msgText;
 			
-			// 0 is the English column, matching MSG_IN_ENG; every locale that is not Japanese gets
-			// English.
-			int lang = 0;                       // assume English language environment
+			// Every locale that is not Japanese gets English.
+			int lang = ErrorMsgInferface.MSG_IN_ENG;
 			
 			// Determine the language environment, then look up the 
 			// message id according to language environment.

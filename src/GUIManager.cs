@@ -10,7 +10,7 @@ namespace browserClient
 {
     class GUIManager
     {
-        private const int CURR_WND_NOT_USED = -2147483648;
+        private const int CURR_WND_NOT_USED = Int32.MinValue;
         private const string UNDEFINED = "undefined";
         private IHTMLWindow2 browserWindow;
         private Hashtable directions;
@@ -285,7 +285,6 @@ namespace browserClient
         protected internal virtual System.String getTableIDs(System.Collections.ArrayList ctrlNameList, System.String tableNameList)
         {
             System.Text.StringBuilder str = new StringBuilder();
-            System.String retId;
 
             int nArrayListLen = ctrlNameList.Count;
             if (nArrayListLen == 0)
@@ -305,10 +304,7 @@ namespace browserClient
 							  tableNameList,
 							  getCurrWnd()
 						  };
-            System.Object retval = callCSCommand(ConstInterface.CS_CMD_MAGIC_TABLE_IDS, args, getCurrWnd());
-            retId = retval == null ? null : (System.String)retval;
-
-            return retId;
+            return (System.String)callCSCommand(ConstInterface.CS_CMD_MAGIC_TABLE_IDS, args, getCurrWnd());
         }
         protected internal virtual void displayRow(Control ctrl, bool val)
         {
@@ -451,12 +447,12 @@ namespace browserClient
 
 							// The server is still working, so the timeout window restarts from now
 							// and polling goes on.
-							if (recoveryResp.Equals("<!--REQ_IN_PROCESS-->"))
+							if (recoveryResp.Equals(ConstInterface.REQ_IN_PROCESS))
 							{
 								beforeSleepTime =  (DateTime.Now.Ticks - 621355968000000000) / 10000;
 								continue;
 							}
-							if (recoveryResp.StartsWith("<!--REQ_COMPLETE-->"))
+							if (recoveryResp.StartsWith(ConstInterface.REQ_COMPLETE))
 							{
                                 // Reloads the window from the finished request by its id, then
                                 // restarts the timeout window to wait for that reload.
@@ -467,7 +463,7 @@ namespace browserClient
 								recoveryFinished = true;
 								continue;
 							}
-							else if (recoveryResp.Equals("<!--REQ_NOT_RECIEVED-->"))
+							else if (recoveryResp.Equals(ConstInterface.REQ_NOT_RECIEVED))
 							{
                                 // "-3" carries the server marker after it. The caller strips the
                                 // first two characters and compares the rest with
@@ -475,7 +471,7 @@ namespace browserClient
                                 retVal = "-3" + recoveryResp;
 								break;
 							}
-							else if (recoveryResp.Equals("EXCEPTION"))
+							else if (recoveryResp.Equals(ConstInterface.EXCEPTION))
 							{
                                 retVal = "-1";
 								break;
@@ -577,10 +573,10 @@ namespace browserClient
                         lOldWinNum = getCurrWnd();
 						try
 						{
-                            MGDataTable mgd = clientManager.getMgDataTab();
-							mgd.startTasksIteration();
+                            MGDataTable mgDataTab = clientManager.getMgDataTab();
+							mgDataTab.startTasksIteration();
 							Task task ;
-							while ((task = mgd.getNextTask()) != null)
+							while ((task = mgDataTab.getNextTask()) != null)
 							{
 								task.refreshDisplay(false);
 							}
@@ -837,9 +833,7 @@ namespace browserClient
         {
             System.String cntMsg = clientManager.getMessageString(msgId);
 
-            bool retValue = (System.Boolean)callCSCommand(ConstInterface.CS_CMD_DISPLY_CONFIRM_BOX, new System.Object[] { cntMsg }, getCurrWnd());
-
-            return retValue;
+            return (System.Boolean)callCSCommand(ConstInterface.CS_CMD_DISPLY_CONFIRM_BOX, new System.Object[] { cntMsg }, getCurrWnd());
         }
         /// <summary>
         /// The first reply that does not start with the XML open tag switches the client to
@@ -923,7 +917,6 @@ namespace browserClient
         }
         protected internal virtual int win_ctrl_get_focused_data(Task task, int OpCode, System.String CtrlName)
         {
-            int retVal;
             Control lastCtrl;
             System.Object[] args = new System.Object[2];
             int winNum = task.getWinNum();
@@ -955,8 +948,7 @@ namespace browserClient
                 return 0;
             }
             args[1] = OpCode;
-            retVal = (int)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_PROP, args, winNum);
-            return retVal;
+            return (int)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_PROP, args, winNum);
         }
         /// <summary>
         /// Non-repeatable controls are found by their exact name. For repeatable or unknown names a
@@ -1089,11 +1081,11 @@ namespace browserClient
             System.String mess = null;
             if (busy)
             {
-                mess = "wait";
+                mess = ConstInterface.CURSOR_TYPE_WAIT;
             }
             else
             {
-                mess = "default";
+                mess = ConstInterface.CURSOR_TYPE_DEFAULT;
             }
             System.Object[] args = new System.Object[2] { winNum, mess };
             callCSCommand(ConstInterface.CS_CMD_SET_CURSOR_NOW, args, getCurrWnd());
@@ -1518,16 +1510,16 @@ namespace browserClient
             System.String res;
             switch (type)
             {
-                case '\u0001':
+                case ConstInterface.STR_2_HTML:
                     res = xmlParser.searchAndReplace(source, dec2octHTMLASCII, octHTMLASCII);
                     break;
-                case '\u0002':
+                case ConstInterface.SEQ_2_HTML:
                     res = xmlParser.searchAndReplace(source, escDec2octHTMLASCII, octHTMLASCII);
                     break;
-                case '\u0004':
+                case ConstInterface.HTML_2_SEQ:
                     res = xmlParser.searchAndReplace(source, octHTMLASCII, escDec2octHTMLASCII);
                     break;
-                case '\u0003':
+                case ConstInterface.HTML_2_STR:
                     res = xmlParser.searchAndReplace(source, octHTMLASCII, dec2octHTMLASCII);
                     break;
                 default:
@@ -1709,13 +1701,11 @@ namespace browserClient
         protected internal virtual System.String getCtrlIds(System.String ctrlNames, int wndNum)
         {
             if (ctrlNames.Length == 0) return "";
-            System.String retVal = null;
             if (DOMWnds.Count <= wndNum)
             {
                 addWnd(wndNum);
             }
-            retVal = (System.String)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_IDS, new System.Object[] { ctrlNames }, wndNum);
-            return retVal;
+            return (System.String)callCSCommand(ConstInterface.CS_CMD_GET_CTRL_IDS, new System.Object[] { ctrlNames }, wndNum);
         }
         protected internal virtual void openWin(Task callingTask, System.String frame,
                                 System.String overlayingTaskId, Command openUrlCmd, bool standAlone, bool byBatch)
@@ -1729,7 +1719,7 @@ namespace browserClient
             bool modalWin = false;
             int lCurrWindow;
             EventsManager em  = clientManager.getEventsManager();
-            MGDataTable mgd   = clientManager.getMgDataTab();
+            MGDataTable mgDataTab   = clientManager.getMgDataTab();
             System.String winName = null;
             bool newFrame = false;
             bool overlay = false;
@@ -1751,18 +1741,18 @@ namespace browserClient
             }
             // A positive number means the frame already holds a window, and that window is marked
             // as a frame. Window 0 and misses fall through to the name checks.
-            newMainWinNum = mgd.locateWindow(frame);
+            newMainWinNum = mgDataTab.locateWindow(frame);
             if (newMainWinNum > 0)
             {
                 newFrame = true;
-                DOMWndData myThisWnd = null;
+                DOMWndData frameWnd = null;
                 if ((DOMWnds != null) && (DOMWnds.Count > newMainWinNum))
                 {
-                    myThisWnd = (DOMWndData)DOMWnds[newMainWinNum];
+                    frameWnd = (DOMWndData)DOMWnds[newMainWinNum];
                 }
-                if (myThisWnd != null)
+                if (frameWnd != null)
                 {
-                    myThisWnd.setWinAsFrame(true);
+                    frameWnd.setWinAsFrame(true);
                 }
                 winName = frame;
             }
@@ -1781,14 +1771,14 @@ namespace browserClient
             {
                 // Without a frame, or with "__new", a new window gets a generated name ending in
                 // the next free window index.
-                winName = "_MGWIN_" + mgd.getSize();
+                winName = "_MGWIN_" + mgDataTab.getSize();
             }
 
             // A new window takes the next index in the window table and an empty frame name. An
             // empty frame name is what later marks the window as eligible to be modal.
             if (!newFrame)
             {
-                newMainWinNum = mgd.getSize();
+                newMainWinNum = mgDataTab.getSize();
                 frame = "";
             }
             else if (frame != null)
@@ -1798,19 +1788,19 @@ namespace browserClient
                 if (newMainWinNum == -1)
                 {
                     if (frame.Equals("_top")) newMainWinNum = 0;
-                    else newMainWinNum = mgd.locateFrame(frame);
+                    else newMainWinNum = mgDataTab.locateFrame(frame);
                 }
 
                 if (newMainWinNum < 0)
                 {
-                    newMainWinNum = mgd.getSize();
+                    newMainWinNum = mgDataTab.getSize();
                 }
                 else
                 {
                     // Overlaying replaces the window that holds the frame. Unknown aborts are
                     // ignored until initData finishes in the finally block below.
                     overlay = true;
-                    currentMGData = mgd.getMGData(newMainWinNum);
+                    currentMGData = mgDataTab.getMGData(newMainWinNum);
                     em.setIgnoreUnknownAbort(true);
                     if (!currentMGData.isAborting())
                     {
@@ -1859,7 +1849,7 @@ namespace browserClient
             // out with the request built by clientManager.buildXML.
             if (openUrlCmd != null && (!standAlone))
             {
-                CommandsTable cmdsTab = mgd.getMGData(lMainWin).getServerCmdsTab();
+                CommandsTable cmdsTab = mgDataTab.getMGData(lMainWin).getServerCmdsTab();
                 cmdsTab.addCmd(openUrlCmd);
             }
 
@@ -1875,7 +1865,7 @@ namespace browserClient
                 recoveryResendCount++;
 
                 newXMLData = openWin(lMainWin, newMainWinNum, frame, winName, parentModalWin, openUrlCmd, standAlone, byBatch);
-                if (!"<!--REQ_NOT_RECIEVED-->".Equals(newXMLData)) break;
+                if (!ConstInterface.REQ_NOT_RECIEVED.Equals(newXMLData)) break;
             }
 
             if (!standAlone)
@@ -1916,7 +1906,7 @@ namespace browserClient
                         em.setIgnoreUnknownAbort(false);
                     }
 
-                    newMGData = mgd.getMGData(newMainWinNum);
+                    newMGData = mgDataTab.getMGData(newMainWinNum);
                     newMGData.setFrameName(frame);
                     newMGData.setWinName(winName);
                     freeWindow(newMainWinNum);
