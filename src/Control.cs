@@ -181,7 +181,7 @@ namespace browserClient
 			{
 				if (propTab == null)
 					propTab = new PropTable(clientManager);
-				propTab.fillData(this, 'C', task);
+				propTab.fillData(this, Property.PARENT_TYPE_CONTROL, task);
 			}
 			else if (foundTagName.Equals(ConstInterface.MG_TAG_CONTROL))
 			{
@@ -242,7 +242,7 @@ namespace browserClient
 						clientManager.writeErrorToLog("There is no such attr. to <control ...> tag, insert case to Control.FillName for " + header);
 					}
 				}
-				xmlParser.setCurrIndex(tagClose = tagClose + 1);
+				xmlParser.setCurrIndex(tagClose + 1);
 				return ;
 			}
 			clientManager.writeErrorToLog("in Control.FillName() out of string bounds");
@@ -493,7 +493,7 @@ namespace browserClient
 		{
 			int line = (repeatable?form.getCurrRow():0);
 			bool refr = true;
-			int bgcExc = -1;
+			int oldWinNum = -1;
 			
 			if (line < 0)
 				line = 0;             
@@ -507,7 +507,7 @@ namespace browserClient
 			
 			try 
 			{
-				bgcExc = guiManager.beforeGUICommands(task);
+				oldWinNum = guiManager.beforeGUICommands(task);
 				// Compare by reference first so that two nulls count as equal, then by value. An
 				// unchanged value sets refr to false, and most control types then skip sending a
 				// command.
@@ -659,7 +659,7 @@ namespace browserClient
                 // afterGUICommands must run on every path, including the early returns, and gets
                 // back whatever beforeGUICommands returned. It stays -1 if beforeGUICommands
                 // threw.
-                guiManager.afterGUICommands(bgcExc);
+                guiManager.afterGUICommands(oldWinNum);
 			}
 		}
 
@@ -875,9 +875,7 @@ namespace browserClient
 						{
 							if (comma2ndPos == -1 && idx != tokensLength - 1)
 							{
-								string[][] tmp;
-								tmp = this.choiceDisps;
-                                tmp[line] = this.choiceLinks[line] = new string[] { };
+								this.choiceDisps[line] = this.choiceLinks[line] = new string[] { };
 								throw new SystemException("in Control.computeChoice : Number of value options does not match number of display items for control " + getName());
 							}
 							if (comma2ndPos == -1 && idx == tokensLength - 1)
@@ -964,18 +962,14 @@ namespace browserClient
 					// choices.
 					if (comma2ndPos != -1 && tokensLength != 0)
 					{
-						string[][] tmp;
-						tmp = this.choiceDisps;
-                        tmp[line] = this.choiceLinks[line] = new string[] { };
+						this.choiceDisps[line] = this.choiceLinks[line] = new string[] { };
 						throw new SystemException("in Control.computeChoice : Number of value options does not match number of display items for control " + getName());
 					}
 				}
              }
 			catch (System.SystemException e)
 			{
-				string[][] tmp;
-				tmp = this.choiceDisps;
-				tmp[line] = this.choiceLinks[line] = new string[]{};
+				this.choiceDisps[line] = this.choiceLinks[line] = new string[]{};
 				clientManager.writeErrorToLog("" + e);
 			}
 		}
@@ -1021,10 +1015,10 @@ namespace browserClient
 			if (type == 'F')
 				return;
             bool isCurrentModeEnter = task.getMode() == 'E';
-			int bgcExc = -1;
+			int oldWinNum = -1;
             try
             {
-                bgcExc = guiManager.beforeGUICommands(task);
+                oldWinNum = guiManager.beforeGUICommands(task);
                 if (propTab != null)
                 {
                     fillCSSProps();
@@ -1062,7 +1056,7 @@ namespace browserClient
             }
 			finally
 			{
-                guiManager.afterGUICommands(bgcExc);
+                guiManager.afterGUICommands(oldWinNum);
 			}
 		}
 

@@ -80,13 +80,13 @@ namespace browserClient
 				fieldsTab = dv.getFieldsTab();
 			}
 			
-			String xmlDelimitedString;
+			String tag;
 			// Tags are consumed until doWithInternal returns false, so a null tag, the closing
 			// form tag or any unknown tag ends the loop.
 			do 
              {
-                 xmlDelimitedString = xmlParser.getNextTag();
-             }while (doWithInternal(xmlDelimitedString));
+                 tag = xmlParser.getNextTag();
+             }while (doWithInternal(tag));
 		}
 
         //Returns false at close tag (FINISH_Form_TAG) or at an unknown tag 
@@ -103,7 +103,7 @@ namespace browserClient
             }
             else if (foundTagName.Equals(ConstInterface.MG_TAG_PROP))
             {
-                propTab.fillData(this, 'F', task);
+                propTab.fillData(this, Property.PARENT_TYPE_FORM, task);
             }
             else if (foundTagName.Equals(ConstInterface.MG_TAG_CONTROL))
             {
@@ -201,9 +201,9 @@ namespace browserClient
                 inRefreshDisp = true;
             }
 			
-			// The menu index from beforeGUICommands must be handed back to afterGUICommands, which
+			// The window number from beforeGUICommands must be handed back to afterGUICommands, which
 			// the finally block always does.
-			int origMenuIndex = guiManager.beforeGUICommands(task);
+			int oldWinNum = guiManager.beforeGUICommands(task);
 			try
 			{
 				if ((refreshType == 'F' || refreshType == 'T') && isLineMode())
@@ -220,7 +220,7 @@ namespace browserClient
 			finally
 			{
 				inRefreshDisp = false;
-				guiManager.afterGUICommands(origMenuIndex);
+				guiManager.afterGUICommands(oldWinNum);
 			}
 
             // The form counts as refreshed after a controls refresh in screen mode, or in line
@@ -263,7 +263,7 @@ namespace browserClient
                         // if the  control belongs to the current table 
                         if (ctrl.getParentTable() == tableControl)
                         {
-                            // For each row whose saved value of property 61 reads false, the
+                            // For each row whose saved value of PROP_VISIBLE reads false, the
                             // control is redrawn so it stays hidden once the table is shown.
                             Property visualProp = ctrl.getProp(PROP_VISIBLE);
                             if (visualProp != null)
@@ -427,7 +427,7 @@ namespace browserClient
                     Control currCtrl = ((Control)ctrlsOfDiffTabs[ctrlIdx]);
                     Control parentTable = currCtrl.getParentTable();
                     // The selected row is shown only where the parent table has both property 216
-                    // and property 61 set.
+                    // and PROP_VISIBLE set.
                     if (parentTable.checkProp(216, true) && parentTable.checkProp(PROP_VISIBLE, true))
                     {
                         guiManager.selectRow(currCtrl);
@@ -744,7 +744,7 @@ namespace browserClient
                             {
                                 currRecId = dv.getCurrRec().getId();
                                 // Still on the same record with no suffix done means the page
-                                // could not be filled; event 1004 is raised and as many records as
+                                // could not be filled; RECORD_SUFFIX is raised and as many records as
                                 // exist are shown.
                                 if ((currRecId == oldCurrRecId) && !suffixDone)
                                 {
@@ -829,7 +829,7 @@ namespace browserClient
                                 {
                                     task.setProp(PROP_TASK_MODE, 'C');
                                     currRec.clearMode();
-                                    currRec.setMode('i');
+                                    currRec.setMode(ConstInterface.OP_INSERT);
                                     currRec.setNewRec();
                                 }
                                 refreshDisplay('C');
@@ -942,16 +942,16 @@ namespace browserClient
 		
 		internal bool moveInRow(char direction)
 		{
-			Control ctrl, tempCtrl;
+			Control ctrl, lastParkedCtrl;
 			bool isSpinable;
 			bool res = false;
 			
-			tempCtrl = task.getLastParkedCtrl();
-			if (tempCtrl != null)
+			lastParkedCtrl = task.getLastParkedCtrl();
+			if (lastParkedCtrl != null)
 			{
 				// CONTROL_SUFFIX is raised on the control being left; if it stops execution the cursor
 				// does not move.
-				eventsManager.handleInternalEvent(tempCtrl, CONTROL_SUFFIX);
+				eventsManager.handleInternalEvent(lastParkedCtrl, CONTROL_SUFFIX);
 				if (eventsManager.stopExecution())
 				{
 					return res;
@@ -980,7 +980,7 @@ namespace browserClient
 					break;
 				
 				case 'P': 
-					ctrl = tempCtrl;
+					ctrl = lastParkedCtrl;
 					
 					if (ctrl != null)
 					{
@@ -999,7 +999,7 @@ namespace browserClient
 					break;
 				
 				case 'N': 
-					ctrl = tempCtrl;
+					ctrl = lastParkedCtrl;
 					
 					if (ctrl != null)
 					{
@@ -1010,13 +1010,13 @@ namespace browserClient
 						ctrl = ctrl.getNextCtrl();
 						// The walk stops on reaching the starting control again, so a full cycle
 						// with no control that takes focus ends the loop.
-						while (ctrl != tempCtrl)
+						while (ctrl != lastParkedCtrl)
 						{
 							if (ctrl == null)
 							{
 								if (isSpinable)
 								{
-									ctrl = tempCtrl;
+									ctrl = lastParkedCtrl;
 									while (ctrl.getPrevCtrl() != null)
 									{
 										ctrl = ctrl.getPrevCtrl();
@@ -1054,7 +1054,7 @@ namespace browserClient
 							{
 								break;
 							}
-							if (ctrl != tempCtrl)
+							if (ctrl != lastParkedCtrl)
 							{
 								ctrl = ctrl.getNextCtrl();
 							}
@@ -1072,9 +1072,9 @@ namespace browserClient
 			// on.
 			if (!res)
 			{
-				if (tempCtrl != null)
+				if (lastParkedCtrl != null)
 				{
-					res = tempCtrl.invoke();
+					res = lastParkedCtrl.invoke();
 				}
 			}
 			
@@ -1416,11 +1416,11 @@ namespace browserClient
 		
 		internal void  init()
 		{
-			int origMenuIndex;
+			int oldWinNum;
 			int i;
 			Control ctrl;
 			
-			origMenuIndex = guiManager.beforeGUICommands(task);
+			oldWinNum = guiManager.beforeGUICommands(task);
 			
 			try
 			{
@@ -1437,7 +1437,7 @@ namespace browserClient
 			}
 			finally
 			{
-				guiManager.afterGUICommands(origMenuIndex);
+				guiManager.afterGUICommands(oldWinNum);
 			}
 			
 			buildTabbingOrder();

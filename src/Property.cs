@@ -27,7 +27,6 @@ namespace browserClient
 		private const int PROP_DATA = 43;
 		private const int PROP_DISPLAY_LIST = 45;
 		private const int PROP_NAME = 46;
-		private const int PROP_FORM_RANGE = 46;
 		private const int PROP_COLOR = 51;
 		private const int PROP_MUST_UPDATE = 52;
 		private const int PROP_MODIFIABLE = 53;
@@ -64,30 +63,6 @@ namespace browserClient
 		private const int PROP_STYLE_MOUSE_OVER = 265;
 		private const int PROP_STYLE_MOUSE_DOWN = 266;
 		private const int PROP_ITEMS_SOURCE = 297;
-
-		// GUI command types
-		private const int CMD_COLOR = 6;
-		private const int CMD_SHOW = 7;
-		private const int CMD_NAME_SHOW = 9;
-		private const int CMD_DISABLED = 10;
-		private const int CMD_CHANGE_ATTR = 11;
-		private const int CMD_SEMI_ATTR = 12;
-		private const int CMD_TITLE_ATTR = 13;
-		private const int CMD_NAME_TITLE = 14;
-		private const int CMD_ATTR = 15;
-		private const int CMD_SCROLL = 16;
-		private const int CMD_MAX_LENGTH = 17;
-		private const int CMD_TARGET = 19;
-		private const int CMD_SET_GLOBAL_RANGE = 20;
-		private const int CMD_SET_FORM_SIZE = 21;
-		private const int CMD_SET_FORM_URL = 22;
-		private const int CMD_SET_FORM_CLASS = 23;
-		private const int CMD_SET_FORM_BG_COLOR = 24;
-		private const int CMD_SEMI_PROP = 25;
-		private const int CMD_SEMI_CLASS = 26;
-
-		private const int FORM_POSITION = 1;
-		private const int FORM_SIZE = 3;
 
 		private const int MAX_LEN = 255;
 		private const int PIC_MAX_LEN = 65535;
@@ -303,13 +278,13 @@ namespace browserClient
             int compId = 0;
 			switch (parentType)
 			{
-				case 'C': 
+				case PARENT_TYPE_CONTROL: 
 					compId= ((Control) parentObj).getTask().getCompIdx();
 					break;
-				case 'F': 
+				case PARENT_TYPE_FORM: 
 					compId= ((Form) parentObj).getTask().getCompIdx();
 					break;
-				case 'T': 
+				case PARENT_TYPE_TASK: 
 					compId= ((Task) parentObj).getCompIdx();
 					break;
 			}
@@ -512,13 +487,13 @@ namespace browserClient
             int compId = 0;
 			switch (parentType)
 			{
-				case 'C': 
+				case PARENT_TYPE_CONTROL: 
 					compId= ((Control) parentObj).getTask().getCompIdx();
 					break;
-				case 'F': 
+				case PARENT_TYPE_FORM: 
 					compId= ((Form) parentObj).getTask().getCompIdx();
 					break;
-				case 'T': 
+				case PARENT_TYPE_TASK: 
 					compId= ((Task) parentObj).getCompIdx();
 					break;
 			}
@@ -731,15 +706,15 @@ namespace browserClient
 							}
 							}
 
-							// Radio controls are addressed by name through CMD_NAME_SHOW, while
-							// all others use their numeric html id through CMD_SHOW.
+							// Radio controls are addressed by name through ConstInterface.CS_CMD_SET_RADIO_VISIBILITY, while
+							// all others use their numeric html id through ConstInterface.CS_CMD_SET_CTRL_VISIBILITY.
 							if (parentCtrl.getType() != 'R') 
 							{ //satisfies = on all controls except radio
 								
 								object[] command = new object[2];
 								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = (DisplayConvertor.toBoolean(value_));
-								cmds.addCSCommand(CMD_SHOW, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_VISIBILITY, command);
 								
 								if (parentCtrl.getType() == 'A')
 								{
@@ -754,7 +729,7 @@ namespace browserClient
 								object[] command = new object[2];
 								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = (getLogicalCTRLattribute("visible", "hidden"));
-								cmds.addCSCommand(CMD_NAME_SHOW, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_RADIO_VISIBILITY, command);
 							}
 							break;
 						}
@@ -774,7 +749,7 @@ namespace browserClient
 							object[] command = new object[2];
 							command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 							command[1] = (!DisplayConvertor.toBoolean(value_));
-							cmds.addCSCommand(CMD_DISABLED, command);
+							cmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_DISABLE, command);
 							break;
 						}
 
@@ -811,7 +786,7 @@ namespace browserClient
 								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = "readonly";
 								command[2] = newReadOnly;
-								cmds.addCSCommand(CMD_CHANGE_ATTR, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_BOOL_ATTR, command);
 							}
 							break;
 						}
@@ -839,14 +814,14 @@ namespace browserClient
 								object[] command = new object[2];
 								command[0] = parentCtrl.getName(currLine);
 								command[1] = helpValue;
-								cmds.addCSCommand(CMD_NAME_TITLE, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_IFRAME_TOOLTIP, command);
 							}
 							else
 							{
 								object[] command = new object[2];
 								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = helpValue;
-								cmds.addCSCommand(CMD_TITLE_ATTR, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_TOOLTIP, command);
 							}
 							break;
 						}
@@ -894,7 +869,7 @@ namespace browserClient
 							{
 								System.String link;
 								System.String urlArgs="";
-								System.String target=null, target2;
+								System.String frame=null, target;
 								// A disabled hyperlink gets the no-op link. A no-op link always
 								// targets "_self", so clicking it opens no new window.
 								if (parentCtrl.checkProp(PROP_ENABLED, true))
@@ -912,26 +887,26 @@ namespace browserClient
 										link = link + "&ARGUMENTS=";
 									}
 									if (this.extraInfo != null)
-										target=((HyperExtraInfo) extraInfo).getFrame();
-									if ((target)!=null)
-										target2=target;
+										frame=((HyperExtraInfo) extraInfo).getFrame();
+									if ((frame)!=null)
+										target=frame;
 									else
-										target2="_blank";
+										target="_blank";
 								}
 								else
 								{
 									link = NO_OP;
-									target2="";
+									target="";
 								}
 								if ((link != null) && link.Trim().ToUpper().Equals(NO_OP.ToUpper()))
-									target2 = "_self";
+									target = "_self";
 								
 								link = link + urlArgs;
 								object[] command = new object[3];
 								command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 								command[1] = link;
-								command[2] = target2;
-								cmds.addCSCommand(CMD_TARGET, command);
+								command[2] = target;
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_HYPER_ATTR, command);
 							}
 							else
 								return ;
@@ -954,7 +929,7 @@ namespace browserClient
 								clientManager.writeErrorToLog("Property.refreshDisplay() not possible aligment:" + value_);
 								return ;
 							}
-							cmds.addCSCommand(CMD_ATTR, command);
+							cmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_STR_ATTR, command);
 							break;
 						}
 						
@@ -963,7 +938,7 @@ namespace browserClient
 							object[] command = new object[2];
 							command[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 							command[1] = System.Int32.Parse(value_);
-							cmds.addCSCommand(CMD_SCROLL, command);
+							cmds.addCSCommand(ConstInterface.CS_CMD_SET_SELECTION_ROWS, command);
 							break;
 						}
 
@@ -983,7 +958,7 @@ namespace browserClient
 										object[] lengthCommand = new object[2];
 										lengthCommand[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 										lengthCommand[1] = ctrlPic.getMaskLength();
-										cmds.addCSCommand(CMD_MAX_LENGTH, lengthCommand);
+										cmds.addCSCommand(ConstInterface.CS_CMD_SET_MAX_LENGTH, lengthCommand);
 									}
 									if (ctrlPic.getAttr() == 'N')
 										break;
@@ -991,7 +966,7 @@ namespace browserClient
 									dirCommand[0] = System.Int32.Parse(parentCtrl.getHtmlId());
 									dirCommand[1] = "dir";
 									dirCommand[2] = ctrlPic.isHebrew() ? "rtl" : "ltr";
-									cmds.addCSCommand(CMD_ATTR, dirCommand);
+									cmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_STR_ATTR, dirCommand);
 									break;
 
 								case 'S':
@@ -1004,7 +979,7 @@ namespace browserClient
 									if (bodyDirection != null && bodyDirection.Equals("rtl"))
 									{
 										styleCommand[2] = bodyDirection;
-										cmds.addCSCommand(CMD_ATTR, styleCommand);
+										cmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_STR_ATTR, styleCommand);
 									}
 									break;
 							}
@@ -1057,16 +1032,12 @@ namespace browserClient
 					
 					switch (id)
 					{
-						case PROP_FORM_RANGE: 
+						case PROP_NAME: 
 						{
-                            bool noRange;
-                            noRange = true;
-							// A range inherited from the parent task is not sent again as a global
-							// range. Note that PROP_FORM_RANGE and PROP_NAME share the id 46, so
-							// which one applies depends on the parent type.
-							noRange = !task.inheritPropertyFromParent(PROP_FORM_RANGE);
-							if (noRange)
-								cmds.addCSCommand(CMD_SET_GLOBAL_RANGE, new object[]{value_});
+							// A name inherited from the parent task is not sent again as the
+							// document's title.
+							if (!task.inheritPropertyFromParent(PROP_NAME))
+								cmds.addCSCommand(ConstInterface.CS_CMD_SET_DOCUMENT_TITLE, new object[]{value_});
 							break;
 						}
 
@@ -1076,10 +1047,10 @@ namespace browserClient
 							// other coordinate is read and defaults to "0".
 							System.String currTop = getFormPropVal(form, PROP_TOP, "0");
 							object[] command = new object[3];
-							command[0] = FORM_POSITION;
+							command[0] = ConstInterface.CS_WND_LOC_MOVETO;
 							command[1] = int.Parse(value_);
 							command[2] = int.Parse(currTop);
-							cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
+							cmds.addCSCommand(ConstInterface.CS_CMD_WIN_LOCATION_FUNCS, command);
 							break;
 						}
 
@@ -1087,10 +1058,10 @@ namespace browserClient
 						{
 							System.String currLeft = getFormPropVal(form, PROP_LEFT, "0");
 							object[] command = new object[3];
-							command[0] = FORM_POSITION;
+							command[0] = ConstInterface.CS_WND_LOC_MOVETO;
 							command[1] = int.Parse(currLeft);
 							command[2] = int.Parse(value_);
-							cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
+							cmds.addCSCommand(ConstInterface.CS_CMD_WIN_LOCATION_FUNCS, command);
 							break;
 						}
 						
@@ -1102,18 +1073,18 @@ namespace browserClient
 							if (currHeight == null)
 								currHeight = this.guiManager.getFormSize(PROP_HEIGHT);
 							object[] command = new object[3];
-							command[0] = FORM_SIZE;
+							command[0] = ConstInterface.CS_WND_LOC_RESIZETO;
 							command[1] = int.Parse(value_);
 							command[2] = int.Parse(currHeight);
 							// Before the form's first load, the size command is queued as a late
 							// command for this task's data and run after loading.
 							if (form.formRefreshed())
-								cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_WIN_LOCATION_FUNCS, command);
 							else
 							{
 								// postpone size changes done after the form is openned to after the form is first loaded
 								GUICommands cm = new GUICommands(this.guiManager);
-								cm.addCsCommand(CMD_SET_FORM_SIZE, command);
+								cm.addCsCommand(ConstInterface.CS_CMD_WIN_LOCATION_FUNCS, command);
 								clientManager.addLateCmd(task.getMGData().getId(), cm);
 							}
 							break;
@@ -1127,16 +1098,16 @@ namespace browserClient
 							if (currWidth == null)
 								currWidth = this.guiManager.getFormSize(PROP_WIDTH);
 							object[] command = new object[3];
-							command[0] = FORM_SIZE;
+							command[0] = ConstInterface.CS_WND_LOC_RESIZETO;
 							command[1] = int.Parse(currWidth);
 							command[2] = int.Parse(value_);
 							if (form.formRefreshed())
-								cmds.addCSCommand(CMD_SET_FORM_SIZE, command);
+								cmds.addCSCommand(ConstInterface.CS_CMD_WIN_LOCATION_FUNCS, command);
 							else
 							{
 								// postpone size changes done after the form is openned to after the form is first loaded
 								GUICommands cm = new GUICommands(this.guiManager);
-								cm.addCsCommand(CMD_SET_FORM_SIZE, command);
+								cm.addCsCommand(ConstInterface.CS_CMD_WIN_LOCATION_FUNCS, command);
 								clientManager.addLateCmd(task.getMGData().getId(), cm);
 							}
 							break;
@@ -1144,7 +1115,7 @@ namespace browserClient
 
 						case PROP_FORM_HYPER: 
 						{
-							cmds.addCSCommand(CMD_SET_FORM_URL, new object[]{value_});
+							cmds.addCSCommand(ConstInterface.CS_CMD_SET_DOC_WALLPAPER, new object[]{value_});
 							break;
 						}
 						
@@ -1156,7 +1127,7 @@ namespace browserClient
 						
 						case PROP_CSS_CLASS: 
 						{
-							cmds.addCSCommand(CMD_SET_FORM_CLASS, new object[]{value_});
+							cmds.addCSCommand(ConstInterface.CS_CMD_SET_BODY_DEFUALT_CLASS, new object[]{value_});
 							break;
 						}
 				
@@ -1189,14 +1160,13 @@ namespace browserClient
 			Control control = (Control) parentObj;
 			Form form = control.getForm();
 			char CmpType = control.getType();
-			GUIManager gm = guiManager;
 			StyleExtraInfo styleInfo = (StyleExtraInfo) extraInfo;
 
 			if (prevValues == null)
 				initPrevValues();
 			
 			// Setting the style rather than refreshing the value
-			GUICmdsCollection guiCmds = new GUICmdsCollection(gm);
+			GUICmdsCollection guiCmds = new GUICmdsCollection(guiManager);
 			Object[] command = null;
 			
 			// Only the current row, or a form with no current row (Int32.MinValue), recomputes the
@@ -1237,7 +1207,7 @@ namespace browserClient
 						command[1] = prevValues[line];
 					}
 					
-					guiCmds.addCSCommand(CMD_SEMI_PROP, command);
+					guiCmds.addCSCommand(ConstInterface.CS_CMD_SET_DEFUALT_STYLE, command);
 				break;
 
 				case PROP_CSS_CLASS:
@@ -1248,7 +1218,7 @@ namespace browserClient
 					// The stored row value wins over the current value, so each row keeps the
 					// class it was last given.
 					command[1] = prevValues[line] != null ? prevValues[line] : value_;
-					guiCmds.addCSCommand(CMD_SEMI_CLASS, command);
+					guiCmds.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_CLASS, command);
 					break;
 			}
 			
@@ -1340,19 +1310,19 @@ namespace browserClient
 
 		private void addCommands(GUICmdsCollection cmds, Task task)
 		{
-            int guiCmdsId = -1;
+            int oldWinNum = -1;
 			// Begin/after GUI command calls are paired by a finally block, so the batch is closed
 			// even if adding commands throws. Empty batches skip both calls.
 			if (cmds != null && cmds.getSize() > 0)
 			{
 				try 
 				{
-					guiCmdsId = guiManager.beforeGUICommands(task);
+					oldWinNum = guiManager.beforeGUICommands(task);
 					guiManager.addCommands(cmds, guiManager.getCurrWnd());
 				}
 				finally
 				{
-					guiManager.afterGUICommands(guiCmdsId);
+					guiManager.afterGUICommands(oldWinNum);
 				}
 			}
 		}
@@ -1379,7 +1349,7 @@ namespace browserClient
 			command[0] = System.Int32.Parse(ctrl.getHtmlId());
 			command[1] = color.getFG(indx);
 			command[2] = color.getBG(indx);
-			buf.addCSCommand(CMD_COLOR, command);
+			buf.addCSCommand(ConstInterface.CS_CMD_CHANGE_CRTL_COLOR, command);
 		}
 		
 		private void  changeFormColor(GUICmdsCollection cmdsBuf, Form form)
@@ -1387,16 +1357,14 @@ namespace browserClient
 			int indx = Int32.Parse(value_);
 			ColorTable color = form.getTask().getMGData().getColorTable();
 			System.String colorStr = color.getBG(indx);
-			cmdsBuf.addCSCommand(CMD_SET_FORM_BG_COLOR, new object[]{colorStr});
+			cmdsBuf.addCSCommand(ConstInterface.CS_CMD_CHANGE_FORM_COLOR, new object[]{colorStr});
 		}
 		
 		private System.String getLogicalCTRLattribute(System.String trueAtt, System.String falseAtt)
 		{
-            System.String ans1;
-            ans1 = ((DisplayConvertor.toBoolean(value_)) ?
+            return ((DisplayConvertor.toBoolean(value_)) ?
 						 trueAtt :
 						 falseAtt);
-			return ans1;
 		}
 
 		private void  setPositionAttribute(GUICmdsCollection cmdsBuf, Control ctrl, int line)
@@ -1446,7 +1414,7 @@ namespace browserClient
 			}
 			command[2] = propName;
 			command[3] = System.Int32.Parse(value_);
-			cmdsBuf.addCSCommand(CMD_SEMI_ATTR, command);
+			cmdsBuf.addCSCommand(ConstInterface.CS_CMD_SET_POS_ATTR, command);
 		}
 
 		/// <summary>
@@ -1696,23 +1664,23 @@ namespace browserClient
 			public virtual string buildUrl(System.String str)
 			{
 				string[] parts = XMLparser.tokenize(str, "$");
-				StringBuilder str2 = null;
+				StringBuilder url = null;
 				int l = parts.Length;
 				if (l == 1 || l == 0)
 					return str;
 				else
 				{
-					str2 = new StringBuilder(parts[0]);
+					url = new StringBuilder(parts[0]);
 					if (appname != null)
-						str2.Append(appname);
+						url.Append(appname);
 					else
-						str2.Append(appExp.evaluate('A', MAX_LEN));
-					str2.Append(parts[1]);
+						url.Append(appExp.evaluate('A', MAX_LEN));
+					url.Append(parts[1]);
 					if (prgname != null)
-						str2.Append(prgname);
+						url.Append(prgname);
 					else
-						str2.Append(prgExp.evaluate('A', MAX_LEN));
-					return str2.ToString();
+						url.Append(prgExp.evaluate('A', MAX_LEN));
+					return url.ToString();
 				}
 			}
 
@@ -1798,7 +1766,7 @@ namespace browserClient
 					if(styles[i].ToLower().Equals("direction"))
 					{
 						command[2]= this.getArgVal(i, delim, sizeAproximate);
-						cmdsBuf.addCSCommand(CMD_ATTR, command);    
+						cmdsBuf.addCSCommand(ConstInterface.CS_CMD_SET_CTRL_STR_ATTR, command);    
 						break;
 					}
 				}

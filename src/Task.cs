@@ -114,7 +114,7 @@ namespace browserClient
 				if (tag.Equals(ConstInterface.MG_TAG_EXPTABLE))
 					fillExpTable();
 				else if (tag.Equals(ConstInterface.MG_TAG_PROP))
-					propTab.fillData(this, 'T', this);
+					propTab.fillData(this, Property.PARENT_TYPE_TASK, this);
 				else if (tag.Equals(ConstInterface.MG_TAG_DVHEADER))
 					dataView.fillHeaderData();
 				else if (tag.Equals(ConstInterface.MG_TAG_FORM))
