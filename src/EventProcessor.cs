@@ -93,7 +93,7 @@ namespace browserClient
 			if ((!type.Equals(ConstInterface.TIMER))
 					             || (val == null)
 					             || (!val.Equals(ConstInterface.OPENWIN_TIMER_STR))
-					             || (guiManager.getOpenWinState() != 'N'))
+					             || (guiManager.getOpenWinState() != ConstInterface.OPENWIN_STATE_NONE))
 			{
 				if (type.Equals(ConstInterface.TIMER)
 					|| type.Equals(ConstInterface.MOUSEOVER)
@@ -188,7 +188,6 @@ namespace browserClient
 				 (!guiManager.getWindowsArrayElement(numberWnd).frameIsInMainWin()))
 				)
 			{
-				int parrent = numberWnd;
 				// Unloading window 0 closes the error window and every other live window, marking
 				// each as aborting first so that events still coming from them are dropped.
 				if (numberWnd == 0)
@@ -222,10 +221,10 @@ namespace browserClient
 					// The slot of a child window is cleared only when the engine accepted the
 					// unload; a delayed unload keeps it so the deferred run can finish it.
 					bool res = this.callProcessEvent(ConstInterface.UNLOAD, null, "", null, null, ""+numberWnd, null, null, numberWnd);
-					if (parrent > 0)
+					if (numberWnd > 0)
 					{
 						if (res)
-							clientManager.setWindowsArrayElement(parrent, null);
+							clientManager.setWindowsArrayElement(numberWnd, null);
 					}
 				}
 			}
@@ -867,8 +866,8 @@ namespace browserClient
 			int currWinNum = currFocussedWnd;
 			DOMWndData wind = null;
 			IHTMLWindow2 wnd = null;
-			DOMWndData mainWnd = null;
-			bool partial = false;
+			DOMWndData timerWnd = null;
+			bool noMGscript = false;
 
 			// Timers that fire before any window has focus are dropped.
 			if (currWinNum == -1) // No window present during engine startup
@@ -881,7 +880,7 @@ namespace browserClient
 				return;
 			}
 
-			mainWnd = guiManager.getWindowsArrayElement(numberWnd);
+			timerWnd = guiManager.getWindowsArrayElement(numberWnd);
 
 			// OPENWIN_TIMER marks the open-window timer; it is guarded by the window's in-open-window flag,
 			// so it never runs twice at once.
@@ -907,12 +906,12 @@ namespace browserClient
 			}
 			else
 			{
-				if (mainWnd.getInOpenWinTimer())
+				if (timerWnd.getInOpenWinTimer())
 				{
 					return;
 				}
 				else
-					mainWnd.setInOpenWinTimer(true);
+					timerWnd.setInOpenWinTimer(true);
 			}
 			// call before executing any expression handlers
 			if (!isIdleTimer)
@@ -920,7 +919,7 @@ namespace browserClient
 
 				callProcessEvent(ConstInterface.TIMER, "", ""+seconds, "", "", ""+numberWnd, "", "", numberWnd);
 				if (seconds == ConstInterface.OPENWIN_TIMER)
-					mainWnd.setInOpenWinTimer(false);
+					timerWnd.setInOpenWinTimer(false);
 			}
 			else
 			{
@@ -937,14 +936,14 @@ namespace browserClient
 						                  || (wnd.document.scripts == null)
 						                  || (wnd.document.scripts.item("MGscript", 0) == null))
 						{
-							partial = true;
+							noMGscript = true;
 						}
 					}
 					catch (SystemException)
 					{
-						partial = true;
+						noMGscript = true;
 					}
-					if (!partial)
+					if (!noMGscript)
 						callProcessEvent(ConstInterface.TIMER, "idle", ""+seconds, "", "", ""+currWinNum, "", "", numberWnd);
 					guiManager.executeTimers();
 				}
@@ -960,7 +959,7 @@ namespace browserClient
 			MGData mgd;
 			Task tsk;
 			int ctrlId;
-			bool partial = true;
+			bool parkable = true;
 			// win must parse as an int. With no name or no match, true is returned, so unknown
 			// controls count as parkable.
 			window = System.Int32.Parse(win);
@@ -977,9 +976,9 @@ namespace browserClient
 							ctrlId = guiManager.getctrlHtmlIdByName(tsk.getForm(), ctrlName);
 							if (ctrlId != -1)
 							{
-								partial = (bool)guiManager.callCSCommand(CTRL_IS_PARKABLE, new object[] { ctrlId }, window);
+								parkable = (bool)guiManager.callCSCommand(CTRL_IS_PARKABLE, new object[] { ctrlId }, window);
 							}
-							return partial;
+							return parkable;
 						}
 					}
 				}
@@ -999,8 +998,8 @@ namespace browserClient
 								ctrlId = guiManager.getctrlHtmlIdByName(tsk.getForm(), ctrlName);
 								if (ctrlId != -1)
 								{
-									partial = (bool)guiManager.callCSCommand(CTRL_IS_PARKABLE, new object[] { ctrlId }, window);
-									return partial;
+									parkable = (bool)guiManager.callCSCommand(CTRL_IS_PARKABLE, new object[] { ctrlId }, window);
+									return parkable;
 								}
 							}
 						}
@@ -1067,8 +1066,7 @@ namespace browserClient
 		/****************************************/
 		private bool getMagicEvent(int numWnd)
 		{
-			DOMWndData wind = guiManager.getWindowsArrayElement(numWnd);
-			return wind.getMagicEvent();
+			return guiManager.getWindowsArrayElement(numWnd).getMagicEvent();
 		}
 		/****************************************/
 		private bool getControlToClickBegin()
@@ -1108,13 +1106,12 @@ namespace browserClient
 		/********************************/
 		private bool isMagicSpecial(string name)
 		{
-			bool res = ((name!=null) && 
+			return ((name!=null) && 
 						(name.Equals(ConstInterface.MG_VCR)
 						||name.Equals(ConstInterface.MG_EDIT)
 						||name.Equals(ConstInterface.MG_CANCEL)
 						||name.Equals(ConstInterface.MG_EXIT)
 						||name.Equals(ConstInterface.MG_QUIT)));
-			return res;
 		}
 		/************************************/
 		protected internal int obtainFocus(int newWinNum, bool preventFocus)

@@ -254,10 +254,10 @@ namespace browserClient {
 			Control tmpCtrl = task.getLastParkedCtrl();
 			KeyboardItem kbdItm;
 			bool preExitTask = false;
-			bool propagate, bTaskEnded, changedForceExit;
+			bool propagate, rcBefore, rtEvtChanged;
 			bool execEnd = false;
 			EventHandler.RetVals retVals = null;
-			RunTimeEvent evt2 = null;
+			RunTimeEvent oldRtEvt = null;
 
 			if (tmpCtrl != null) {
 				currField = tmpCtrl.getField();
@@ -278,8 +278,8 @@ namespace browserClient {
 				pushRtEvent(rtEvt);
 				// The before-phase returning false skips all user handlers and the common handler,
 				// but commonHandlerAfter still runs with rcBefore false.
-				bTaskEnded = commonHandlerBefore(rtEvt);
-				if (bTaskEnded) {
+				rcBefore = commonHandlerBefore(rtEvt);
+				if (rcBefore) {
 					// servers event - propagate to the user handlers.
 					evtHandlerPosition.init(rtEvt);
 					evtHandler = evtHandlerPosition.getNext();
@@ -314,13 +314,13 @@ namespace browserClient {
 									}
 								} // if
 								// The server event was changed by the user event
-								evt2 = rtEvt;
+								oldRtEvt = rtEvt;
 								rtEvt = new RunTimeEvent(evtHandler.getEvent(), rtEvt);
-								changedForceExit = true;
+								rtEvtChanged = true;
 								popRtEvent();
 								pushRtEvent(rtEvt);
 							} else {
-								changedForceExit = false;
+								rtEvtChanged = false;
 							} // if
 							// The in-record-suffix flag is set only around the handler call, so
 							// task code can tell that it runs inside a record suffix.
@@ -335,11 +335,11 @@ namespace browserClient {
 							// A disabled handler does not consume a replaced event: the original
 							// event is restored on the stack so later handlers see it.
 							if (!retVals.enabled) {
-								if (changedForceExit) {
+								if (rtEvtChanged) {
 									// restore event ...
-									rtEvt = evt2;
-									evt2 = null;
-									changedForceExit = false;
+									rtEvt = oldRtEvt;
+									oldRtEvt = null;
+									rtEvtChanged = false;
 
 									popRtEvent();
 									pushRtEvent(rtEvt);
@@ -367,7 +367,7 @@ namespace browserClient {
 						} // if
 						// After an event replacement the next handler is searched for the replaced
 						// event, not the original one.
-						if (changedForceExit) {
+						if (rtEvtChanged) {
 							evtHandler = evtHandlerPosition.getNext(rtEvt);
 						} else {
 							evtHandler = evtHandlerPosition.getNext();
@@ -386,7 +386,7 @@ namespace browserClient {
 
 				// must be event - common server handling after
 				if (!execEnd) {
-					commonHandlerAfter(rtEvt, bTaskEnded);
+					commonHandlerAfter(rtEvt, rcBefore);
 				}
 
 				// The force exit that handleForceExitBefore started is completed after all
@@ -412,13 +412,13 @@ namespace browserClient {
 		The given event may be a user event or a server event.
 		*/
 		private bool handleForceExitBefore(Event handlerEvt, RunTimeEvent rtEvt) {
-			char c = handlerEvt.userEvt.forceExit();
+			char forceExit = handlerEvt.userEvt.forceExit();
 			Control curCtrl;
 			Task curTask;
-			bool bRecChanged = false;
+			bool isNewRec = false;
 			int prevId = 0;
 
-			switch (c) {
+			switch (forceExit) {
 				case '\0':
 				case FORCE_EXIT_NONE:
 					return (false);
@@ -436,17 +436,17 @@ namespace browserClient {
 			// suffix below is stopped.
 			Record rec = curTask.getDataView().getCurrRec();
 			if (rec != null && rec.getMode() == REC_MODE_INSERT && rec.isNewRec()) {
-				bRecChanged = true;
+				isNewRec = true;
 				prevId = rec.getId();
 			} // if
 
 			// Record and control force exits first leave the control level; an editing force exit
 			// keeps the control parked.
-			if ((c != FORCE_EXIT_NONE) && (c != FORCE_EXIT_EDITING) && (curTask.getLevel() == LEVEL_CONTROL)) {
+			if ((forceExit != FORCE_EXIT_NONE) && (forceExit != FORCE_EXIT_EDITING) && (curTask.getLevel() == LEVEL_CONTROL)) {
 				curCtrl = curTask.getLastParkedCtrl();
 				handleInternalEvent(curCtrl, CONTROL_SUFFIX);
 			} // if
-			if ((c == FORCE_EXIT_RECORD) && (curTask.getLevel() == LEVEL_RECORD)) { // Task's record exists.
+			if ((forceExit == FORCE_EXIT_RECORD) && (curTask.getLevel() == LEVEL_RECORD)) { // Task's record exists.
 				handleInternalEvent(curTask, RECORD_SUFFIX);
 				// After a successful record suffix in create mode, the task switches to modify
 				// mode.
@@ -458,7 +458,7 @@ namespace browserClient {
 				if (newRec != null && bStopExecution) {
 					// If the suffix was stopped on the same new record while still in create mode,
 					// the record is restarted as an insert so it is not left half-committed.
-					if (bRecChanged && prevId == newRec.getId() && curTask.getMode() == 'C') {
+					if (isNewRec && prevId == newRec.getId() && curTask.getMode() == 'C') {
 						newRec.clearMode();
 						newRec.restart(REC_MODE_INSERT);
 					} // if
@@ -466,7 +466,7 @@ namespace browserClient {
 			} // if
 			// Editing force exit: the value the user typed is validated and written to the field
 			// now, so the handler sees the edited value without leaving the control.
-			if (c == FORCE_EXIT_EDITING) {
+			if (forceExit == FORCE_EXIT_EDITING) {
 				Control tmpCtrl = rtEvt.getCtrl();
 				if (tmpCtrl != null) {
 					if (tmpCtrl.getField() != null) {
@@ -490,7 +490,7 @@ namespace browserClient {
 		private void handleForceExitAfter(RunTimeEvent rtEvt) {
 			Control tmpCtrl;
 			Task tmpTask;
-			char c = rtEvt.userEvt.forceExit();
+			char forceExit = rtEvt.userEvt.forceExit();
 
 			tmpTask = rtEvt.getTask();
 			if (tmpTask.getLevel() == LEVEL_TRANSACTION) {
@@ -502,7 +502,7 @@ namespace browserClient {
 			}
 			// After an editing force exit, refresh the field display because the handler may have
 			// changed the value.
-			if (c == FORCE_EXIT_EDITING) {
+			if (forceExit == FORCE_EXIT_EDITING) {
 				tmpCtrl = rtEvt.getCtrl();
 				if (tmpCtrl != null) {
 					if (tmpCtrl.getField() != null) {
@@ -543,7 +543,7 @@ namespace browserClient {
 			String sAttribVal;
 			int internalCode;
 			int curRow = Int32.MinValue;
-			int focusCount = Int32.MinValue;
+			int oldWinNum = Int32.MinValue;
 			RunTimeEvent runTimEvt;
 			Property prop;
 			XMLparser xmlParser;
@@ -575,10 +575,10 @@ namespace browserClient {
 				try {
 					// beforeGUICommands and afterGUICommands must pair even if reading the focused
 					// control fails, so the call is wrapped in try/finally.
-					focusCount = guiManager.beforeGUICommands(task);
+					oldWinNum = guiManager.beforeGUICommands(task);
 					tmpCtrl = clientManager.getLastFocusedControl();
 				} finally {
-					guiManager.afterGUICommands(focusCount);
+					guiManager.afterGUICommands(oldWinNum);
 				}
 				switch (internalCode) {
 					case HYPERLINK_CLICK :
@@ -947,7 +947,7 @@ namespace browserClient {
 			KeyboardItem kbdItm;
 			RunTimeEvent altEvt;
 			// Passed to addRec; set false when a record suffix already ran before adding.
-			bool f = true;
+			bool doSuffix = true;
 			if (bStopExecution) {
 				return;
 			}
@@ -1085,10 +1085,10 @@ namespace browserClient {
 							handleInternalEvent(task, NEXT_FIELD);
 							break ;
 						case HELP_REQUEST :
-							String m_strUrl = getHelpUrl(ctrl);
-							if (m_strUrl == null)
+							String helpUrl = getHelpUrl(ctrl);
+							if (helpUrl == null)
 								break;
-							String helpItem = task.getHelpItem(int.Parse(m_strUrl));
+							String helpItem = task.getHelpItem(int.Parse(helpUrl));
 							guiManager.showHelp(helpItem);
 							break ;
 						case DELETE_RECORD :
@@ -1102,18 +1102,18 @@ namespace browserClient {
 							if (!task.checkProp(PROP_ALLOW_DELETE, true) && !bForceDel) {
 								break ;
 							}
-							Control tmpCtrl1 = task.getLastParkedCtrl();
-							handleInternalEvent(tmpCtrl1, CONTROL_SUFFIX);
+							Control lastParkedCtrl = task.getLastParkedCtrl();
+							handleInternalEvent(lastParkedCtrl, CONTROL_SUFFIX);
 							if (stopExecution()) {
 								break ;
 							}
 							if (!bForceDel) {
 								if (task.mustConfirmInDeleteMode() || task.checkProp(PROP_CONFIRM_UPDATE, false)) {
 									// 13 is the message id passed to the delete confirmation.
-									bool tmpBool = guiManager.confirm(13); // Task record deletion confirmation,
+									bool confirmed = guiManager.confirm(13); // Task record deletion confirmation,
 									guiManager.setMagicEvent(null); // Reset event
-									if (!tmpBool) {
-										handleInternalEvent(tmpCtrl1, CONTROL_PREFIX);
+									if (!confirmed) {
+										handleInternalEvent(lastParkedCtrl, CONTROL_PREFIX);
 										return;
 									}
 								}
@@ -1225,7 +1225,7 @@ namespace browserClient {
 										// the cursor returns to the control.
 										if (task.getMode() == 'C' && tmpRec != null && !tmpRec.modified()) {
 											if (task.checkProp(PROP_FORCE_SUFFIX, false)) {
-												f = false;
+												doSuffix = false;
 												handleInternalEvent(task, RECORD_SUFFIX);
 												if (stopExecution()) {
 													return;
@@ -1238,7 +1238,7 @@ namespace browserClient {
 											} // if
 										} // if
 										if (task.getLevel() == LEVEL_RECORD) {
-											f = false;
+											doSuffix = false;
 											handleInternalEvent(task, RECORD_SUFFIX);
 											if (stopExecution()) {
 												return;
@@ -1246,7 +1246,7 @@ namespace browserClient {
 										} // if
 
 										if (tmpForm != null) {
-											tmpForm.addRec(f);
+											tmpForm.addRec(doSuffix);
 										}
 										if (!stopExecution()) {
 											handleInternalEvent(task, RECORD_PREFIX);
@@ -1682,9 +1682,9 @@ namespace browserClient {
 								tmpRec.clearMode();
 							}
 							setStopExecution(false);
-							Control tmpCtrl1 = task.getLastParkedCtrl();
-							if (tmpCtrl1 != null) {
-								handleInternalEvent(tmpCtrl1, CONTROL_PREFIX);
+							Control lastParkedCtrl = task.getLastParkedCtrl();
+							if (lastParkedCtrl != null) {
+								handleInternalEvent(lastParkedCtrl, CONTROL_PREFIX);
 							}
 							setStopExecution(true);
 							break ;
@@ -2094,9 +2094,9 @@ namespace browserClient {
 			Control tmpPrevCtrl = null;
 			Control tmpEndCtrl = null;
 			Field tmpField = null;
-			int start = -1, fieldsSize = 0;
-			DataView du = task.getDataView();
-			FieldsTable ft = du.getFieldsTab();
+			int start = -1, destFldId = 0;
+			DataView tmpDataView = task.getDataView();
+			FieldsTable ft = tmpDataView.getFieldsTab();
 			Form tmpForm = task.getForm();
 			String msg;
 			int oldflowMode = task.getFlowMode();
@@ -2112,13 +2112,13 @@ namespace browserClient {
 			// set destFldId to be the id of destCtrl if it exsits
 			// if there is no such control - destination is end of fields table
 			if (tmpEndCtrl != null) {
-				fieldsSize = tmpEndCtrl.getField().getId();
+				destFldId = tmpEndCtrl.getField().getId();
 			} else {
-				fieldsSize = ft.getSize() - 1;
+				destFldId = ft.getSize() - 1;
 			} // if
 
 			// Determine the direction for verify execution
-			if (tmpCurrCtrl != null && tmpEndCtrl != null && start > fieldsSize) {
+			if (tmpCurrCtrl != null && tmpEndCtrl != null && start > destFldId) {
 				inc = -1;
 			}
 			if (task.getRecordSpinning()) {
@@ -2130,7 +2130,7 @@ namespace browserClient {
 			task.setFlowMode(FLOW_FORMULA);
 			// The walk stops on reaching the destination field or when a verify fails; a missing
 			// field wraps the index to the other end.
-			while (ok && start != fieldsSize) {
+			while (ok && start != destFldId) {
 				// increase index
 				start += inc;
 				// get the next field
@@ -2331,9 +2331,7 @@ namespace browserClient {
 
 		/* ****************************** RTEVT METHODS ******************************** */
 		protected internal virtual void pushRtEvent(RunTimeEvent rtEvt) {
-			object tmpObject;
-			tmpObject = rtEvt;
-			rtEvents.Add(tmpObject);
+			rtEvents.Add(rtEvt);
 		}
 
 		protected internal virtual RunTimeEvent popRtEvent() {
@@ -2355,9 +2353,7 @@ namespace browserClient {
 				return null;
 			}
 			index = rtEvents.Count - 1;
-			object tmpObject;
-			tmpObject = rtEvents[index];
-			return (RunTimeEvent) tmpObject;
+			return (RunTimeEvent) rtEvents[index];
 		}
 
 		private bool currHandlerHasTrigger() {
@@ -2396,17 +2392,17 @@ namespace browserClient {
 		}
 
 		protected internal virtual String getHelpUrl(Control ctrl) {
-			String m_strUrl = null;
+			String helpUrl = null;
 			if (ctrl != null) {
-				m_strUrl = ctrl.getHelpUrl();
+				helpUrl = ctrl.getHelpUrl();
 			} // if
-			if (m_strUrl == null && ctrl != null) {
+			if (helpUrl == null && ctrl != null) {
 				Form form = ctrl.getForm();
 				if (form != null) {
-					m_strUrl = form.getHelpUrl();
+					helpUrl = form.getHelpUrl();
 				} // if
 			} // if
-			return m_strUrl;
+			return helpUrl;
 		}
 
 		// support mg_send_next_output() timeout - X.25 and sockets environmnet
