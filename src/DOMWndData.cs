@@ -23,6 +23,8 @@ namespace browserClient
         private const int SAFE_TOP_NO = 2;
         private const int PROP_WIDTH = 23;
         private const int PROP_HEIGHT = 24;
+        private const int IDC_WAIT = 32514;
+        private const int IDC_HAND = 32649;
         
         protected internal const int DIR_LTR = 0;
         protected internal const int DIR_RTL = 1;
@@ -649,9 +651,7 @@ namespace browserClient
 
 		private IHTMLElement getCtrlByName(String name)
 		{
-			IHTMLElement rtrnCtrl = allElements.item(name,0) as IHTMLElement;
-
-			return rtrnCtrl;
+			return allElements.item(name,0) as IHTMLElement;
 		}
 
 		private Object[] GetParentMGTable(IHTMLElement current)
@@ -1012,7 +1012,7 @@ namespace browserClient
 
             switch (funcId)
             {
-                case 1:
+                case ConstInterface.CS_WND_LOC_MOVETO:
 					isFrame = winIsFrame(currWin);
 							
 					if (!isFrame || val1 != -1 || val2 != -1)
@@ -1020,10 +1020,10 @@ namespace browserClient
                     currWin.moveTo(val1, val2);
 					}
                     break;
-                case 2:
+                case ConstInterface.CS_WND_LOC_MOVEBY:
                     currWin.moveBy(val1, val2);
                     break;
-                case 3:
+                case ConstInterface.CS_WND_LOC_RESIZETO:
 					isFrame = winIsFrame(currWin);
 							
 					if (!isFrame || val1 != -1 || val2 != -1)
@@ -1031,7 +1031,7 @@ namespace browserClient
                     currWin.resizeTo(val1, val2);
 					}
                     break;
-                case 4:
+                case ConstInterface.CS_WND_LOC_RESIZEBY:
                     currWin.resizeBy(val1, val2);
                     break;
             }
@@ -1043,8 +1043,7 @@ namespace browserClient
         /// </summary>
         protected internal virtual void setDocWallPaper(String val)
         {
-            IHTMLBodyElement htmlTest = (IHTMLBodyElement)currWin.document.body;
-            htmlTest.background = val;
+            ((IHTMLBodyElement)currWin.document.body).background = val;
         }//setDocWallPaper
 
         /// <summary>
@@ -1052,9 +1051,7 @@ namespace browserClient
         /// </summary>
         protected internal virtual void setBodyDefualtClass(String val)
         {
-            IHTMLElement htmlTest = currWin.document.body;
-
-            htmlTest.className = val;
+            currWin.document.body.className = val;
         }
 
 
@@ -1502,7 +1499,7 @@ namespace browserClient
 		{
             String retVal = "";
             Object elemObject = null;
-            IHTMLElement sonElem = null;
+            IHTMLElement parentTable = null;
             String[] nameArr = XMLparser.tokenize(ctrlNameList, ConstInterface.NAMES_SEPARATOR);
             IHTMLWindow2 tmpWin = getWinRef();
 
@@ -1530,23 +1527,23 @@ namespace browserClient
                 {
                     do
                     {
-                        sonElem = getParentTable((IHTMLElement)elemObject);
+                        parentTable = getParentTable((IHTMLElement)elemObject);
 
-                        if (sonElem != null && 
-							sonElem.id != null && !sonElem.id.Equals(ConstInterface.EMPTY_STR) && 
-							magicTableNameList.IndexOf(ConstInterface.NAMES_SEPARATOR + sonElem.id + ConstInterface.NAMES_SEPARATOR) != -1)
+                        if (parentTable != null && 
+							parentTable.id != null && !parentTable.id.Equals(ConstInterface.EMPTY_STR) && 
+							magicTableNameList.IndexOf(ConstInterface.NAMES_SEPARATOR + parentTable.id + ConstInterface.NAMES_SEPARATOR) != -1)
                         {
-                            retVal = retVal + ConstInterface.NAMES_SEPARATOR + sonElem.id;
+                            retVal = retVal + ConstInterface.NAMES_SEPARATOR + parentTable.id;
                             break;
                         }
-                        else if (sonElem != null)
+                        else if (parentTable != null)
                         {
-                            elemObject = sonElem.parentElement;
+                            elemObject = parentTable.parentElement;
                         }
                     }
-                    while (sonElem != null);
+                    while (parentTable != null);
 
-                    if (sonElem == null)
+                    if (parentTable == null)
                     {
                         retVal = retVal + ConstInterface.NAMES_SEPARATOR + "undefined";
                     }
@@ -3078,11 +3075,11 @@ namespace browserClient
 		/// </summary>
 		private void setMouseMove2VCR_EDIT()
 		{
-			String[] temp = new String[] {"MG_VCR", "MG_EDIT", 
-				"MG_CANCEL", "MG_EXIT", "MG_QUIT"};
+			String[] ctrlNames = new String[] {ConstInterface.MG_VCR, ConstInterface.MG_EDIT, 
+				ConstInterface.MG_CANCEL, ConstInterface.MG_EXIT, ConstInterface.MG_QUIT};
             IHTMLElement2 ctrlElement;
 
-			foreach (String name in temp)
+			foreach (String name in ctrlNames)
 			{
 				ctrlElement = allElements.item(name, 0) as IHTMLElement2;
 				if (ctrlElement != null)
@@ -3190,7 +3187,7 @@ namespace browserClient
             }
         
             return openerWnd.getLogicalOpener().getWinNum();
-        }//getLogicalOpenerByNumber
+        }//getOpenerByNumber
 
 
         /// <summary>
@@ -3520,11 +3517,11 @@ namespace browserClient
 			}
 			else
 			{
-				DOMWndData currWin = guiManager.getWindowsArrayElement(winNum);
+				DOMWndData wnd = guiManager.getWindowsArrayElement(winNum);
 				
-				if (currWin != null && currWin.getWinRef() != null)
+				if (wnd != null && wnd.getWinRef() != null)
 				{
-					dataElem = currWin.getWinRef().document.all.item("MGWINDATA", 0) as IHTMLElement;
+					dataElem = wnd.getWinRef().document.all.item("MGWINDATA", 0) as IHTMLElement;
 				}
 			}
 
@@ -3709,10 +3706,10 @@ namespace browserClient
                     // to solve this we try to renew the window reference using an 
                     // open passing the name of the window or the frame.
 
-                    IHTMLWindow2 tmpWin = clientManager.getEventWindow();
+                    IHTMLWindow2 eventWin = clientManager.getEventWindow();
                     IHTMLWindow2 recovPoint = null;
 
-                    if (tmpWin == null)
+                    if (eventWin == null)
                     {
                         clientManager.writeErrorToLog("getWinRef: no src window exists while trying to verify window " + winNum, null);
                     }
@@ -3735,7 +3732,7 @@ namespace browserClient
                             }
                             else
                             {
-                                recovPoint = tmpWin.open("", refWinName, "", false);
+                                recovPoint = eventWin.open("", refWinName, "", false);
                             }
                         }
                         catch
@@ -3759,11 +3756,11 @@ namespace browserClient
         /// </summary>
         protected internal IHTMLElementCollection getAllElements()
         {
-            IHTMLWindow2 tmp = getWinRef();
+            IHTMLWindow2 win = getWinRef();
 
-            if (tmp != null)
+            if (win != null)
             {
-                allElements__NEVER_ACCESS_DIRECTLY_USE_SETTER_GETTER = tmp.document.all;
+                allElements__NEVER_ACCESS_DIRECTLY_USE_SETTER_GETTER = win.document.all;
             }
 
             return allElements__NEVER_ACCESS_DIRECTLY_USE_SETTER_GETTER;
@@ -3961,9 +3958,8 @@ namespace browserClient
 				}
 				
 				int idxOfEnd = url.IndexOf(":");
-				int lengthOfUrl = url.Length;
 
-				if (lengthOfUrl > idxOfEnd)
+				if (url.Length > idxOfEnd)
 				{
 					try
 					{
@@ -4109,7 +4105,7 @@ namespace browserClient
                     return;
                 }
 
-                if (!clientManager.isAstra() || idx < 10)
+                if (!clientManager.isAstra() || idx < ConstInterface.maxNumofstoredClicks)
                 {
                     dtls = win.getControlDetails4Idx(idx - 1);
 
@@ -4120,7 +4116,7 @@ namespace browserClient
                     }
                 }
             }
-        }//setControlToClickBegin
+        }//pushControlToClick
 
         /// <summary>
         /// return the control at the specified index
@@ -4176,9 +4172,9 @@ namespace browserClient
         private void setCursorNow(String cursorForm)
         {
             IOleCommandTarget MSHtmlDoc;
-            Guid myGuid = new Guid("DE4BA900-59CA-11CF-9592-444553540000");
-            Object Empty = null;
-            Object Empty2 = null;
+            Guid cgidMSHTML = new Guid("DE4BA900-59CA-11CF-9592-444553540000");
+            Object pvaIn = null;
+            Object pvaOut = null;
             int hCursor = 0;
             bool canRestore = false;
             
@@ -4188,16 +4184,16 @@ namespace browserClient
             {
                 switch (cursorForm)
                 {
-                    case "default":
+                    case ConstInterface.CURSOR_TYPE_DEFAULT:
                         hCursor = prevCursor;
                         canRestore = false;
                         break;
-                    case "wait":
-                        hCursor = Win32API.LoadCursor(0, 32514);
+                    case ConstInterface.CURSOR_TYPE_WAIT:
+                        hCursor = Win32API.LoadCursor(0, IDC_WAIT);
                         canRestore = true;
                         break;
-                    case "hand":
-                        hCursor = Win32API.LoadCursor(0, 32649);
+                    case ConstInterface.CURSOR_TYPE_HAND:
+                        hCursor = Win32API.LoadCursor(0, IDC_HAND);
                         canRestore = true;
                         break;
                     default:
@@ -4208,8 +4204,8 @@ namespace browserClient
 		                if (hCursor > 0)
                     prevCursor = Win32API.SetCursor(hCursor);
 
-                Empty = canRestore;
-                MSHtmlDoc.Exec(ref myGuid, 2420, 0, ref Empty, ref Empty2);
+                pvaIn = canRestore;
+                MSHtmlDoc.Exec(ref cgidMSHTML, 2420, 0, ref pvaIn, ref pvaOut);
 
                 Cursor.Position = new System.Drawing.Point(Cursor.Position.X + 100, Cursor.Position.Y);
                 Cursor.Position = new System.Drawing.Point(Cursor.Position.X - 100, Cursor.Position.Y);
@@ -4285,7 +4281,7 @@ namespace browserClient
                         win_data.deleteTimers();
                 }
             }
-        }//nullifyDOMReferences
+        }//closeDOMReferences
 
 
 		/// <summary>
@@ -4498,7 +4494,7 @@ namespace browserClient
 			}
 
 			return direction;
-		}//getDirection
+		}//getBodyDirection
 
         /// <summary>
         /// return the cookies of the document
