@@ -11,6 +11,8 @@ namespace browserClient
 	/// </summary>
 	class ArgumentsList
 	{
+		private const int MAX_LEN = 255;
+
 		private readonly ClientManager clientManager;
 		private Task task;
 		private string[] args = new string[0];
@@ -56,7 +58,7 @@ namespace browserClient
 		{
 			string[] values = new string[args.Length];
 			for (int i = 0; i < args.Length; i++)
-				values[i] = HttpUtility.UrlEncode(XMLparser.rtrim(getArgValue(i, ' ', 255)));
+				values[i] = HttpUtility.UrlEncode(XMLparser.rtrim(getArgValue(i, ' ', MAX_LEN)));
 			return String.Join(",", values);
 		}
 	}

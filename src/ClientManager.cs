@@ -32,7 +32,11 @@ namespace browserClient
 		private const char OPENING_WINDOW = ConstInterface.OPENWIN_STATE_INPROCESS;
 
 		// the ids of the runtime messages that the files ask for, and their rows in ErrorMsg's table
-		private static readonly int[][] ERROR_MSG_ROWS = {new int[]{8, 8}, new int[]{10, 5}, new int[]{11, 9}, new int[]{12, 7}};
+		private const int MSG_REF_TABLE_NOT_OPENED = 8;
+		private const int MSG_UPDATE_NO_CHANGE = 10;
+		private const int MSG_CANT_PARK = 11;
+		private const int MSG_UPDATE_IN_QUERY_MODE = 12;
+		private static readonly int[][] ERROR_MSG_ROWS = {new int[]{MSG_REF_TABLE_NOT_OPENED, 8}, new int[]{MSG_UPDATE_NO_CHANGE, 5}, new int[]{MSG_CANT_PARK, 9}, new int[]{MSG_UPDATE_IN_QUERY_MODE, 7}};
 		// the confirmations 13 (delete), 14 (cancel) and 15 (update), English then Japanese
 		private static readonly string[][] CONFIRM_MSGS = {
 			new string[]{"Delete the record?", "レコードを削除しますか?"},

@@ -10,6 +10,8 @@ namespace browserClient
 	/// </summary>
 	class FlowMonitorQueue
 	{
+		private const int FLOW_REC_START = 0;
+
 		private readonly ClientManager clientManager;
 		private readonly ArrayList items = new ArrayList();
 		private bool enabled = false;
@@ -40,12 +42,12 @@ namespace browserClient
 		}
 
 		/// <summary>
-		/// records the start (phase 0) or end (1) of a task's record cycle
+		/// records the start (FLOW_REC_START) or end of a task's record cycle
 		/// </summary>
 		protected internal virtual void addTaskFlowRec(int internalCode, int phase)
 		{
 			if (enabled && taskFlow)
-				add(internalCode, phase == 0 ? ConstInterface.MG_ATTR_START : ConstInterface.MG_ATTR_END);
+				add(internalCode, phase == FLOW_REC_START ? ConstInterface.MG_ATTR_START : ConstInterface.MG_ATTR_END);
 		}
 
 		/// <summary>

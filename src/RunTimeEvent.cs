@@ -10,6 +10,15 @@ namespace browserClient
 	/// </summary>
 	class RunTimeEvent : Event
 	{
+		private const int TASK_PREFIX = 1001;
+		private const int TASK_SUFFIX = 1002;
+		private const int RECORD_PREFIX = 1003;
+		private const int RECORD_SUFFIX = 1004;
+		private const int CONTROL_PREFIX = 1005;
+		private const int CONTROL_SUFFIX = 1006;
+		private const int VERIFY = 1007;
+		private const int MAX_LEN = 255;
+
 		private Task task;
 		private Control ctrl;
 		private int lineInTable = Int32.MinValue;
@@ -259,19 +268,19 @@ namespace browserClient
 				case ConstInterface.EVENT_TYPE_INTERNAL:
 					switch (internalCode)
 					{
-						case 1001:
+						case TASK_PREFIX:
 							return fullName ? ConstInterface.BRK_LEVEL_TASK_PREFIX_FM : ConstInterface.BRK_LEVEL_TASK_PREFIX;
-						case 1002:
+						case TASK_SUFFIX:
 							return fullName ? ConstInterface.BRK_LEVEL_TASK_SUFFIX_FM : ConstInterface.BRK_LEVEL_TASK_SUFFIX;
-						case 1003:
+						case RECORD_PREFIX:
 							return fullName ? ConstInterface.BRK_LEVEL_REC_PREFIX_FM : ConstInterface.BRK_LEVEL_REC_PREFIX;
-						case 1004:
+						case RECORD_SUFFIX:
 							return fullName ? ConstInterface.BRK_LEVEL_REC_SUFFIX_FM : ConstInterface.BRK_LEVEL_REC_SUFFIX;
-						case 1005:
+						case CONTROL_PREFIX:
 							return fullName ? ConstInterface.BRK_LEVEL_CTRL_PREFIX_FM : ConstInterface.BRK_LEVEL_CTRL_PREFIX;
-						case 1006:
+						case CONTROL_SUFFIX:
 							return fullName ? ConstInterface.BRK_LEVEL_CTRL_SUFFIX_FM : ConstInterface.BRK_LEVEL_CTRL_SUFFIX;
-						case 1007:
+						case VERIFY:
 							return fullName ? ConstInterface.BRK_LEVEL_CTRL_VERIFICATION_FM : ConstInterface.BRK_LEVEL_CTRL_VERIFICATION;
 						default:
 							return fullName ? ConstInterface.BRK_LEVEL_HANDLER_INTERNAL_FM + internalCode : ConstInterface.BRK_LEVEL_HANDLER_INTERNAL;
@@ -326,7 +335,7 @@ namespace browserClient
 		protected internal virtual void setPublicName()
 		{
 			if (type == ConstInterface.EVENT_TYPE_PUBLIC && exp != null)
-				publicName = XMLparser.rtrim(exp.evaluate(ConstInterface.DATA_TYPE_ALPHA, 255));
+				publicName = XMLparser.rtrim(exp.evaluate(ConstInterface.DATA_TYPE_ALPHA, MAX_LEN));
 		}
 	}
 }

@@ -104,9 +104,9 @@ namespace browserClient
 			taskId = (string)attrs[ConstInterface.MG_ATTR_TASKID];
 			if (attrs.ContainsKey(ConstInterface.MG_ATTR_CTL_IDX))
 				compIdx = XMLparser.getInt((string)attrs[ConstInterface.MG_ATTR_CTL_IDX]);
-			string level = (string)attrs[ConstInterface.MG_ATTR_TRANS_LEVEL];
-			if (level != null && level.Length > 0)
-				transLevel = level[0];
+			string transLevelAttr = (string)attrs[ConstInterface.MG_ATTR_TRANS_LEVEL];
+			if (transLevelAttr != null && transLevelAttr.Length > 0)
+				transLevel = transLevelAttr[0];
 
 			string tag;
 			while ((tag = xmlParser.getNextTag()) != null)
