@@ -172,7 +172,7 @@ namespace mshtml
         public new object mainWnd { get { return base.mainWnd; } set { base.mainWnd = value; } }
         public new object newWinRef { get { return base.newWinRef; } set { base.newWinRef = value; } }
         public new object tmpWinRef { get { return base.tmpWinRef; } set { base.tmpWinRef = value; } }
-        // Properties only: GetField on them fails as on an undefined page variable (D:3054).
+        // Properties only: GetField on them fails as on an undefined page variable.
         public object ownerIsModal { get; set; }
         public object MG_LANG_VAR_ { get; set; }
         public object ASTRA { get; set; }
