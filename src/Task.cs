@@ -368,7 +368,7 @@ namespace browserClient
 		/// </summary>
 		protected internal virtual void setProp(int propId, char val)
 		{
-			propTab.setProp(new Property(propId, this, 'T', "" + val, clientManager));
+			propTab.setProp(new Property(propId, this, Property.PARENT_TYPE_TASK, "" + val, clientManager));
 		}
 
 		/// <summary>
